@@ -303,7 +303,7 @@ public class GameManager : MonoBehaviour
 
                 if (level_object)
                 {
-                    if (fileIO.GOread(level_object, level_num))
+                    if (fileIO.GOread(level_object, level_num) != null)
                     {
                         whiteloaderbarlength = 400 * (UnityBuiltins.parseFloat(level_num + 1) / UnityBuiltins.parseFloat(level_total));
 

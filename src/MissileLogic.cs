@@ -34,7 +34,7 @@ using System.Collections;
 		
 	  // When visual effects are on and the frame rate is below the threshold, the exhaust is
 	  // turned off to save work.
-	  if(GameManager.opt_visualfx && int.Parse(GameManager.instance.fps) < GameManager.fps_threshold) myExhaust.emit = false;
+	  if(GameManager.opt_visualfx && UnityScript.Lang.UnityBuiltins.parseInt(GameManager.instance.fps) < GameManager.fps_threshold) myExhaust.emit = false;
 	  else myExhaust.emit = true;
 	  
 	  myRB.velocity = myT.forward * mySpeed;
@@ -57,12 +57,12 @@ using System.Collections;
 		if(collision.gameObject.tag == "enemy") {
 			// The explosion is skipped when effects are on and the fps is at or below the
 			// threshold.
-			if(GameManager.opt_visualfx == false || int.Parse(GameManager.instance.fps) > GameManager.fps_threshold)Instantiate(myExplosion, collision.contacts[0].point, Quaternion.identity);
+			if(GameManager.opt_visualfx == false || UnityScript.Lang.UnityBuiltins.parseInt(GameManager.instance.fps) > GameManager.fps_threshold)Instantiate(myExplosion, collision.contacts[0].point, Quaternion.identity);
 			EnemyLogic  enemy  =  (EnemyLogic)collision.gameObject.GetComponent("EnemyLogic");
 			if(enemy) enemy.StartCoroutine_Auto(enemy.ApplyDamage((int)myDamage, myOwner));
 			StartCoroutine_Auto(waitForParticles());
 		}else if(collision.gameObject.tag == "bomber"){
-			if(GameManager.opt_visualfx == false || int.Parse(GameManager.instance.fps) > GameManager.fps_threshold)Instantiate(myExplosion, collision.transform.position, Quaternion.identity);
+			if(GameManager.opt_visualfx == false || UnityScript.Lang.UnityBuiltins.parseInt(GameManager.instance.fps) > GameManager.fps_threshold)Instantiate(myExplosion, collision.transform.position, Quaternion.identity);
 			EnemyBomberLogic  enemy  =  (EnemyBomberLogic)collision.gameObject.GetComponent("EnemyBomberLogic");
 			if(enemy) enemy.ApplyDamage((int)myDamage, myOwner);
 			StartCoroutine_Auto(waitForParticles());
