@@ -11,6 +11,13 @@ namespace Player.Scenes
 		{
 			{ "_Intro", Intro.Build },
 			{ "_Setup", Setup.Build },
+			{ "_Register", Register.Build },
+			{ "_Title", Title.Build },
+			{ "_Scores", Scores.Build },
+			{ "_LevelGallery", Gallery.Build },
+			{ "_LevelGalleryAll", GalleryAll.Build },
+			{ "_Sandbox", Sandbox.Build },
+			{ "_LevelBuilder", LevelBuilder.Build },
 		};
 	}
 

@@ -1,0 +1,12 @@
+// _LevelGalleryAll: (to be built).
+using UnityEngine;
+
+namespace Player.Scenes
+{
+	public static class GalleryAll
+	{
+		public static void Build()
+		{
+		}
+	}
+}

@@ -1,0 +1,12 @@
+// _LevelBuilder: (to be built).
+using UnityEngine;
+
+namespace Player.Scenes
+{
+	public static class LevelBuilder
+	{
+		public static void Build()
+		{
+		}
+	}
+}

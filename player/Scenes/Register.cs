@@ -1,0 +1,12 @@
+// _Register: (to be built).
+using UnityEngine;
+
+namespace Player.Scenes
+{
+	public static class Register
+	{
+		public static void Build()
+		{
+		}
+	}
+}

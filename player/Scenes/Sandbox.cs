@@ -1,0 +1,12 @@
+// _Sandbox: (to be built).
+using UnityEngine;
+
+namespace Player.Scenes
+{
+	public static class Sandbox
+	{
+		public static void Build()
+		{
+		}
+	}
+}

@@ -1,0 +1,12 @@
+// _Title: (to be built).
+using UnityEngine;
+
+namespace Player.Scenes
+{
+	public static class Title
+	{
+		public static void Build()
+		{
+		}
+	}
+}

@@ -1,0 +1,47 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+	public class BootTests
+	{
+		[Fact]
+		public void IntroThenDemoBootLoadsTheBuiltInLevels()
+		{
+			using (var run = new Run("_Intro"))
+			{
+				run.Do("key escape");
+				Assert.Equal("_Setup", UnityEngine.Engine.SceneName);
+				var splash = run.Do("wait 1");
+				Assert.Contains("Waiting", splash);
+				Assert.Contains("Play Demo", run.Do("wait 5"));
+				run.Do("click Play Demo", "wait 2");
+				Assert.True(GameManager.Demo);
+				Assert.Equal(3, GameManager.s3Levels.Count);
+				var first = (LevelDetails)GameManager.s3Levels[0];
+				Assert.Equal("Loop", first.lName);
+				Assert.Equal("S3", first.lSerial);
+				Assert.Equal("-30,-20|30,-20|30,20|-30,20|", first.lWaypoints);
+				Assert.Equal("0,0,0,Chip|-10,10,90,Capacitor|15,-5,45,Resistor", first.lMapElements);
+			}
+		}
+
+		[Fact]
+		public void AUseridNotIssuedForThisMachineStaysInTheDemo()
+		{
+			using (var run = new Run(null, data =>
+			{
+				PlayerPrefs.Open(Path.Combine(data, "prefs.txt"));
+				PlayerPrefs.SetString("userid", "bm90IGlzc3VlZCBmb3IgdGhpcyBtYWNoaW5l");
+				PlayerPrefs.SetString("iWoz", "0123456789abcdef0123456789abcdef");
+			}))
+			{
+				run.Host.Load("_Setup");
+				Assert.Contains("Waiting", run.Do("wait 1"));
+				Assert.True(GameManager.Demo);
+				Assert.Equal(0, DHS.GetMac(PlayerPrefs.GetString("userid"), SetupHS.SetUpTheHS(), string.Empty));
+			}
+		}
+	}
+}
