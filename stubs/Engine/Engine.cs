@@ -177,6 +177,7 @@ namespace UnityEngine
 		{
 			if (f.IsStatic || f.IsInitOnly || f.IsNotSerialized || f.IsLiteral) return false;
 			if (f.DeclaringType.Assembly == typeof(Engine).Assembly) return true;
+			if (typeof(IEnumerable).IsAssignableFrom(f.FieldType) && !typeof(Object).IsAssignableFrom(f.FieldType) && f.FieldType != typeof(string) && !f.FieldType.IsArray && !(f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>))) return false;	// Unity keeps no Array, ArrayList or Hashtable: a copy has its own
 			return f.IsPublic || f.IsDefined(typeof(SerializeField), false);
 		}
 

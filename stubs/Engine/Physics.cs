@@ -260,9 +260,13 @@ namespace UnityEngine
 			foreach (var e in Engine.LiveComponents<ParticleEmitter>().ToArray())
 			{
 				if (!e) continue;
-				e.particles.RemoveAll(d => d <= Time.fixedTime);
+				if (e.particles.RemoveAll(d => d <= Time.fixedTime) > 0 && e.particles.Count == 0)
+				{
+					var anim = e.GetComponent<ParticleAnimator>();
+					if (anim && anim.autodestruct) { Object.Destroy(e.gameObject); continue; }
+				}
 				if (!e.emit) continue;
-				e.particles.Add(Time.fixedTime + e.maxEnergy);
+				if (!e.oneShot || e.particles.Count == 0) e.particles.Add(Time.fixedTime + e.maxEnergy);
 				float reach = e.localVelocity.magnitude * e.maxEnergy;
 				if (reach <= 0f) continue;
 				Transform t = e.transform;
@@ -308,14 +312,15 @@ namespace UnityEngine
 
 	public class ParticleEmitter : Component
 	{
-		public bool emit = true;
+		public bool emit = true, oneShot;	// a one-shot emitter emits its burst (one record) only when none lives
 		public float maxEnergy = 3f;
 		public Vector3 localVelocity;
 		[NonSerialized] internal List<float> particles = new List<float>();	// when each particle dies
 		public int particleCount { get { return particles.Count(d => d > Time.fixedTime); } }
 	}
 
-	public class ParticleAnimator : Component { }
+	/// <summary>With autodestruct its object is destroyed once its emitter's last particle dies.</summary>
+	public class ParticleAnimator : Component { public bool autodestruct; }
 
 	/// <summary>Which layers an emitter's particles collide with (all unless set).</summary>
 	public class WorldParticleCollider : Component
