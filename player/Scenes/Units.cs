@@ -57,8 +57,19 @@ namespace Player.Scenes
 			return go;
 		}
 
-		/// <summary>A blank effect (explosion, muzzle flash, scorch).</summary>
-		public static Transform Effect(string name) { return B.Prefab(Part(name, null)).transform; }
+		/// <summary>A blank effect (explosion, muzzle flash): a one-shot burst that removes itself when it dies out.</summary>
+		public static Transform Effect(string name)
+		{
+			var go = Part(name, null);
+			Burst(go, 0, 0.5f);
+			return B.Prefab(go).transform;
+		}
+
+		static void Burst(GameObject go, float speed, float energy, int collidesWith = -1)
+		{
+			Emitter(go, speed, energy, true, collidesWith).oneShot = true;
+			B.Add<ParticleAnimator>(go, a => a.autodestruct = true);
+		}
 
 		static ParticleEmitter Emitter(GameObject go, float speed, float energy, bool emit, int collidesWith = -1)
 		{
@@ -129,7 +140,7 @@ namespace Player.Scenes
 				case "freeze":
 				{
 					var go = B.Obj("freeze", null, null, null, ProjectileLayer);
-					Emitter(go, 4, 1, true, enemies);
+					Burst(go, 4, 0.3f, enemies);
 					B.Add<FreezeLogic>(go, f => f.myAudio = B.Clip("freeze"));
 					return B.Prefab(go).transform;
 				}
@@ -198,7 +209,7 @@ namespace Player.Scenes
 				t._myProjectile = kind == null ? null : Projectile(kind, explosion);
 				t.megaRing = mega; t.myHealthBar = health; t.mySelection = selection; t.myIssueIndicator = issue;
 				t.radius_object = radius.transform; t.mzBlast = Effect("muzzleBlast"); t.mzLight = light; t.mySmoke = smoke;
-				t.myScorch = Effect("scorch"); t.myBigExplosion = Effect("bigExplosion"); t.myShootAudio = B.Clip(k.prefab + "_shot");
+				t.myScorch = B.Prefab(Part("scorch", null)).transform; t.myBigExplosion = Effect("bigExplosion"); t.myShootAudio = B.Clip(k.prefab + "_shot");
 				t.myFrozenMaterial = B.Mat("frozen"); t.myShieldedMaterial = B.Mat("shielded");
 				t.rateCosts = costs; t.rateInc = k.rate / 10;
 				t.radiusCosts = n == 8 ? new int[0] : costs; t.radiusInc = 2;
