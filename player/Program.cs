@@ -54,7 +54,13 @@ namespace Player
 			{
 				if (type.ContainsGenericParameters) continue;
 				var init = type.TypeInitializer;
-				if (init != null) init.Invoke(null, null);
+				if (init == null) continue;
+				// Reflection will not run a type initializer twice; a call from emitted code does.
+				var rerun = new System.Reflection.Emit.DynamicMethod("rerun", null, Type.EmptyTypes, type.Module, true);
+				var il = rerun.GetILGenerator();
+				il.Emit(System.Reflection.Emit.OpCodes.Call, init);
+				il.Emit(System.Reflection.Emit.OpCodes.Ret);
+				rerun.Invoke(null, null);
 			}
 		}
 
