@@ -42,7 +42,7 @@ namespace UnityEngine
 			foreach (var go in objects.ToArray()) go.destroyed = true;
 			objects.Clear(); awakePending.Clear(); coroutines.Clear(); destroys.Clear(); invokes.Clear();
 			pendingScene = null; fixedAccum = 0; FrameCount = 0; QuitRequested = false; SceneName = string.Empty;
-			Time.Reset(); Input.Reset(); GuiHost.Controls.Clear();
+			Time.Reset(); Input.Reset(); GuiHost.Controls.Clear(); UnityEngine.Random.seed = 0;
 			FixedStep = null; FrameStep = null;
 		}
 
@@ -368,7 +368,8 @@ namespace UnityEngine
 			RunCoroutines(false);
 			foreach (var mb in Behaviours().ToArray()) if (mb && mb.started) Call(mb, "LateUpdate", null, false);
 			GuiHost.BeginFrame();
-			foreach (var mb in Behaviours().OrderByDescending(m => Depth(m)).ToArray()) if (mb) Call(mb, "OnGUI", null, false);
+			foreach (var mb in Behaviours().ToArray())
+				if (mb) { GUI.enabled = true; GUI.color = Color.white; Call(mb, "OnGUI", null, false); }
 			GuiHost.EndFrame();
 			Audio.Tick();
 			RunCoroutines(true);
@@ -378,7 +379,6 @@ namespace UnityEngine
 			if (pendingScene != null) { var s = pendingScene; pendingScene = null; LoadScene(s); }
 		}
 
-		static int Depth(MonoBehaviour m) { return 0; }
 	}
 
 	public static class Time
