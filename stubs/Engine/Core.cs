@@ -84,7 +84,7 @@ namespace UnityEngine
 		internal GameObject(string name, bool bare) { this.name = name; }
 
 		public GameObject gameObject { get { return this; } }
-		public Transform transform { get { return tr ?? (tr = (Transform)components.Find(c => c is Transform)); } }
+		public Transform transform { get { return tr; } }
 		public Renderer renderer { get { return (Renderer)GetComponent(typeof(Renderer)); } }
 		public AudioSource audio { get { return (AudioSource)GetComponent(typeof(AudioSource)); } }
 		public Rigidbody rigidbody { get { return (Rigidbody)GetComponent(typeof(Rigidbody)); } }
