@@ -30,7 +30,7 @@ public class ProjectileLogicEnemy : MonoBehaviour
 	public void OnCollisionEnter(Collision collision)
 	{
 		// DontRequireReceiver lets towers without ApplyDamage be hit without error.
-		if (collision.gameObject.CompareTag("tower")) collision.gameObject.SendMessage("ApplyDamage", this.myDamage, SendMessageOptions.DontRequireReceiver);
+		if (collision.gameObject.CompareTag("tower")) collision.gameObject.SendMessage("ApplyDamage", (int)this.myDamage, SendMessageOptions.DontRequireReceiver);
 		if (this.myExplosion) if (!GameManager.opt_visualfx || UnityScript.Lang.UnityBuiltins.parseInt(GameManager.instance.fps) > GameManager.fps_threshold) UnityEngine.Object.Instantiate(this.myExplosion, collision.contacts[0].point, Quaternion.identity);
 		// The shell is destroyed on any collision, tower or not.
 		UnityEngine.Object.Destroy(((GameObject)(this.gameObject)));
