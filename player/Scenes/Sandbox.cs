@@ -27,7 +27,7 @@ namespace Player.Scenes
 			B.Add<pov_camera>(pov);
 			B.Obj("_EnemySaveList");
 			B.Obj("_ScorchElements");
-			B.Box(B.Obj("Backdrop", null, new Vector3(0, -2, 0)), new Vector3(300, 1, 300));	// off the board: a bomber arms over it
+			B.Box(B.Obj("Backdrop", null, new Vector3(0, -5, 0)), new Vector3(300, 1, 300));	// off the board: a bomber arms over it
 			foreach (var corner in new[] { new Vector3(-55, 8, 45), new Vector3(55, 8, 45), new Vector3(55, 8, -45), new Vector3(-55, 8, -45) })
 				B.Obj("fighterLaunch", null, corner, "fighterLaunch");
 			B.Add<shadowController>(B.Obj("Sun", null, new Vector3(0, 50, 0))).gameObject.AddComponent<Light>();

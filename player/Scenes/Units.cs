@@ -235,12 +235,12 @@ namespace Player.Scenes
 			var bar = Part("healthbar", go.transform, new Vector3(0, 2, 0));
 			var selection = Part("selection", go.transform);
 			var fire = Emitter(B.Obj("fire", go.transform), 0, 1, false);
-			var top = turret ? Part("turret", go.transform, new Vector3(0, 0.8f, 0)) : null;
+			var top = turret ? Part("turret", go.transform) : null;	// level with the towers' feet, so shells fly flat
 			var shoot = B.Obj("shootFrom", top ? top.transform : go.transform, new Vector3(0, 0.2f, 0.8f), null, EnemyLayer);
 			B.Add<EnemyLogic>(go, e =>
 			{
 				e._name = name; e._desc = name.Substring(6); e.enemyNum = num; e.myStartHealth = e.myHealth = health;
-				e._radius = 8; e._rate = 3; e.targetMask = Mask(TowerLayer);
+				e._radius = 8; e._rate = 1; e.targetMask = Mask(TowerLayer);
 				e.myHealthBar = bar; e.mySelection = selection; e.myFireEmitter = fire; e.myShootFrom = shoot.transform;
 				e.myTurret = top ? top.transform : null; e.myExplosion = Effect("explosion"); e.myMoney = Money(); e.mzBlast = Effect("muzzleBlast");
 			});
@@ -267,6 +267,7 @@ namespace Player.Scenes
 			else if (k.turret)
 			{
 				var s = Shot(k.name == "Enemy Mortar" ? "mortarShell" : "enemyShell", "eprojectile");
+				s.rigidbody.mass = 0.2f;	// the launch impulse of 2 gives 10 a second
 				B.Add<ProjectileLogicEnemy>(s, p => { p.myDamage = 5; p.myLifeSpan = 3; p.myExplosion = k.name == "Enemy Mortar" ? FreezeBlast() : explosion; });
 				e.myProjectile = B.Prefab(s).transform;
 			}
