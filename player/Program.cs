@@ -53,8 +53,16 @@ namespace Player
 			foreach (var type in typeof(GameManager).Assembly.GetTypes())
 			{
 				if (type.ContainsGenericParameters) continue;
+				foreach (var f in type.GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+					if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
 				var init = type.TypeInitializer;
-				if (init != null) init.Invoke(null, null);
+				if (init == null) continue;
+				// ConstructorInfo.Invoke does not run a type initializer again; a call from IL does.
+				var again = new System.Reflection.Emit.DynamicMethod("reset", null, Type.EmptyTypes, type.Module, true);
+				var il = again.GetILGenerator();
+				il.Emit(System.Reflection.Emit.OpCodes.Call, init);
+				il.Emit(System.Reflection.Emit.OpCodes.Ret);
+				again.Invoke(null, null);
 			}
 		}
 
