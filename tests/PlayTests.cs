@@ -65,6 +65,7 @@ namespace Tests
 				Assert.Contains("\"WAVE\"", over);
 				Assert.DoesNotContain("Continue Game", over);
 				Assert.Empty(GameObject.FindGameObjectsWithTag("enemy"));
+				Assert.DoesNotContain("exception", run.Log);
 				run.Do("click EXIT TO MAIN MENU", "wait 0.1");
 				Assert.Equal("_Title", UnityEngine.Engine.SceneName);
 			}
@@ -184,6 +185,7 @@ namespace Tests
 				Assert.True(game.gamePause);
 				run.Do("click Continue Game", "wait 1");
 				Assert.False(game.gamePause || game.gameOver || GameManager.wanttoquit);
+				Assert.DoesNotContain("exception", run.Log);
 				run.Do("key escape", "click EXIT TO MAIN MENU", "wait 0.1");
 				Assert.Equal("_Title", UnityEngine.Engine.SceneName);
 			}
