@@ -1,0 +1,88 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+	public class GalleryTests
+	{
+		/// <summary>Uploads a level as owner and shares it; answers its id.</summary>
+		internal static string Level(Run run, string owner, string name, bool share = true, int downloads = 0)
+		{
+			string id = ScoresTests.Post(run, "/circuitdefenders/levels/uploadlevel_15.asp", "levelid", 0, "userid", owner, "username", "By" + owner,
+				"levelname", name, "levelshow", 0, "levelcolour", 0, "levelversion", 1, "levelzoom", 0, "downloads", downloads,
+				"ldata", "-30@-20\n30@-20\n30@20\nENDWP", "mdata", "0@0@0@Chip\nENDMAP");
+			if (share) ScoresTests.Post(run, "/circuitdefenders/levels/setshare_15.asp", "levelid", id, "action", "plus", "userid", owner);
+			return id;
+		}
+
+		static int Items(string screen) { return screen.Split('\n').Count(l => l.Contains("\"By: ")); }
+
+		[Fact]
+		public void DemoPagesOfEightWithThumbnailsSortAndRefreshButNoFavourites()
+		{
+			using (var run = Run.ToTitle())
+			{
+				run.Host.Load("_LevelGallery");
+				var s = run.Do("wait 2");
+				Assert.Contains("NO NEW USER LEVELS FOUND", s);
+				for (int i = 1; i <= 10; i++) Level(run, "o" + i, "Level " + i, true, 10 - i);
+				Level(run, "o0", "Hidden", false);
+				var f = new WWWForm();
+				f.AddBinaryData("fileUpload", new byte[] { 0xFF, 0xD8, 0xFF, 0xD9 }, "level_10.jpg", "image/jpeg");
+				new WWW("http://games.example/circuitDefenders/levels/uploadlevelimage_22.php", f);
+				s = run.Do("click Refresh", "wait 1");
+				Assert.Contains("(1 - 8) of 10 Levels", s);
+				Assert.Equal(8, Items(s));
+				Assert.Contains("4 Label \"[]\"\n5 Label \"LEVEL 10\"\n6 Label \"By: BYO10\"\n7 Label \"Downloaded: 0x\"\n8 Label \"[rating0]\"", s);
+				Assert.Contains("10 Label \"[imageNA]\"\n11 Label \"LEVEL 9\"", s);
+				Assert.Contains("Button \"All Levels\" (disabled)", s);
+				s = run.Do("click Next", "wait 1");
+				Assert.Contains("(9 - 10) of 10 Levels", s);
+				Assert.Equal(2, Items(s));
+				Assert.DoesNotContain("HIDDEN", s);
+				Assert.Contains("(1 - 8)", run.Do("click Previous", "wait 1"));
+				Assert.Contains("5 Label \"LEVEL 1\"\n6 Label \"By: BYO1\"\n7 Label \"Downloaded: 9x\"", run.Do("click Latest Added", "wait 1"));
+				s = run.Do("click Purchase", "wait 1", "mouse 280 560");
+				Assert.Contains("Most Downloaded", s);
+				Assert.Contains("Label \"Purchase Full Version to play User Levels\"", s);
+				Assert.DoesNotContain("Remove From Favourites", s);
+				Assert.Equal(3, GameManager.s3Levels.Count);
+				run.Do("click MAIN MENU", "wait 1");
+				Assert.Equal("_Title", UnityEngine.Engine.SceneName);
+			}
+		}
+
+		[Fact]
+		public void LicensedClickAddsAFavouriteToTheLevelsAndClickingItAgainRemovesIt()
+		{
+			using (var run = Run.ToTitle())
+			{
+				GameManager.Demo = false;
+				PlayerPrefs.SetString("userid", "tester");
+				Level(run, "tester", "Mine");
+				Level(run, "other", "Unshared", false);	// ids 1 and 2 would match built-in levels' ids
+				string id = Level(run, "other", "Theirs");
+				run.Host.Load("_LevelGallery");
+				var s = run.Do("wait 2");
+				Assert.Contains("Label \"\" [galleryItemGreen]\n10 Label \"[imageNA]\"\n11 Label \"MINE\"", s);
+				s = run.Do("click Add To Favourites", "wait 1");
+				Assert.Equal(4, GameManager.s3Levels.Count);
+				var added = (LevelDetails)GameManager.s3Levels[3];
+				Assert.Equal(id + " Theirs other 1", added.lID + " " + added.lName + " " + added.lSerial + " " + added.lFav);
+				Assert.Contains("[galleryItemBlue] tip \"click to unload level and Remove From Favourites\"", s);
+				Assert.Contains("Downloaded: 1x", s);
+				s = run.Do("click All Levels", "wait 1");
+				Assert.Contains("MINE", s);
+				Assert.DoesNotContain("THEIRS", s);
+				s = run.Do("click My Levels", "wait 1");
+				Assert.Contains("(1 - 1) of 1 Levels", s);
+				Assert.Contains("THEIRS", s);
+				s = run.Do("click Remove From Favourites", "wait 1");
+				Assert.Equal(3, GameManager.s3Levels.Count);
+				Assert.Contains("NO NEW USER LEVELS FOUND", s);
+				Assert.Contains("Button \"Refresh\"", s);
+			}
+		}
+	}
+}
