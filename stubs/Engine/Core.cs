@@ -69,7 +69,7 @@ namespace UnityEngine
 		[NonSerialized] internal List<Component> components = new List<Component>();
 		[NonSerialized] internal bool inScene;
 		[NonSerialized] internal bool keep;
-		[NonSerialized] Transform tr;
+		[NonSerialized] internal Transform tr;
 		public bool active = true;
 		public string tag = "Untagged";
 		public int layer;

@@ -144,6 +144,7 @@ namespace UnityEngine
 					if (c.destroyed) continue;
 					var n = (Component)Activator.CreateInstance(c.GetType(), true);
 					n.go = g;
+					if (n is Transform nt) g.tr = nt;
 					g.components.Add(n);
 					map[c] = n;
 				}
