@@ -45,7 +45,7 @@ public class LB_ObjectSelector : UnityEngine.MonoBehaviour
                     GameLogic.helpTextMessage = string.Empty;
                 }
             }
-            ((UnityEngine.Component) this).transform.position = UnityEngine.Camera.main.ScreenToWorldPoint(new UnityEngine.Vector3(UnityEngine.Mathf.Round(UnityEngine.Input.mousePosition.x + (mOffX / grid)) * grid, UnityEngine.Mathf.Round(UnityEngine.Input.mousePosition.y + (mOffY / grid)) * grid, UnityEngine.Camera.main.nearClipPlane));
+            ((UnityEngine.Component) this).transform.position = UnityEngine.Camera.main.ScreenToWorldPoint(new UnityEngine.Vector3(UnityEngine.Mathf.Round((UnityEngine.Input.mousePosition.x + mOffX) / grid) * grid, UnityEngine.Mathf.Round((UnityEngine.Input.mousePosition.y + mOffY) / grid) * grid, UnityEngine.Camera.main.nearClipPlane));
             // While the GUI is hovered, clicks are blocked for this frame. They are allowed again
             // at the end of Update once the hover clears.
             if (GameLogic.guiHover != string.Empty)

@@ -117,8 +117,6 @@ public class LevelBuilderLogic : MonoBehaviour
 				}			
 			}			
 			
-			// drawWP indexes wayPoints[i] after its loop, so it needs at least one waypoint; with
-			// an empty list it would read index 0 of an empty list.
 			drawWP();
 		}
 	}
@@ -275,6 +273,7 @@ public class LevelBuilderLogic : MonoBehaviour
 	public void drawWP()
 	{
 		killWP();
+		if(this.wayPoints.Count == 0) { numWP = 0; return; }
 		
 		int i = 0;
 		
