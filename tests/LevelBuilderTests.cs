@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.IO;
 using System.Text;
 using Servers;
@@ -9,16 +8,15 @@ namespace Tests
 {
 	public class LevelBuilderTests
 	{
-		/// <summary>Boots the demo, then opens the builder from behind the licence as Create New Level would.</summary>
+		/// <summary>Boots the demo, then, from behind the licence, opens the builder with the title's Create New Level.</summary>
 		static Run Builder()
 		{
 			var run = Run.ToTitle();
 			GameManager.Demo = false;
 			PlayerPrefs.SetString("userid", "builder-test");
 			GameManager.userid = "builder-test";
-			GameManager.levelToEdit = -1;
-			run.Host.Load("_LevelBuilder");
-			run.Do("wait 0.1");
+			run.Do("click Create New Level", "wait 1");
+			Assert.Equal("_LevelBuilder", UnityEngine.Engine.SceneName);
 			return run;
 		}
 
@@ -69,11 +67,17 @@ namespace Tests
 
 				run.Do("click Back to Menu", "wait 0.1");
 				Assert.Equal("_Title", UnityEngine.Engine.SceneName);
+				run.Do("click D_SEL_R", "wait 1", "click D_SEL_R", "wait 1");
+				screen = run.Do("click D_SEL_R", "wait 1");
+				Assert.Contains(": My Level", screen);
+				Assert.Contains("TextField \"My Level\"", run.Do("click Edit This Level", "wait 1"));
+				Assert.Equal(4, Logic.wayPoints.Count);
+				Assert.Equal(45, ((mapItem)Logic.mapElements[0]).mRotation);
 			}
 		}
 
 		[Fact]
-		public void WaypointsInsertedDraggedAndDeletedToTheLast()
+		public void WaypointsLandUnderThePointerAndAreInsertedDraggedAndDeletedToTheLast()
 		{
 			using (var run = Builder())
 			{
