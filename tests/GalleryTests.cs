@@ -84,5 +84,53 @@ namespace Tests
 				Assert.Contains("Button \"Refresh\"", s);
 			}
 		}
+
+		[Fact]
+		public void LicensedRateThisLevelOnAFavouriteFromTheTitle()
+		{
+			using (var run = Run.ToTitle())
+			{
+				GameManager.Demo = false;
+				PlayerPrefs.SetString("userid", "tester");
+				Level(run, "o1", "Spare1", false);	// ids 1 and 2 would match built-in levels' ids
+				Level(run, "o2", "Spare2", false);
+				string id = Level(run, "other", "Theirs");
+				Assert.Contains("Button \"RATE THIS LEVEL\" (disabled)", run.Do("screen"));
+				run.Host.Load("_LevelGallery");
+				run.Do("wait 2", "click Add To Favourites", "wait 1", "click MAIN MENU", "wait 1");
+				var s = run.Do("click D_SEL_R", "click D_SEL_R", "click D_SEL_R", "wait 1");
+				Assert.Contains("Byother: Theirs", s);
+				s = run.Do("click RATE THIS LEVEL", "wait 1", "mouse 538 360", "wait 0.02");
+				Assert.Contains("Please click on a star below to rate this user level", s);
+				Assert.Contains("Button \"[rating4]\"", s);
+				s = run.Do("click rating4", "wait 1");
+				Assert.Contains("Button \"YOU RATED AS 4\"", s);
+				Assert.Equal(4, ((LevelDetails)GameManager.s3Levels[3]).luserRating);
+				Assert.Equal(id + "\n1\n1\nByother\nother\nTheirs\nfalse\n0\n0\n4\n4\n", ScoresTests.Post(run,
+					"/circuitdefenders/levels/getuserlevel_22.asp", "userid", "tester", "levelid", id).Split("-30@")[0]);
+			}
+		}
+
+		[Fact]
+		public void LicensedShareAndUnShareAnOwnLevelFromTheTitle()
+		{
+			using (var run = Run.ToTitle())
+			{
+				GameManager.Demo = false;
+				PlayerPrefs.SetString("userid", "tester");
+				Level(run, "tester", "Mine", false);
+				var gm = GameManager.instance;
+				gm.StartCoroutine(gm.loadUserLevels("yes"));	// the licensed boot's step
+				var s = run.Do("wait 3", "click D_SEL_R", "click D_SEL_R", "click D_SEL_R", "wait 1");
+				Assert.Contains("Bytester: Mine", s);
+				s = run.Do("click Share This Level", "wait 1");
+				Assert.Contains("Button \"UnShare This Level\"", s);
+				Assert.Equal("1", ScoresTests.Post(run, "/circuitdefenders/levels/getlevelcount_20.asp", "mine", "all"));
+				run.Do("click UnShare This Level", "wait 1");
+				Assert.Contains("Button \"Share This Level\"", run.Do("screen"));
+				Assert.Equal(0, ((LevelDetails)GameManager.s3Levels[3]).lUploaded);
+				Assert.Equal("0", ScoresTests.Post(run, "/circuitdefenders/levels/getlevelcount_20.asp", "mine", "all"));
+			}
+		}
 	}
 }
