@@ -29,7 +29,7 @@ namespace Tests
 				for (int i = 1; i <= 10; i++) Level(run, "o" + i, "Level " + i, true, 10 - i);
 				Level(run, "o0", "Hidden", false);
 				var f = new WWWForm();
-				f.AddBinaryData("fileUpload", new byte[] { 0xFF, 0xD8, 0xFF, 0xD9 }, "level_10.jpg", "image/jpeg");
+				f.AddBinaryData("fileUpload", new byte[] { 0xFF, 0xD8, 0xFF, 0xD9 }, "level_109.jpg", "image/jpeg");
 				new WWW("http://games.example/circuitDefenders/levels/uploadlevelimage_22.php", f);
 				s = run.Do("click Refresh", "wait 1");
 				Assert.Contains("(1 - 8) of 10 Levels", s);
@@ -61,7 +61,7 @@ namespace Tests
 				GameManager.Demo = false;
 				PlayerPrefs.SetString("userid", "tester");
 				Level(run, "tester", "Mine");
-				Level(run, "other", "Unshared", false);	// ids 1 and 2 would match built-in levels' ids
+				Level(run, "other", "Unshared", false);
 				string id = Level(run, "other", "Theirs");
 				run.Host.Load("_LevelGallery");
 				var s = run.Do("wait 2");
@@ -92,8 +92,6 @@ namespace Tests
 			{
 				GameManager.Demo = false;
 				PlayerPrefs.SetString("userid", "tester");
-				Level(run, "o1", "Spare1", false);	// ids 1 and 2 would match built-in levels' ids
-				Level(run, "o2", "Spare2", false);
 				string id = Level(run, "other", "Theirs");
 				Assert.Contains("Button \"RATE THIS LEVEL\" (disabled)", run.Do("screen"));
 				run.Host.Load("_LevelGallery");

@@ -28,7 +28,7 @@ namespace Tests
 		[Fact]
 		public void EachStoredLevelGetsAPngAndASecondRunSkipsIt()
 		{
-			string[] pngs = { GalleryAll.Folder + "level_1.png", GalleryAll.Folder + "level_2.png" };
+			string[] pngs = { GalleryAll.Folder + "level_100.png", GalleryAll.Folder + "level_101.png" };
 			Action clear = () => { foreach (var f in pngs) if (File.Exists(f)) File.Delete(f); };
 			clear();
 			try
@@ -52,8 +52,8 @@ namespace Tests
 				using (var run = new Run("_LevelGalleryAll", Seed))
 				{
 					run.Do("wait 1");
-					Assert.Contains("log: Thumbnail already exists for id: 1", run.Log);
-					Assert.Contains("log: Thumbnail already exists for id: 2", run.Log);
+					Assert.Contains("log: Thumbnail already exists for id: 100", run.Log);
+					Assert.Contains("log: Thumbnail already exists for id: 101", run.Log);
 					Assert.Contains("log: Level Count: 0", run.Log);
 					Assert.Equal(written, File.GetLastWriteTimeUtc(pngs[0]));
 				}

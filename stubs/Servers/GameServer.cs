@@ -111,7 +111,7 @@ namespace Servers {
 					return "ok";
 				case "/circuitdefenders/levels/uploadlevel_15.asp":
 					if ((l = Find(F("levelid"))) == null) {
-						l = new Level { Id = levels.Count == 0 ? 1 : levels.Max(x => x.Id) + 1 };
+						l = new Level { Id = levels.Count == 0 ? 100 : levels.Max(x => x.Id) + 1 };
 						levels.Add(l);
 					}
 					l.User = F("userid"); l.Owner = F("username"); l.Name = F("levelname"); l.Show = Int(F("levelshow"));
