@@ -6,6 +6,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection.Emit;
 using System.Text;
 using UnityEngine;
 
@@ -52,9 +53,13 @@ namespace Player
 		{
 			foreach (var type in typeof(GameManager).Assembly.GetTypes())
 			{
-				if (type.ContainsGenericParameters) continue;
-				var init = type.TypeInitializer;
-				if (init != null) init.Invoke(null, null);
+				if (type.ContainsGenericParameters || type.TypeInitializer == null) continue;
+				// ConstructorInfo.Invoke runs a type initializer only once; a call from IL runs it again
+				var run = new DynamicMethod("cctor", null, Type.EmptyTypes, type.Module, true);
+				var il = run.GetILGenerator();
+				il.Emit(OpCodes.Call, type.TypeInitializer);
+				il.Emit(OpCodes.Ret);
+				((Action)run.CreateDelegate(typeof(Action)))();
 			}
 		}
 
