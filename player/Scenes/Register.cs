@@ -1,4 +1,4 @@
-// _Register: (to be built).
+// _Register: the registration form (register) with its skin.
 using UnityEngine;
 
 namespace Player.Scenes
@@ -7,6 +7,7 @@ namespace Player.Scenes
 	{
 		public static void Build()
 		{
+			B.Add<register>(B.Obj("Register"), r => r.mySkin = B.Skin("mySkin"));
 		}
 	}
 }
