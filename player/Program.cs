@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Reflection.Emit;
 using System.Text;
 using UnityEngine;
 
@@ -53,13 +52,15 @@ namespace Player
 		{
 			foreach (var type in typeof(GameManager).Assembly.GetTypes())
 			{
-				if (type.ContainsGenericParameters || type.TypeInitializer == null) continue;
-				// ConstructorInfo.Invoke runs a type initializer only once; a call from IL runs it again
-				var run = new DynamicMethod("cctor", null, Type.EmptyTypes, type.Module, true);
-				var il = run.GetILGenerator();
-				il.Emit(OpCodes.Call, type.TypeInitializer);
-				il.Emit(OpCodes.Ret);
-				((Action)run.CreateDelegate(typeof(Action)))();
+				if (type.ContainsGenericParameters) continue;
+				var init = type.TypeInitializer;
+				if (init == null) continue;
+				// Reflection will not run a type initializer twice; a call from emitted code does.
+				var rerun = new System.Reflection.Emit.DynamicMethod("rerun", null, Type.EmptyTypes, type.Module, true);
+				var il = rerun.GetILGenerator();
+				il.Emit(System.Reflection.Emit.OpCodes.Call, init);
+				il.Emit(System.Reflection.Emit.OpCodes.Ret);
+				rerun.Invoke(null, null);
 			}
 		}
 
