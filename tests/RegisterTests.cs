@@ -97,6 +97,10 @@ namespace Tests
 				Assert.Equal("Other", fav.lOwner);
 				Assert.Equal(1, fav.lFav);
 				Assert.Equal(1, GameManager.onlineLevelNum);
+				var title = run.Do("click D_SEL_R", "wait 0.5", "click D_SEL_R", "wait 0.5", "click D_SEL_R", "wait 0.5");
+				Assert.Contains("Tester: My Track", title);
+				Assert.Contains("Share This Level", title);
+				Assert.Contains("Other: Their Track", run.Do("click D_SEL_R", "wait 0.5"));
 			}
 		}
 
