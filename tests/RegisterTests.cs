@@ -67,11 +67,11 @@ namespace Tests
 		{
 			using (var run = Run.ToTitle())
 			{
-				Assert.Equal("1", Post(run, "uploadlevel_15.asp", "levelid=0", "userid=test-user", "username=Tester", "levelname=My Track",
+				Assert.Equal("100", Post(run, "uploadlevel_15.asp", "levelid=0", "userid=test-user", "username=Tester", "levelname=My Track",
 					"levelshow=0", "levelcolour=2", "levelversion=1", "levelzoom=0", "ldata=-20@0\n20@0\nENDWP", "mdata=5@5@90@Chip\nENDMAP"));
-				Assert.Equal("2", Post(run, "uploadlevel_15.asp", "levelid=0", "userid=other-user", "username=Other", "levelname=Their Track",
+				Assert.Equal("101", Post(run, "uploadlevel_15.asp", "levelid=0", "userid=other-user", "username=Other", "levelname=Their Track",
 					"levelshow=1", "levelcolour=1", "levelversion=1", "levelzoom=0", "ldata=0@-20\n0@20\nENDWP", "mdata=ENDMAP"));
-				Post(run, "setfav_20.asp", "levelid=2", "action=plus", "userid=test-user");
+				Post(run, "setfav_20.asp", "levelid=101", "action=plus", "userid=test-user");
 				Assert.Equal(3, GameManager.s3Levels.Count);
 
 				Assert.False(GameManager.instance.customerok);
