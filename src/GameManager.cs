@@ -172,6 +172,23 @@ public class GameManager : MonoBehaviour
         }
     }
 
+    private int fpsFrames = 0;
+    private float fpsSince = 0.0f;
+
+    // Frames per second over each half second of real time, for the FPS display and the
+    // low-fps checks.
+    public void Update()
+    {
+        fpsFrames++;
+        if (Time.realtimeSinceStartup - fpsSince >= 0.5f)
+        {
+            fps = fpsFrames / (Time.realtimeSinceStartup - fpsSince);
+            fps_string = Mathf.RoundToInt(fps).ToString();
+            fpsFrames = 0;
+            fpsSince = Time.realtimeSinceStartup;
+        }
+    }
+
     public void LoadSettings()
     {
         uname = PlayerPrefs.GetString("uname", "Enter your name here");
