@@ -57,12 +57,12 @@ namespace Player
 					if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
 				var init = type.TypeInitializer;
 				if (init == null) continue;
-				// ConstructorInfo.Invoke does not run a type initializer again; a call from IL does.
-				var again = new System.Reflection.Emit.DynamicMethod("reset", null, Type.EmptyTypes, type.Module, true);
-				var il = again.GetILGenerator();
+				// Reflection will not run a type initializer twice; a call from emitted code does.
+				var rerun = new System.Reflection.Emit.DynamicMethod("rerun", null, Type.EmptyTypes, type.Module, true);
+				var il = rerun.GetILGenerator();
 				il.Emit(System.Reflection.Emit.OpCodes.Call, init);
 				il.Emit(System.Reflection.Emit.OpCodes.Ret);
-				again.Invoke(null, null);
+				rerun.Invoke(null, null);
 			}
 		}
 
