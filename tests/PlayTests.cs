@@ -6,13 +6,12 @@ namespace Tests
 {
 	public class PlayTests
 	{
-		/// <summary>The demo boot, then the level as the title's game mode chooser starts it.</summary>
-		static Run Play(int level = 0)
+		/// <summary>The demo boot, then the title's first level in classic mode from the game mode chooser.</summary>
+		static Run Play()
 		{
 			var run = Run.ToTitle();
-			GameManager.levelToPlay = level;
-			Application.LoadLevel("_Sandbox");
-			run.Do("wait 1");
+			run.Do("click boxEmpty", "wait 1", "click CLASSIC", "wait 1");
+			Assert.Equal("_Sandbox", UnityEngine.Engine.SceneName);
 			return run;
 		}
 
