@@ -132,7 +132,7 @@ namespace Player.Scenes
 				case "flame":
 				{
 					var go = B.Obj("flame", null, null, null, ProjectileLayer);
-					Emitter(go, 5, 1, true, enemies);
+					Emitter(go, 6, 1, true, enemies);	// reaches 6, the Flame Thrower's range
 					var anim = B.Add<ParticleAnimator>(go);
 					B.Add<FlameLogic>(go, f => { f.myParticles = anim; f.myAudio = B.Clip("flame"); });
 					return B.Prefab(go).transform;
@@ -140,7 +140,7 @@ namespace Player.Scenes
 				case "freeze":
 				{
 					var go = B.Obj("freeze", null, null, null, ProjectileLayer);
-					Burst(go, 4, 0.3f, enemies);
+					Burst(go, 10, 0.7f, enemies);	// reaches 7, the Freezer's range
 					B.Add<FreezeLogic>(go, f => f.myAudio = B.Clip("freeze"));
 					return B.Prefab(go).transform;
 				}
@@ -179,7 +179,7 @@ namespace Player.Scenes
 		public static Transform Tower(int n)
 		{
 			var k = TowerKinds[n];
-			bool support = k.damage == 0;
+			bool support = n == 7 || n > 8;	// Health, Anti Freeze, Booster and Nuclear Energy work on towers
 			var go = B.Obj(k.prefab, null, null, "tower", TowerLayer);
 			B.Look(go, k.prefab);
 			B.Add<MeshFilter>(go);
@@ -187,7 +187,7 @@ namespace Player.Scenes
 			B.Add<AudioSource>(go, a => { a.playOnAwake = false; a.clip = B.Clip(k.prefab + "_launch"); });
 			var turret = Part("turret", go.transform, new Vector3(0, 1, 0));
 			B.Add<MeshFilter>(turret);
-			var shoot = B.Obj("shootFrom", turret.transform, new Vector3(0, 0.2f, 1), null, TowerLayer);
+			var shoot = B.Obj("shootFrom", turret.transform, new Vector3(0, -0.3f, 1), null, TowerLayer);	// at 0.7, where flames and frost reach the enemies
 			var light = B.Add<Light>(shoot);
 			var radius = Part("radius", go.transform);
 			var selection = Part("selection", go.transform);
@@ -213,7 +213,7 @@ namespace Player.Scenes
 				t.myFrozenMaterial = B.Mat("frozen"); t.myShieldedMaterial = B.Mat("shielded");
 				t.rateCosts = costs; t.rateInc = k.rate / 10;
 				t.radiusCosts = n == 8 ? new int[0] : costs; t.radiusInc = 2;
-				t.damageCosts = support ? new int[0] : costs; t.damageInc = (int)Math.Max(1, k.damage / 5);
+				t.damageCosts = k.damage == 0 ? new int[0] : costs; t.damageInc = (int)Math.Max(1, k.damage / 5);
 				t.targetMask = support ? Mask(TowerLayer) : Mask(EnemyLayer);
 				t.missileTargetMask = Mask(EnemyLayer, BomberLayer);
 				if (n == 8) t.myFighter = Fighter();
@@ -267,6 +267,7 @@ namespace Player.Scenes
 			else if (k.turret)
 			{
 				var s = Shot(k.name == "Enemy Mortar" ? "mortarShell" : "enemyShell", "eprojectile");
+				if (k.name != "Enemy Mortar") s.rigidbody.mass = 0.25f;	// its push of 2 sends it at 8
 				B.Add<ProjectileLogicEnemy>(s, p => { p.myDamage = 5; p.myLifeSpan = 3; p.myExplosion = k.name == "Enemy Mortar" ? FreezeBlast() : explosion; });
 				e.myProjectile = B.Prefab(s).transform;
 			}
