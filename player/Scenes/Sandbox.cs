@@ -29,7 +29,9 @@ namespace Player.Scenes
 			B.Obj("_ScorchElements");
 			foreach (var corner in new[] { new Vector3(-45, 8, 35), new Vector3(45, 8, 35), new Vector3(45, 8, -35), new Vector3(-45, 8, -35) })
 				B.Obj("fighterLaunch", null, corner, "fighterLaunch");
-			B.Add<shadowController>(B.Obj("Sun", null, new Vector3(0, 50, 0))).gameObject.AddComponent<Light>();
+			var sun = B.Obj("Sun", null, new Vector3(0, 50, 0));
+			B.Add<Light>(sun);
+			B.Add<shadowController>(sun);
 
 			var towers = Units.Towers();
 			var game = B.Add<GameLogic>(logic, g =>
