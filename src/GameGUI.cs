@@ -656,10 +656,9 @@ public class GameGUI : MonoBehaviour
 								playSound("click");
 								PlayerPrefs.SetString("uname", GameManager.uname);
 								canSave = true;
-								GameLogic.StartCoroutine(GameLogic.saveScore());
-
 								// make sure it wont start trying to save score again
 								GameLogic.gameScore = 5;
+								GameLogic.StartCoroutine(GameLogic.saveScore());
 							}
 							GUI.enabled = true;
 						}
