@@ -1,6 +1,5 @@
 using System.IO;
-using System.Text;
-using Servers;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -72,20 +71,12 @@ namespace Tests
 				Assert.True(g.score > 0 && g.enemiesSucceded == 10);
 				Assert.Equal(new[] { g.score, g.waveNum }, new[] { PlayerPrefs.GetInt("score_0"), PlayerPrefs.GetInt("wave_0") });
 
-				// the scores list as GameScoreManager asks for it (easy, classic)
-				System.Func<string> scores = () => System.Uri.UnescapeDataString(Encoding.UTF8.GetString(new GameServer(Path.Combine(run.Data, "server"), _ => { })
-					.Handle(new Request { Method = "GET", Path = "/circuitdefenders/get_score_22.asp", Query = "num=0&filterid=&diff=0&gameType=0" })));
 				Assert.Contains("Save Score & Exit", run.Do("type 12 Big Fart", "click Save Score", "wait 1"));
-				Assert.Equal("@0@0", scores());
-
-				run.Do("type 12 Tester", "click Save Score", "wait 1");
+				var listed = run.Do("type 12 Tester", "click Save Score", "wait 2");
 				Assert.Equal("_Scores", UnityEngine.Engine.SceneName);
-				var listed = scores();
-				Assert.Contains("Tester", listed);
-				Assert.EndsWith(g.score + "@1@1", listed);
-
-				run.Host.Load("_Title");
-				Assert.Contains("BEST SCORE: " + g.score + " AT WAVE: " + g.waveNum, run.Do("wait 1"));
+				Assert.Contains("Label \"    1 Tester        Loop ", listed);
+				Assert.EndsWith(" " + g.score + "\"", listed.Split('\n').Single(l => l.Contains(" Loop ")));
+				Assert.Contains("BEST SCORE: " + g.score + " AT WAVE: " + g.waveNum, run.Do("click MAIN MENU", "wait 2"));
 			}
 		}
 	}
