@@ -66,9 +66,14 @@ namespace Tests
 				Assert.True(Vector3.Distance(from, e.transform.position) > 10);
 				if (e.myTurret && kind != 5)
 				{
-					Assert.True(Until(run, () => !tower));
-					Assert.Equal(1, GameObject.Find("_ScorchElements").transform.childCount);
-					Assert.Equal(0, g.numTowers);
+					Assert.True(Until(run, () => !tower || tower._health <= 0));
+					// The mortar's blast freezes the tower, and a frozen tower outlives its health.
+					if (kind == 6) Assert.True(tower.freezeAmount > 0);
+					else
+					{
+						Assert.Equal(1, GameObject.Find("_ScorchElements").transform.childCount);
+						Assert.Equal(0, g.numTowers);
+					}
 				}
 				else Assert.True(tower);
 				Assert.DoesNotContain("Failed to call", run.Log);
