@@ -100,6 +100,8 @@ namespace UnityEngine
 	{
 		public bool enabled = true;
 		public bool castShadows = true, receiveShadows = true;
+		[NonSerialized] internal bool visible;	// on the main camera's screen (Engine.Visibility)
+		public bool isVisible { get { return visible; } }
 		public Material[] materials = new Material[0];
 		public Material material
 		{

@@ -343,6 +343,27 @@ namespace UnityEngine
 
 		internal static void RequestLoad(string name) { pendingScene = name; }
 
+		/// <summary>A renderer whose bounds come onto the main camera's screen gets OnBecameVisible; one that leaves it, OnBecameInvisible.</summary>
+		static void Visibility()
+		{
+			var cam = Camera.main;
+			if (!cam) return;
+			foreach (var r in LiveComponents<Renderer>().ToArray())
+			{
+				Bounds b = r.bounds;
+				float x0 = float.MaxValue, y0 = float.MaxValue, x1 = float.MinValue, y1 = float.MinValue;
+				for (int i = 0; i < 8; i++)
+				{
+					var p = cam.WorldToScreenPoint(new Vector3((i & 1) == 0 ? b.min.x : b.max.x, (i & 2) == 0 ? b.min.y : b.max.y, (i & 4) == 0 ? b.min.z : b.max.z));
+					x0 = Math.Min(x0, p.x); y0 = Math.Min(y0, p.y); x1 = Math.Max(x1, p.x); y1 = Math.Max(y1, p.y);
+				}
+				bool seen = r.enabled && x1 >= 0 && y1 >= 0 && x0 <= Screen.width && y0 <= Screen.height;
+				if (seen == r.visible) continue;
+				r.visible = seen;
+				r.gameObject.SendMessage(seen ? "OnBecameVisible" : "OnBecameInvisible", null, SendMessageOptions.DontRequireReceiver);
+			}
+		}
+
 		public static void Frame()
 		{
 			FrameCount++;
@@ -369,6 +390,7 @@ namespace UnityEngine
 			}
 			RunCoroutines(false);
 			foreach (var mb in Behaviours().ToArray()) if (mb && mb.started) Call(mb, "LateUpdate", null, false);
+			Visibility();
 			GuiHost.BeginFrame();
 			foreach (var mb in Behaviours().ToArray())
 				if (mb) { GUI.enabled = true; GUI.color = Color.white; Call(mb, "OnGUI", null, false); }
