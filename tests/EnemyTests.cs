@@ -91,10 +91,12 @@ namespace Tests
 			}
 		}
 
-		[Fact]
-		public void RadarsLaunchBombersThatDropLightningSpikesWhichStrikeTowers()
+		[Theory]
+		[InlineData(0)]
+		[InlineData(2)]
+		public void RadarsLaunchBombersThatDropLightningSpikesWhichStrikeTowers(int difficulty)
 		{
-			using (var run = Play("CLASSIC"))
+			using (var run = Play("CLASSIC", difficulty))
 			{
 				var g = GameLogic.instance;
 				Only(5);
@@ -112,7 +114,7 @@ namespace Tests
 				bomber.ApplyDamage(100000, null);
 				Assert.Equal(money + bomber.myValue, g.money);
 				Assert.Equal(10, bomber.myValue);
-				Assert.Equal(points + 1000, g.score);
+				Assert.Equal(points + (difficulty == 2 ? 4000 : 1000), g.score);
 			}
 		}
 

@@ -289,7 +289,9 @@ namespace Player.Scenes
 		public static Transform Spike()
 		{
 			var go = Unit("Enemy Lightning Spike", 9, 30, false, true);
-			go.GetComponent<EnemyLogic>().myProjectile = Beam<LightningLogicEnemy>("enemyLightning", (l, lr) => { l.lr = lr; l.myRadius = 8; l.myLifeSpan = 0.5f; }).transform;
+			var e = go.GetComponent<EnemyLogic>();
+			e.myProjectile = Beam<LightningLogicEnemy>("enemyLightning", (l, lr) => { l.lr = lr; l.myRadius = 8; l.myLifeSpan = 0.5f; }).transform;
+			e.myShootFrom.localPosition = new Vector3(0, 1, 0);	// its tip: on crazy the arc needs a clear line to the tower
 			return B.Prefab(go).transform;
 		}
 
