@@ -1,6 +1,6 @@
 // _Sandbox: playing a level. _GameLogic (GameLogic, GameElementManager, the sprite manager, voice-overs),
 // _GameGUI, the selector with its markers, the main camera, the board, the parents the scripts find by
-// name, the pov camera, the fighters' launch points, and the prefabs GameLogic builds the level from.
+// name, the pov camera, the fighters' launch points, the power-up carriers, and the prefabs GameLogic builds the level from.
 using UnityEngine;
 
 namespace Player.Scenes
@@ -46,6 +46,10 @@ namespace Player.Scenes
 				g.nextWaveTime = 5; g.nextEnemyTime = 2;
 			});
 			B.Add<GameElementManager>(logic, m => { m.GameLogic = game; m.SM = sm; m.lookat_target = lookat.transform; });
+
+			var carriers = B.Obj("_PowerUps");
+			B.Add<AudioSource>(carriers, a => { a.playOnAwake = false; a.clip = B.Clip("powerupLoop", 2); });
+			B.Add<powerUpManager>(carriers, p => { p.GameLogic = game; p.powerUps = Units.PowerUps(); p.powerupSpinner = B.Obj("powerupSpinner").transform; });
 
 			var mover = B.Add<CameraMover>(camera.gameObject, c =>
 			{

@@ -119,7 +119,8 @@ namespace Player.Scenes
 				case "shell":
 				{
 					var go = Shot("shell", "tprojectile");
-					B.Add<ProjectileLogic>(go, p => { p.mySpeed = 20; p.myLifeSpan = 1.5f; p.myExplosion = explosion; });
+					go.GetComponent<SphereCollider>().radius = 0.5f;
+					B.Add<ProjectileLogic>(go, p => { p.mySpeed = 40; p.myLifeSpan = 1.5f; p.myExplosion = explosion; });
 					return B.Prefab(go).transform;
 				}
 				case "missile":
@@ -132,7 +133,7 @@ namespace Player.Scenes
 				case "flame":
 				{
 					var go = B.Obj("flame", null, null, null, ProjectileLayer);
-					Emitter(go, 5, 1, true, enemies);
+					Emitter(go, 8, 1, true, enemies);
 					var anim = B.Add<ParticleAnimator>(go);
 					B.Add<FlameLogic>(go, f => { f.myParticles = anim; f.myAudio = B.Clip("flame"); });
 					return B.Prefab(go).transform;
@@ -140,7 +141,7 @@ namespace Player.Scenes
 				case "freeze":
 				{
 					var go = B.Obj("freeze", null, null, null, ProjectileLayer);
-					Burst(go, 4, 0.3f, enemies);
+					Burst(go, 20, 0.4f, enemies);
 					B.Add<FreezeLogic>(go, f => f.myAudio = B.Clip("freeze"));
 					return B.Prefab(go).transform;
 				}
@@ -179,13 +180,13 @@ namespace Player.Scenes
 		public static Transform Tower(int n)
 		{
 			var k = TowerKinds[n];
-			bool support = k.damage == 0;
+			bool support = k.damage == 0 && n != 5;
 			var go = B.Obj(k.prefab, null, null, "tower", TowerLayer);
 			B.Look(go, k.prefab);
 			B.Add<MeshFilter>(go);
 			B.Box(go, new Vector3(2, 2, 2));
 			B.Add<AudioSource>(go, a => { a.playOnAwake = false; a.clip = B.Clip(k.prefab + "_launch"); });
-			var turret = Part("turret", go.transform, new Vector3(0, 1, 0));
+			var turret = Part("turret", go.transform, new Vector3(0, 0.5f, 0));
 			B.Add<MeshFilter>(turret);
 			var shoot = B.Obj("shootFrom", turret.transform, new Vector3(0, 0.2f, 1), null, TowerLayer);
 			var light = B.Add<Light>(shoot);
@@ -213,7 +214,7 @@ namespace Player.Scenes
 				t.myFrozenMaterial = B.Mat("frozen"); t.myShieldedMaterial = B.Mat("shielded");
 				t.rateCosts = costs; t.rateInc = k.rate / 10;
 				t.radiusCosts = n == 8 ? new int[0] : costs; t.radiusInc = 2;
-				t.damageCosts = support ? new int[0] : costs; t.damageInc = (int)Math.Max(1, k.damage / 5);
+				t.damageCosts = k.damage == 0 ? new int[0] : costs; t.damageInc = (int)Math.Max(1, k.damage / 5);
 				t.targetMask = support ? Mask(TowerLayer) : Mask(EnemyLayer);
 				t.missileTargetMask = Mask(EnemyLayer, BomberLayer);
 				if (n == 8) t.myFighter = Fighter();
@@ -310,6 +311,25 @@ namespace Player.Scenes
 				b.myShootAudio = B.Clip("bomb"); b.myHealth = 100; b.myMoney = Money(); b.myHealthBar = bar; b.myFireEmitter = fire;
 			});
 			return B.Prefab(go).transform;
+		}
+
+		/// <summary>The power-up carriers (GameLogic.powerUPlistnames' order): a small box tagged powerup that
+		/// flies over the board, with the burst it leaves when shot down and its explosion.</summary>
+		public static Transform[] PowerUps()
+		{
+			var all = new Transform[6];
+			var names = new[] { "pFreeze", "pKill", "pMegaUpgrade", "pMoney", "pShield", "pHealth" };
+			for (int i = 0; i < all.Length; i++)
+			{
+				var go = Part(names[i], null);
+				go.tag = "powerup";
+				go.layer = PowerupLayer;
+				B.Box(go, new Vector3(1, 0.4f, 1));
+				Body(go, true);
+				B.Add<powerUps>(go, p => { p.myParticles = Effect(names[i] + "Particles"); p.myExplosion = Effect("explosion"); });
+				all[i] = B.Prefab(go).transform;
+			}
+			return all;
 		}
 
 		/// <summary>A wave's spawner: follower markers walk the lanes and the enemies chase them.</summary>
