@@ -83,6 +83,126 @@ namespace Tests
 			}
 		}
 
+		/// <summary>Points at a world spot so that the selector (which sits off the pointer) lands on it.</summary>
+		static void Aim(Run run, Vector3 at)
+		{
+			run.Do("point " + at.x + " " + at.z);
+			var d = GameObject.Find("ObjectSelector").transform.position - at;
+			run.Do("point " + (at.x - d.x) + " " + (at.z - d.z));
+		}
+
+		[Theory]
+		[InlineData(0)] [InlineData(1)]
+		public void TheTowerWindowUpgradesHealsRetargetsAndSells(int difficulty)
+		{
+			using (var run = Play(difficulty))
+			{
+				int at = 0;
+				var game = GameLogic.instance;
+				var t = Carousel(run, ref at, 0, -20, -16);
+				var p = t.transform.position;
+				var window = run.Do("click towerImages128", "point " + p.x + " " + p.z, "press", "lift", "wait 0.5");
+				Assert.Equal(t.transform, game.mySelectedItem);
+				Assert.Contains("Value $10", window);
+				run.Do("click $10", "key 3", "key 4");
+				Assert.Equal(10000 - 10 - 30, game.money);
+				if (difficulty > 0)	// timed: each takes a second
+				{
+					Assert.Contains("\"1 sec\"", run.Do("screen"));
+					Assert.Equal(5f, t._damage);
+					run.Do("wait 1.1");
+				}
+				Assert.Equal(6f, t._damage);
+				Assert.Equal(0.45f, t._rate, 3);
+				Assert.Equal(10f, t._radius);
+				Assert.Equal(40, t._value);
+
+				Assert.True(Until(run, 15, () => game.waveNum > 0));
+				t.ApplyDamage(50);
+				run.Do("wait 0.1", "key 1");
+				Assert.Equal(100, t._health);
+				Assert.Equal(10000 - 40 - 5 * game.waveNum, game.money);
+
+				EnemyLogic enemy = null;
+				Assert.True(Until(run, 15, () => (enemy = Enemies().FirstOrDefault(e => Vector3.Distance(e.transform.position, p) < 7)) != null));
+				run.Do("key t");
+				Assert.True(game.retargeting);
+				Aim(run, enemy.transform.position);
+				run.Do("press", "lift");
+				Assert.False(game.retargeting);
+				Assert.Equal(enemy.transform, t._myTarget);
+
+				run.Do("click icon_minus", "wait 1");
+				Assert.True(GameManager.tower_property_min);
+				Assert.Contains("icon_plus", run.Do("click icon_plus"));
+				Assert.False(GameManager.tower_property_min);
+
+				int money = game.money, value = t._value;
+				Assert.Contains("\"Sure?\"", run.Do("key s"));
+				run.Do("key s", "wait 0.1");
+				Assert.Equal(money + value / 5, game.money);
+				Assert.False(t);
+				Assert.Empty(GameObject.FindGameObjectsWithTag("tower"));
+
+				Assert.True(Until(run, 10, () => (enemy = Enemies().FirstOrDefault(e => Mathf.Abs(e.transform.position.x) < 25)) != null));
+				p = enemy.transform.position;
+				window = run.Do("point " + p.x + " " + p.z, "press", "lift", "wait 0.1");
+				Assert.Contains("\"" + enemy.myHealth + " hp \"", window);
+				Assert.Contains(enemy._desc, window);
+			}
+		}
+
+		[Fact]
+		public void ACarrierShotDownGivesAPowerUpAndEachIsUsedFromTheTopPanel()
+		{
+			using (var run = Play())
+			{
+				var game = GameLogic.instance;
+				int at = 0;
+				Carousel(run, ref at, 0, 20, -16);	// a carrier's Start reads the towers placed so far
+				game.waveNum = 6;
+				run.Do("key w");	// wave 7 sends a carrier
+				powerUps c = null;
+				Assert.True(Until(run, 1, () => (c = (powerUps)UnityEngine.Object.FindObjectOfType(typeof(powerUps))) != null));
+				run.Do("wait 0.1");
+				Assert.True(Until(run, 60, () => c.transform.position.x > -25 && c.transform.position.z > 20));
+				string name = c.name;
+				int had = Convert.ToInt32(game.powerUPlist[name]);
+				var cp = c.transform.position;
+				var laser = Carousel(run, ref at, 4, cp.x + 8, cp.z - 6);	// under its path over the top of the board
+				var p = laser.transform.position;
+				run.Do("click towerImages128", "point " + p.x + " " + p.z, "press", "lift", "key t");
+				Aim(run, c.transform.position);
+				run.Do("press", "lift");
+				Assert.Equal(c.transform, laser._myTarget);
+				Assert.True(Until(run, 3, () => !c));
+				Assert.Equal(had + 1, Convert.ToInt32(game.powerUPlist[name]));
+
+				var before = Enemies();
+				Assert.NotEmpty(before);
+				run.Do("click use pFreeze", "wait 0.1");
+				var e = before[0].transform.position;
+				run.Do("wait 1");
+				Assert.True(game.enemyFreeze);
+				Assert.Equal(e, before[0].transform.position);
+				run.Do("click go to next power-up", "click use pKill", "wait 0.5");
+				Assert.All(before, x => Assert.False(x));
+				run.Do("click go to next power-up", "click use pMegaUpgrade");
+				Assert.Equal(1, laser.damagePointer);
+				int money = game.money;
+				run.Do("click go to next power-up", "click use pMoney");
+				Assert.InRange(game.money - money, 10 * 7, 50 * 7);
+				laser.ApplyDamage(60);
+				run.Do("click go to next power-up", "click use pShield", "wait 0.1");
+				laser.ApplyDamage(20);
+				Assert.Equal(40, laser._health);
+				run.Do("click go to next power-up", "click use pHealth");
+				Assert.Equal(100, laser._health);
+				Assert.True(game.powerUPlistnames.All(n => Convert.ToInt32(game.powerUPlist[n]) == (n == name ? 1 : 0)));
+				Assert.DoesNotContain("exception", run.Log);
+			}
+		}
+
 		[Fact]
 		public void MissilesGoForABomber()
 		{
