@@ -53,6 +53,8 @@ namespace Player
 			foreach (var type in typeof(GameManager).Assembly.GetTypes())
 			{
 				if (type.ContainsGenericParameters) continue;
+				foreach (var f in type.GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+					if (!f.IsLiteral && !f.IsInitOnly) f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
 				var init = type.TypeInitializer;
 				if (init == null) continue;
 				// Reflection will not run a type initializer twice; a call from emitted code does.

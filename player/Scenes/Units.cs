@@ -133,7 +133,7 @@ namespace Player.Scenes
 				case "flame":
 				{
 					var go = B.Obj("flame", null, null, null, ProjectileLayer);
-					Emitter(go, 8, 1, true, enemies);
+					Emitter(go, 6, 1, true, enemies);	// reaches 6, the Flame Thrower's range
 					var anim = B.Add<ParticleAnimator>(go);
 					B.Add<FlameLogic>(go, f => { f.myParticles = anim; f.myAudio = B.Clip("flame"); });
 					return B.Prefab(go).transform;
@@ -141,7 +141,7 @@ namespace Player.Scenes
 				case "freeze":
 				{
 					var go = B.Obj("freeze", null, null, null, ProjectileLayer);
-					Burst(go, 20, 0.4f, enemies);
+					Burst(go, 10, 0.7f, enemies);	// reaches 7, the Freezer's range
 					B.Add<FreezeLogic>(go, f => f.myAudio = B.Clip("freeze"));
 					return B.Prefab(go).transform;
 				}
@@ -180,15 +180,15 @@ namespace Player.Scenes
 		public static Transform Tower(int n)
 		{
 			var k = TowerKinds[n];
-			bool support = k.damage == 0 && n != 5;
+			bool support = n == 7 || n > 8;	// Health, Anti Freeze, Booster and Nuclear Energy work on towers
 			var go = B.Obj(k.prefab, null, null, "tower", TowerLayer);
 			B.Look(go, k.prefab);
 			B.Add<MeshFilter>(go);
 			B.Box(go, new Vector3(2, 2, 2));
 			B.Add<AudioSource>(go, a => { a.playOnAwake = false; a.clip = B.Clip(k.prefab + "_launch"); });
-			var turret = Part("turret", go.transform, new Vector3(0, 0.5f, 0));
+			var turret = Part("turret", go.transform, new Vector3(0, 1, 0));
 			B.Add<MeshFilter>(turret);
-			var shoot = B.Obj("shootFrom", turret.transform, new Vector3(0, 0.2f, 1), null, TowerLayer);
+			var shoot = B.Obj("shootFrom", turret.transform, new Vector3(0, -0.3f, 1), null, TowerLayer);	// at 0.7, where flames and frost reach the enemies
 			var light = B.Add<Light>(shoot);
 			var radius = Part("radius", go.transform);
 			var selection = Part("selection", go.transform);
@@ -268,6 +268,7 @@ namespace Player.Scenes
 			else if (k.turret)
 			{
 				var s = Shot(k.name == "Enemy Mortar" ? "mortarShell" : "enemyShell", "eprojectile");
+				if (k.name != "Enemy Mortar") s.rigidbody.mass = 0.25f;	// its push of 2 sends it at 8
 				B.Add<ProjectileLogicEnemy>(s, p => { p.myDamage = 5; p.myLifeSpan = 3; p.myExplosion = k.name == "Enemy Mortar" ? FreezeBlast() : explosion; });
 				e.myProjectile = B.Prefab(s).transform;
 			}
