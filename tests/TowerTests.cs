@@ -70,9 +70,15 @@ namespace Tests
 						Assert.Equal(0, GameLogic.instance.enemiesDestroyed);
 						break;
 					case 6:	// lightning arcs at several enemies at once, never more than five
-						Until(run, 25, () => { bolts = Math.Max(bolts, UnityEngine.Object.FindObjectsOfType(typeof(LightningLogic)).Length); return false; });
-						Assert.InRange(bolts, 2, 5);
+						Func<int> arcs = () => UnityEngine.Object.FindObjectsOfType(typeof(LightningLogic)).Length;
+						Assert.True(Until(run, 25, () => arcs() > 1));
 						Assert.True(tower._kills > 0);
+						tower._rate = 1000;	// held while more than five enemies come, then the whole board in range
+						run.Do("key w");
+						Assert.True(Until(run, 30, () => Enemies().Length > 5));
+						tower._rate = 2; tower._radius = 80;
+						Until(run, 1, () => { bolts = Math.Max(bolts, arcs()); return false; });
+						Assert.InRange(bolts, 4, 5);	// a target that died since the last shot is dropped, not replaced
 						break;
 					default:	// Gunner, Artillery shells, missiles and the laser beam kill
 						Assert.True(Until(run, 25, () => tower._kills > 0));
