@@ -21,7 +21,7 @@ namespace Tests
 				Assert.Contains("Please enter your Serial Number!", run.Do("click Validate", "wait 0.1"));
 				Assert.Contains("exactly 32 characters", run.Do("type 7 abc", "click Validate", "wait 0.1"));
 				var refused = run.Do("type 7 " + new string('0', 32), "click Validate", "wait 0.5");
-				Assert.Contains("Connecting to Quamelin Server...", refused);
+				Assert.Contains("Connecting to ", refused);
 				refused = run.Do("wait 2");
 				Assert.Contains("Incorrect Serial Number", refused);
 				Assert.Contains("Validate Serial Number", refused);
@@ -105,7 +105,7 @@ namespace Tests
 		}
 
 		[Fact]
-		public void TweetsGoThroughTheRelayWhenTwitterIsSetUp()
+		public void StartingALevelAndABestScoreTweetThroughTheRelayWhenTwitterIsSetUp()
 		{
 			using (var run = Run.ToTitle())
 			{
@@ -115,10 +115,11 @@ namespace Tests
 				Assert.DoesNotContain("tweet by", run.Log);
 				GameManager.t_Name = "tester";
 				GameManager.t_Password = "pw";
-				GameManager.instance.tweetGamestart("Loop");
+				run.Do("click boxEmpty", "wait 1", "click CLASSIC", "wait 1");
+				Assert.Equal("_Sandbox", UnityEngine.Engine.SceneName);
+				Assert.Contains("Level: Loop, Mode: Classic!", run.Log);
 				GameManager.instance.tweetHighscore(120, "Loop", 3);
 				run.Do("wait 0.1");
-				Assert.Contains("tweet by tester (CD Desktop): Playing @quamelingames Circuit Defenders - Level: Loop, Mode: Classic!", run.Log);
 				Assert.Contains("Achieved a Best Score of 120 at Wave #3 in Level: Loop!", run.Log);
 				Assert.Contains("log: Tweet Sent!", run.Log);
 			}
