@@ -116,7 +116,9 @@ namespace Tests
 				{
 					Assert.Contains("\"1 sec\"", run.Do("screen"));
 					Assert.Equal(5f, t._damage);
+					Assert.Equal("upgrade1", t.GetComponent<Tower_Upgrade>().myMeshFilter.mesh.name);
 					run.Do("wait 1.1");
+					Assert.Null(t.GetComponent<Tower_Upgrade>().myMeshFilter.mesh);
 				}
 				Assert.Equal(6f, t._damage);
 				Assert.Equal(0.45f, t._rate, 3);
@@ -125,9 +127,11 @@ namespace Tests
 
 				Assert.True(Until(run, 15, () => game.waveNum > 0));
 				t.ApplyDamage(50);
-				run.Do("wait 0.1", "key 1");
+				run.Do("wait 0.1");
+				int money = game.money;
+				run.Do("key 1");
 				Assert.Equal(100, t._health);
-				Assert.Equal(10000 - 40 - 5 * game.waveNum, game.money);
+				Assert.Equal(money - 5 * game.waveNum, game.money);	// $1 a missing 10 hp a wave
 
 				EnemyLogic enemy = null;
 				Assert.True(Until(run, 15, () => (enemy = Enemies().FirstOrDefault(e => Vector3.Distance(e.transform.position, p) < 7)) != null));
@@ -143,7 +147,8 @@ namespace Tests
 				Assert.Contains("icon_plus", run.Do("click icon_plus"));
 				Assert.False(GameManager.tower_property_min);
 
-				int money = game.money, value = t._value;
+				int value = t._value;
+				money = game.money;
 				Assert.Contains("\"Sure?\"", run.Do("key s"));
 				run.Do("key s", "wait 0.1");
 				Assert.Equal(money + value / 5, game.money);

@@ -119,7 +119,7 @@ namespace Player.Scenes
 				case "shell":
 				{
 					var go = Shot("shell", "tprojectile");
-					go.GetComponent<SphereCollider>().radius = 0.5f;
+					go.GetComponent<SphereCollider>().radius = 0.5f;	// fast and wide enough to meet an enemy that moved on since the shot
 					B.Add<ProjectileLogic>(go, p => { p.mySpeed = 40; p.myLifeSpan = 1.5f; p.myExplosion = explosion; });
 					return B.Prefab(go).transform;
 				}
