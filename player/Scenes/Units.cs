@@ -119,7 +119,8 @@ namespace Player.Scenes
 				case "shell":
 				{
 					var go = Shot("shell", "tprojectile");
-					B.Add<ProjectileLogic>(go, p => { p.mySpeed = 20; p.myLifeSpan = 1.5f; p.myExplosion = explosion; });
+					go.GetComponent<SphereCollider>().radius = 0.5f;	// fast and wide enough to meet an enemy that moved on since the shot
+					B.Add<ProjectileLogic>(go, p => { p.mySpeed = 40; p.myLifeSpan = 1.5f; p.myExplosion = explosion; });
 					return B.Prefab(go).transform;
 				}
 				case "missile":
@@ -313,6 +314,25 @@ namespace Player.Scenes
 				b.myShootAudio = B.Clip("bomb"); b.myHealth = 100; b.myMoney = Money(); b.myHealthBar = bar; b.myFireEmitter = fire;
 			});
 			return B.Prefab(go).transform;
+		}
+
+		/// <summary>The power-up carriers (GameLogic.powerUPlistnames' order): a small box tagged powerup that
+		/// flies over the board, with the burst it leaves when shot down and its explosion.</summary>
+		public static Transform[] PowerUps()
+		{
+			var all = new Transform[6];
+			var names = new[] { "pFreeze", "pKill", "pMegaUpgrade", "pMoney", "pShield", "pHealth" };
+			for (int i = 0; i < all.Length; i++)
+			{
+				var go = Part(names[i], null);
+				go.tag = "powerup";
+				go.layer = PowerupLayer;
+				B.Box(go, new Vector3(1, 0.4f, 1));
+				Body(go, true);
+				B.Add<powerUps>(go, p => { p.myParticles = Effect(names[i] + "Particles"); p.myExplosion = Effect("explosion"); });
+				all[i] = B.Prefab(go).transform;
+			}
+			return all;
 		}
 
 		/// <summary>A wave's spawner: follower markers walk the lanes and the enemies chase them.</summary>
