@@ -27,9 +27,11 @@ namespace Player.Scenes
 			B.Add<pov_camera>(pov);
 			B.Obj("_EnemySaveList");
 			B.Obj("_ScorchElements");
-			B.Box(B.Obj("Backdrop", null, new Vector3(0, -5, 0)), new Vector3(300, 1, 300));	// off the board: a bomber arms over it
-			foreach (var corner in new[] { new Vector3(-55, 8, 45), new Vector3(55, 8, 45), new Vector3(55, 8, -45), new Vector3(-55, 8, -45) })
+			foreach (var corner in new[] { new Vector3(-45, 8, 35), new Vector3(45, 8, 35), new Vector3(45, 8, -35), new Vector3(-45, 8, -35) })
+			{
 				B.Obj("fighterLaunch", null, corner, "fighterLaunch");
+				B.Box(B.Obj("launchPad", null, new Vector3(corner.x, 0.5f, corner.z)), new Vector3(4, 1, 4));	// not the board: a bomber arms over it
+			}
 			var sun = B.Obj("Sun", null, new Vector3(0, 50, 0));
 			B.Add<Light>(sun);
 			B.Add<shadowController>(sun);
