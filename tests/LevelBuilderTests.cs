@@ -73,6 +73,13 @@ namespace Tests
 				Assert.Contains("TextField \"My Level\"", run.Do("click Edit This Level", "wait 1"));
 				Assert.Equal(4, Logic.wayPoints.Count);
 				Assert.Equal(45, ((mapItem)Logic.mapElements[0]).mRotation);
+
+				run.Do("click Back to Menu", "wait 0.1", "click Share This Level", "wait 1");
+				Assert.Contains("MY LEVEL", run.Do("click User Level Gallery", "wait 2"));
+				run.Do("click MAIN MENU", "wait 1", "click boxEmpty", "wait 1", "click CLASSIC", "wait 1");
+				Assert.Equal("_Sandbox", UnityEngine.Engine.SceneName);
+				Assert.Equal("My Level", ((LevelDetails)GameManager.s3Levels[GameManager.levelToPlay]).lName);
+				Assert.Equal(4, GameLogic.instance.wayPoints.Count);
 			}
 		}
 
