@@ -16,7 +16,9 @@ namespace Tests
 				var splash = run.Do("wait 1");
 				Assert.Contains("Waiting", splash);
 				Assert.Contains("Play Demo", run.Do("wait 5"));
-				run.Do("click Play Demo", "wait 2");
+				Assert.Contains("LOADING LOCAL LEVELS", run.Do("click Play Demo", "wait 0.06"));
+				run.Do("wait 2");
+				Assert.Equal("_Title", UnityEngine.Engine.SceneName);
 				Assert.True(GameManager.Demo);
 				Assert.Equal(3, GameManager.s3Levels.Count);
 				var first = (LevelDetails)GameManager.s3Levels[0];
@@ -24,6 +26,20 @@ namespace Tests
 				Assert.Equal("S3", first.lSerial);
 				Assert.Equal("-30,-20|30,-20|30,20|-30,20|", first.lWaypoints);
 				Assert.Equal("0,0,0,Chip|-10,10,90,Capacitor|15,-5,45,Resistor", first.lMapElements);
+			}
+		}
+
+		[Fact]
+		public void ABootWithNoLevelShowsTheErrorAndStays()
+		{
+			using (var run = new Run("_Setup"))
+			{
+				for (int i = 0; i < 3; i++) UnityEngine.Object.Destroy(GameObject.Find("Level" + i));
+				WWW.ClearHosts();	// the customer check can't refuse: its error shows
+				var screen = run.Do("wait 6", "click Play Demo", "wait 3");
+				Assert.Contains("log: No Levels Loaded!", run.Log);
+				Assert.Contains("Error Loading Levels", screen);
+				Assert.Equal("_Setup", UnityEngine.Engine.SceneName);
 			}
 		}
 

@@ -17,6 +17,7 @@ namespace Player.Scenes
 			B.Add<GameManager>(gm, m =>
 			{
 				m.mySkin = B.Skin("mySkin");
+				m.customerok = true;
 				m.demo_startup = B.Tex("demo_startup");
 				m.whiteloaderbar = B.Tex("whiteloaderbar");
 				m.menuMAPrt = new RenderTexture { name = "menuMAPrt" };
