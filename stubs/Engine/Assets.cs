@@ -10,7 +10,6 @@ using System.Text;
 namespace UnityEngine
 {
 	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5 }
-	public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
 
 	public class Texture : Object
 	{
@@ -27,15 +26,9 @@ namespace UnityEngine
 		public Texture2D(string name) : base(name) { }
 		Color[] Pixels { get { return pixels ?? (pixels = new Color[width * height]); } }
 		public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < width && y < height) Pixels[y * width + x] = c; }
-		public Color GetPixel(int x, int y)
-		{
-			x = Mathf.Clamp(x, 0, width - 1); y = Mathf.Clamp(y, 0, height - 1);
-			return Pixels[y * width + x];
-		}
 		public Color[] GetPixels() { return (Color[])Pixels.Clone(); }
 		public void SetPixels(Color[] colors) { pixels = (Color[])colors.Clone(); }
 		public void Apply() { }
-		public bool Resize(int w, int h) { width = w; height = h; pixels = null; return true; }
 		/// <summary>Nothing is rendered: the screen read is blank (black).</summary>
 		public void ReadPixels(Rect source, int destX, int destY)
 		{
@@ -73,8 +66,6 @@ namespace UnityEngine
 		public float duration = 3f;
 		[NonSerialized] float startedAt = -1;
 		public void Play() { startedAt = Time.realtimeSinceStartup; }
-		public void Stop() { startedAt = -1; }
-		public void Pause() { startedAt = -1; }
 		public bool isPlaying { get { return startedAt >= 0 && Time.realtimeSinceStartup < startedAt + duration; } }
 	}
 
@@ -93,22 +84,19 @@ namespace UnityEngine
 	}
 
 	public class Mesh : Object { }
-	public class MeshFilter : Component { public Mesh mesh, sharedMesh; }
+	public class MeshFilter : Component { public Mesh mesh; }
 	public class TextMesh : Component { public string text = string.Empty; }
 
 	public class Renderer : Component
 	{
 		public bool enabled = true;
-		public bool castShadows = true, receiveShadows = true;
 		[NonSerialized] internal bool visible;	// on the main camera's screen (Engine.Visibility)
-		public bool isVisible { get { return visible; } }
 		public Material[] materials = new Material[0];
 		public Material material
 		{
 			get { return materials.Length > 0 ? materials[0] : null; }
 			set { if (materials.Length == 0) materials = new Material[1]; materials[0] = value; }
 		}
-		public Material sharedMaterial { get { return material; } set { material = value; } }
 		/// <summary>The object's unit box under its transform.</summary>
 		public Bounds bounds
 		{
@@ -128,47 +116,24 @@ namespace UnityEngine
 		public Vector3[] positions = new Vector3[2];
 		public void SetVertexCount(int count) { Array.Resize(ref positions, count); }
 		public void SetPosition(int index, Vector3 position) { if (index < positions.Length) positions[index] = position; }
-		public void SetWidth(float start, float end) { }
-		public void SetColors(Color start, Color end) { }
 	}
 
 	public enum LightShadows { None, Hard, Soft }
 	public class Light : Behaviour
 	{
 		public LightShadows shadows;
-		public float intensity = 1f, range = 10f;
-		public Color color = Color.white;
+		public float intensity = 1f;
 	}
 
-	public class AnimationState
-	{
-		public string name;
-		public float speed = 1f, time, weight;
-		public WrapMode wrapMode;
-	}
 	public class Animation : Behaviour
 	{
-		public WrapMode wrapMode;
-		public bool playAutomatically = true;
-		[NonSerialized] Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
 		[NonSerialized] string playing;
-		public AnimationState this[string name]
-		{
-			get { if (!states.TryGetValue(name, out var s)) states[name] = s = new AnimationState { name = name }; return s; }
-		}
 		public bool Play() { playing = "default"; return true; }
-		public bool Play(string name) { playing = name; return true; }
-		public void CrossFade(string name) { playing = name; }
-		public void Stop() { playing = null; }
-		public bool isPlaying { get { return playing != null; } }
-		public bool IsPlaying(string name) { return playing == name; }
 	}
 
 	public class GUITexture : Behaviour
 	{
 		public Texture texture;
-		public Color color = Color.white;
-		public Rect pixelInset;
 	}
 
 	public class AudioClip : Object
@@ -181,8 +146,8 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public float volume = 1f, pitch = 1f;
-		public bool loop, mute, playOnAwake = true;
+		public float volume = 1f;
+		public bool loop, playOnAwake = true;
 		[NonSerialized] internal float endsAt = -1;
 		public void Play()
 		{
@@ -190,12 +155,9 @@ namespace UnityEngine
 			Audio.Playing.Add(this);
 		}
 		public void Stop() { endsAt = -1; }
-		public void Pause() { endsAt = -1; }
-		public void PlayOneShot(AudioClip c) { }
-		public void PlayOneShot(AudioClip c, float volumeScale) { }
 		public bool isPlaying { get { return endsAt >= 0 && (loop || Time.realtimeSinceStartup < endsAt); } }
 	}
-	public class AudioListener : Behaviour { public static float volume = 1f; }
+	public class AudioListener : Behaviour { }
 
 	/// <summary>Ends each source's play when its clip's length has passed.</summary>
 	public static class Audio
@@ -273,16 +235,12 @@ namespace UnityEngine
 		public static bool GetKey(KeyCode key) { return held.Contains(key); }
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
-		public static bool GetKey(string name) { return GetKey(KeyOf(name)); }
 		public static bool GetKeyDown(string name) { return GetKeyDown(KeyOf(name)); }
 		public static bool GetKeyUp(string name) { return GetKeyUp(KeyOf(name)); }
 		public static bool GetMouseButton(int button) { return GetKey(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonDown(int button) { return GetKeyDown(KeyCode.Mouse0 + button); }
 		public static bool GetMouseButtonUp(int button) { return GetKeyUp(KeyCode.Mouse0 + button); }
-		public static bool GetButton(string name) { return buttons.TryGetValue(name, out var k) && GetKey(k); }
 		public static bool GetButtonDown(string name) { return buttons.TryGetValue(name, out var k) && GetKeyDown(k); }
-		public static bool GetButtonUp(string name) { return buttons.TryGetValue(name, out var k) && GetKeyUp(k); }
-		public static bool anyKeyDown { get { return down.Count > 0; } }
 	}
 
 	public sealed class WWWForm
@@ -292,8 +250,6 @@ namespace UnityEngine
 		public void AddField(string fieldName, string value) { fields[fieldName] = value; }
 		public void AddField(string fieldName, int value) { fields[fieldName] = value.ToString(); }
 		public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType) { files[fieldName] = (contents, fileName, mimeType); }
-		public void AddBinaryData(string fieldName, byte[] contents, string fileName) { AddBinaryData(fieldName, contents, fileName, "application/octet-stream"); }
-		public byte[] data { get { return Encoding.UTF8.GetBytes(string.Join("&", fields.Select(f => WWW.EscapeURL(f.Key) + "=" + WWW.EscapeURL(f.Value)))); } }
 	}
 
 	/// <summary>A web request answered in-process by the stand-in server registered for its host; done a frame later.</summary>
@@ -310,15 +266,12 @@ namespace UnityEngine
 		public string error { get; private set; }
 		public float progress { get { return isDone ? 1f : 0f; } }
 		public string data { get { return isDone ? Encoding.UTF8.GetString(answer) : string.Empty; } }
-		public string text { get { return data; } }
-		public byte[] bytes { get { return isDone ? answer : new byte[0]; } }
 
 		public static void RegisterHost(string host, WebHandler handler) { hosts[host] = handler; }
 		public static void ClearHosts() { hosts.Clear(); pending.Clear(); }
 
 		public WWW(string url) : this(url, (WWWForm)null) { }
 		public WWW(string url, WWWForm form) { this.url = url; this.form = form; pending.Add(this); }
-		public WWW(string url, byte[] postData, Hashtable headers) : this(url, (WWWForm)null) { }
 
 		internal static void ProcessPending()
 		{

@@ -10,7 +10,6 @@ using System.Reflection;
 namespace UnityEngine
 {
 	public class SerializeField : Attribute { }
-	public class HideInInspector : Attribute { }
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public class RequireComponent : Attribute
 	{
@@ -19,7 +18,6 @@ namespace UnityEngine
 	}
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 	public enum Space { World, Self }
-	public enum HideFlags { None }
 
 	public class Object
 	{
@@ -29,7 +27,6 @@ namespace UnityEngine
 		[NonSerialized] string objName = string.Empty;
 
 		public virtual string name { get { return objName; } set { objName = value; } }
-		public HideFlags hideFlags;
 		public int GetInstanceID() { return id; }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 		public override int GetHashCode() { return id; }
@@ -44,11 +41,9 @@ namespace UnityEngine
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
 		public static implicit operator bool(Object o) { return !Dead(o); }
 
-		public static Object Instantiate(Object original) { return Engine.Clone(original, null, null); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Engine.Clone(original, position, rotation); }
 		public static void Destroy(Object obj) { Destroy(obj, 0f); }
 		public static void Destroy(Object obj, float t) { if (obj) Engine.ScheduleDestroy(obj, t); }
-		public static void DestroyImmediate(Object obj) { if (obj) Engine.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target is Component c ? c.gameObject : target as GameObject;
@@ -74,7 +69,6 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public int layer;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -90,13 +84,9 @@ namespace UnityEngine
 		public Rigidbody rigidbody { get { return (Rigidbody)GetComponent(typeof(Rigidbody)); } }
 		public Collider collider { get { return (Collider)GetComponent(typeof(Collider)); } }
 		public Light light { get { return (Light)GetComponent(typeof(Light)); } }
-		public Camera camera { get { return (Camera)GetComponent(typeof(Camera)); } }
-		public Animation animation { get { return (Animation)GetComponent(typeof(Animation)); } }
 		public ParticleEmitter particleEmitter { get { return (ParticleEmitter)GetComponent(typeof(ParticleEmitter)); } }
-		public GUITexture guiTexture { get { return (GUITexture)GetComponent(typeof(GUITexture)); } }
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
-		public Component AddComponent(string className) { return AddComponent(Engine.FindType(className)); }
 		public Component AddComponent(Type type)
 		{
 			foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
@@ -113,29 +103,15 @@ namespace UnityEngine
 		public Component GetComponent(Type type) { return components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed); }
 		public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
 		public Component GetComponent(string type) { return components.FirstOrDefault(c => c.GetType().Name == type && !c.destroyed); }
-		public Component[] GetComponents(Type type) { return components.Where(c => type.IsInstanceOfType(c) && !c.destroyed).ToArray(); }
 		public Component GetComponentInChildren(Type type)
 		{
 			if (active) { var c = GetComponent(type); if (c) return c; }
 			foreach (Transform child in transform) { var c = child.gameObject.GetComponentInChildren(type); if (c) return c; }
 			return null;
 		}
-		public Component[] GetComponentsInChildren(Type type)
-		{
-			var list = new List<Component>(GetComponents(type));
-			foreach (Transform child in transform) list.AddRange(child.gameObject.GetComponentsInChildren(type));
-			return list.ToArray();
-		}
 
-		public void SetActiveRecursively(bool state)
-		{
-			active = state;
-			foreach (Transform child in transform) child.gameObject.SetActiveRecursively(state);
-		}
 		public bool CompareTag(string t) { return tag == t; }
 
-		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{
@@ -175,20 +151,11 @@ namespace UnityEngine
 		public Rigidbody rigidbody { get { return go.rigidbody; } }
 		public Collider collider { get { return go.collider; } }
 		public Light light { get { return go.light; } }
-		public Camera camera { get { return go.camera; } }
-		public Animation animation { get { return go.animation; } }
 		public ParticleEmitter particleEmitter { get { return go.particleEmitter; } }
-		public GUITexture guiTexture { get { return go.guiTexture; } }
 		public Component GetComponent(Type type) { return go.GetComponent(type); }
 		public T GetComponent<T>() where T : Component { return go.GetComponent<T>(); }
 		public Component GetComponent(string type) { return go.GetComponent(type); }
-		public Component[] GetComponents(Type type) { return go.GetComponents(type); }
-		public Component GetComponentInChildren(Type type) { return go.GetComponentInChildren(type); }
-		public Component[] GetComponentsInChildren(Type type) { return go.GetComponentsInChildren(type); }
 		public bool CompareTag(string t) { return go.tag == t; }
-		public void SendMessage(string methodName) { go.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { go.SendMessage(methodName, value); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { go.SendMessage(methodName, value, options); }
 	}
 
 	public class Behaviour : Component
@@ -199,7 +166,6 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 		[NonSerialized] internal bool awoken, started;
-		public bool useGUILayout = true;
 
 		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
 		public Coroutine StartCoroutine_Auto(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
@@ -210,13 +176,6 @@ namespace UnityEngine
 			var r = m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value }) as IEnumerator;
 			return r == null ? null : StartCoroutine(r);
 		}
-		public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, methodName); }
-		public void StopAllCoroutines() { Engine.StopCoroutines(this, null); }
-		public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
-		public void CancelInvoke() { Engine.CancelInvoke(this, null); }
-		public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
-		public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
 		public static void print(object message) { Debug.Log(message); }
 	}
 
@@ -227,12 +186,10 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
 	public sealed class Coroutine : YieldInstruction
 	{
 		internal MonoBehaviour owner;
 		internal Stack<IEnumerator> stack = new Stack<IEnumerator>();
-		internal string methodName;
 		internal object wait;
 		internal float resumeAt;
 		internal bool done;
@@ -275,7 +232,6 @@ namespace UnityEngine
 				if (c.name == parts[0]) { if (parts.Length == 1) return c; var f = c.Find(parts[1]); if (f != null) return f; }
 			return null;
 		}
-		public Transform FindChild(string n) { return Find(n); }
 
 		public Vector3 lossyScale
 		{
@@ -310,14 +266,11 @@ namespace UnityEngine
 			return new Vector3(s.x == 0 ? 0 : l.x / s.x, s.y == 0 ? 0 : l.y / s.y, s.z == 0 ? 0 : l.z / s.z);
 		}
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
 		public void Translate(Vector3 v) { Translate(v, Space.Self); }
 		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z), Space.Self); }
 		public void Translate(Vector3 v, Space relativeTo) { position += relativeTo == Space.Self ? TransformDirection(v) : v; }
 		public void Rotate(Vector3 euler) { Rotate(euler, Space.Self); }
-		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z), Space.Self); }
-		public void Rotate(float x, float y, float z, Space relativeTo) { Rotate(new Vector3(x, y, z), relativeTo); }
 		public void Rotate(Vector3 euler, Space relativeTo)
 		{
 			var q = Quaternion.Euler(euler);

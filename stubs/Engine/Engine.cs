@@ -26,13 +26,10 @@ namespace UnityEngine
 		static List<MonoBehaviour> awakePending = new List<MonoBehaviour>();
 		static List<Coroutine> coroutines = new List<Coroutine>();
 		static List<(Object obj, float at)> destroys = new List<(Object, float)>();
-		static List<Invocation> invokes = new List<Invocation>();
 		static string pendingScene;
 		static bool building;
 		static float fixedAccum;
 		static Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
-
-		class Invocation { public MonoBehaviour owner; public string method; public float at, repeat; }
 
 		static Engine() { Boo.Lang.Runtime.RuntimeServices.ObjectTruth = o => !(o is Object u) || u; }
 
@@ -40,7 +37,7 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			foreach (var go in objects.ToArray()) go.destroyed = true;
-			objects.Clear(); awakePending.Clear(); coroutines.Clear(); destroys.Clear(); invokes.Clear();
+			objects.Clear(); awakePending.Clear(); coroutines.Clear(); destroys.Clear();
 			pendingScene = null; fixedAccum = 0; FrameCount = 0; QuitRequested = false; SceneName = string.Empty;
 			Time.Reset(); Input.Reset(); GuiHost.Controls.Clear(); UnityEngine.Random.seed = 0;
 			FixedStep = null; FrameStep = null;
@@ -74,16 +71,6 @@ namespace UnityEngine
 			var go = obj is Component c ? c.gameObject : obj as GameObject;
 			foreach (var g in Hierarchy(go)) { g.inScene = false; objects.Remove(g); awakePending.RemoveAll(m => m.gameObject == g); }
 			return obj;
-		}
-
-		public static Type FindType(string name)
-		{
-			foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
-			{
-				var t = asm.GetType(name) ?? asm.GetType("UnityEngine." + name);
-				if (t != null) return t;
-			}
-			return null;
 		}
 
 		internal static MethodInfo Method(Type type, string name)
@@ -238,20 +225,14 @@ namespace UnityEngine
 			}
 		}
 
-		// ---- coroutines and invokes ----
+		// ---- coroutines ----
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
-			var co = new Coroutine { owner = owner, methodName = MethodNameOf(routine) };
+			var co = new Coroutine { owner = owner };
 			co.stack.Push(routine);
 			coroutines.Add(co);
 			Step(co);
 			return co;
-		}
-
-		static string MethodNameOf(IEnumerator routine)
-		{
-			var n = routine.GetType().Name;
-			return n.StartsWith("<") ? n.Substring(1, n.IndexOf('>') - 1) : n;
 		}
 
 		static bool OwnerGone(Coroutine co) { return co.owner == null || !co.owner.gameObject; }
@@ -302,18 +283,6 @@ namespace UnityEngine
 			}
 			coroutines.RemoveAll(c => c.done);
 		}
-
-		internal static void StopCoroutines(MonoBehaviour owner, string name)
-		{
-			foreach (var co in coroutines) if (co.owner == owner && (name == null || co.methodName == name)) co.done = true;
-		}
-
-		internal static void AddInvoke(MonoBehaviour owner, string method, float time, float repeat)
-		{
-			invokes.Add(new Invocation { owner = owner, method = method, at = Time.time + time, repeat = repeat });
-		}
-		internal static void CancelInvoke(MonoBehaviour owner, string method) { invokes.RemoveAll(i => i.owner == owner && (method == null || i.method == method)); }
-		internal static bool IsInvoking(MonoBehaviour owner, string method) { return invokes.Any(i => i.owner == owner && i.method == method); }
 
 		// ---- the frame ----
 		static IEnumerable<MonoBehaviour> Behaviours()
@@ -381,13 +350,6 @@ namespace UnityEngine
 			}
 			FrameStep?.Invoke();
 			foreach (var mb in Behaviours().ToArray()) if (mb && mb.started) Call(mb, "Update", null, false);
-			foreach (var inv in invokes.ToArray())
-			{
-				if (!inv.owner) { invokes.Remove(inv); continue; }
-				if (Time.time < inv.at) continue;
-				if (inv.repeat >= 0) inv.at += Math.Max(inv.repeat, 0.0001f); else invokes.Remove(inv);
-				Call(inv.owner, inv.method, null, false);
-			}
 			RunCoroutines(false);
 			foreach (var mb in Behaviours().ToArray()) if (mb && mb.started) Call(mb, "LateUpdate", null, false);
 			Visibility();
@@ -413,7 +375,6 @@ namespace UnityEngine
 		public static float realtimeSinceStartup { get; internal set; }
 		public static float deltaTime { get { return Engine.FrameTime * timeScale; } }
 		public static float fixedDeltaTime { get { return Engine.FrameTime; } }
-		public static int frameCount { get { return Engine.FrameCount; } }
 		internal static void Advance() { time += deltaTime; realtimeSinceStartup += Engine.FrameTime; }
 		internal static void Reset() { timeScale = 1f; time = 0; fixedTime = 0; realtimeSinceStartup = 0; }
 	}
@@ -421,11 +382,8 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) { Engine.Output("log: " + message); }
-		public static void LogWarning(object message) { Engine.Output("log: " + message); }
 		public static void LogError(object message) { Engine.Output("log: " + message); }
-		public static void DrawLine(Vector3 start, Vector3 end) { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-		public static void DrawRay(Vector3 start, Vector3 dir) { }
 	}
 
 	public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, OSXWebPlayer, OSXDashboardPlayer, WindowsWebPlayer, WindowsEditor, IPhonePlayer, LinuxPlayer = 13 }
@@ -436,7 +394,6 @@ namespace UnityEngine
 		public static bool runInBackground;
 		public static bool isEditor { get { return false; } }
 		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-		public static string loadedLevelName { get { return Engine.SceneName; } }
 		public static void LoadLevel(string name) { Engine.RequestLoad(name); }
 		public static void Quit() { Engine.QuitRequested = true; }
 		public static void OpenURL(string url) { Engine.Output("open: " + url); }
@@ -448,7 +405,6 @@ namespace UnityEngine
 		public static int height { get { return 768; } }
 		public static bool showCursor = true;
 		public static bool fullScreen;
-		public static void SetResolution(int w, int h, bool full) { fullScreen = full; }
 	}
 
 	public static class SystemInfo
@@ -487,7 +443,6 @@ namespace UnityEngine
 			System.IO.File.WriteAllLines(FilePath, Values.Select(p => Uri.EscapeDataString(p.Key) + "=" + Uri.EscapeDataString(p.Value)));
 		}
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteKey(string key) { if (Values.Remove(key)) Set("", ""); Values.Remove(""); }
 		public static void SetInt(string key, int value) { Set(key, "i" + value); }
 		public static void SetFloat(string key, float value) { Set(key, "f" + value.ToString("R", System.Globalization.CultureInfo.InvariantCulture)); }
 		public static void SetString(string key, string value) { Set(key, "s" + value); }
@@ -496,7 +451,6 @@ namespace UnityEngine
 		{
 			return Values.TryGetValue(key, out var v) && v.StartsWith("i") ? int.Parse(v.Substring(1)) : defaultValue;
 		}
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
 		public static float GetFloat(string key, float defaultValue)
 		{
 			return Values.TryGetValue(key, out var v) && v.StartsWith("f") ? float.Parse(v.Substring(1), System.Globalization.CultureInfo.InvariantCulture) : defaultValue;

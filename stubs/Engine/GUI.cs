@@ -47,8 +47,6 @@ namespace UnityEngine
 		static Stack<float[]> origins = new Stack<float[]>();
 		static float ox, oy;	// absolute origin of the current group, area or window
 
-		public static bool Pending { get { return ClickText != null || ClickNumber != 0 || TypedText.Count > 0 || SliderValue.Count > 0; } }
-
 		public static void BeginFrame()
 		{
 			frame = new List<GuiControl>();
@@ -155,7 +153,6 @@ namespace UnityEngine
 	public class GUIStyle
 	{
 		public string name = "";
-		public GUIStyle() {}
 		public GUIStyle(string name) { this.name = name; }
 		public static implicit operator GUIStyle(string name) { return new GUIStyle(name); }
 		public override string ToString() { return name; }

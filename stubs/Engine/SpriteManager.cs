@@ -1,6 +1,6 @@
 // Stand-in for the community sprite-batching scripts SpriteManager, LinkedSpriteManager and Sprite
 // that the game used but does not hold. A manager hands out sprite records (client, size, position,
-// colour, uv rectangle, hidden flag); a LinkedSpriteManager's sprites follow their clients each
+// uv rectangle, hidden flag); a LinkedSpriteManager's sprites follow their clients each
 // frame. Nothing is drawn.
 using System;
 using System.Collections.Generic;
@@ -11,7 +11,6 @@ public class Sprite
 	public GameObject client;
 	public float width, height;
 	public Vector3 offset, position;
-	public Color color = Color.white;
 	public Vector2 lowerLeftUV, uvDimensions;
 	public bool hidden, billboarded;
 }

@@ -85,8 +85,6 @@ namespace Boo.Lang.Runtime
 		}
 
 		public static string op_Addition(string lhs, string rhs) { return string.Concat(lhs, rhs); }
-		public static string op_Addition(string lhs, object rhs) { return string.Concat(lhs, rhs); }
-		public static string op_Addition(object lhs, string rhs) { return string.Concat(lhs, rhs); }
 	}
 }
 
@@ -110,8 +108,6 @@ namespace UnityScript.Lang
 		public int length { get { return InnerList.Count; } }
 
 		public void Add(object value) { InnerList.Add(value); }
-
-		public void Insert(int index, object value) { InnerList.Insert(index, value); }
 
 		// Nulls are ordinary elements (CollectionBase would refuse them in RemoveAt).
 		protected override void OnValidate(object value) { }
@@ -137,8 +133,6 @@ namespace UnityScript.Lang
 			float result;
 			return m.Success && float.TryParse(m.Value, NumberStyles.Float, CultureInfo.InvariantCulture, out result) ? result : 0;
 		}
-
-		public static float parseFloat(float value) { return value; }
 
 		public static float parseFloat(int value) { return value; }
 	}
