@@ -139,6 +139,8 @@ namespace Tests
 
 				run.Do("key ]", "key ]", "key ]");
 				Assert.Equal(2f, Time.timeScale);	// the demo's limit
+				run.Do("wait 6");
+				Assert.Equal(2f, Time.timeScale);	// no drop while the frame rate is good
 				run.Do("key [");
 				Assert.Equal(1f, Time.timeScale);
 				run.Do("click change game speed");
