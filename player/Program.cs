@@ -25,7 +25,6 @@ namespace Player
 			UnityEngine.Engine.Reset();
 			Directory.CreateDirectory(dataFolder);
 			UnityEngine.Engine.Output = Print;
-			UnityEngine.Engine.FixedStep = PhysicsWorld.Step;
 			PlayerPrefs.Open(Path.Combine(dataFolder, "prefs.txt"));
 			Application.dataPath = Path.GetFullPath(dataFolder);
 			ResetStatics();

@@ -118,7 +118,7 @@ namespace UnityEngine
 			bool received = false;
 			foreach (var c in components.ToArray())
 				if (c is MonoBehaviour mb && !c.destroyed)
-					received |= Engine.Call(mb, methodName, value, true);
+					received |= Engine.Call(mb, methodName, value);
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}

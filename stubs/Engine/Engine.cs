@@ -14,13 +14,8 @@ namespace UnityEngine
 		public const float FrameTime = 0.02f;
 		public static Action<string> Output = Console.WriteLine;
 		public static Dictionary<string, Action> Scenes = new Dictionary<string, Action>();
-		/// <summary>Called once a FixedUpdate step, after the scripts' FixedUpdate (physics).</summary>
-		public static Action FixedStep;
-		/// <summary>Called after each frame's FixedUpdate steps and before Update (particles).</summary>
-		public static Action FrameStep;
 		public static string SceneName = string.Empty;
 		public static bool QuitRequested;
-		public static int FrameCount;
 
 		static List<GameObject> objects = new List<GameObject>();
 		static List<MonoBehaviour> awakePending = new List<MonoBehaviour>();
@@ -38,9 +33,8 @@ namespace UnityEngine
 		{
 			foreach (var go in objects.ToArray()) go.destroyed = true;
 			objects.Clear(); awakePending.Clear(); coroutines.Clear(); destroys.Clear();
-			pendingScene = null; fixedAccum = 0; FrameCount = 0; QuitRequested = false; SceneName = string.Empty;
+			pendingScene = null; fixedAccum = 0; QuitRequested = false; SceneName = string.Empty;
 			Time.Reset(); Input.Reset(); GuiHost.Controls.Clear(); UnityEngine.Random.seed = 0;
-			FixedStep = null; FrameStep = null;
 		}
 
 		public static IEnumerable<GameObject> Live() { return objects.Where(g => g.inScene && !g.destroyed).ToArray(); }
@@ -62,7 +56,7 @@ namespace UnityEngine
 		{
 			if (mb.awoken || mb.destroyed) return;
 			mb.awoken = true;
-			Call(mb, "Awake", null, false);
+			Call(mb, "Awake", null);
 		}
 
 		/// <summary>Takes an object and its children out of the scene: a prefab, not found and not updated.</summary>
@@ -83,7 +77,7 @@ namespace UnityEngine
 
 		/// <summary>Calls a method by name, as Unity's messages do: a parameter must accept the value's type.
 		/// An IEnumerator method runs as a coroutine. Returns whether a method was called.</summary>
-		internal static bool Call(MonoBehaviour mb, string name, object value, bool message)
+		internal static bool Call(MonoBehaviour mb, string name, object value)
 		{
 			var m = Method(mb.GetType(), name);
 			if (m == null) return false;
@@ -335,27 +329,25 @@ namespace UnityEngine
 
 		public static void Frame()
 		{
-			FrameCount++;
 			Input.BeginFrame();
 			WWW.ProcessPending();
 			foreach (var mb in Behaviours().ToArray())
-				if (!mb.started && mb) { mb.started = true; Call(mb, "Start", null, false); }
+				if (!mb.started && mb) { mb.started = true; Call(mb, "Start", null); }
 			fixedAccum += Time.deltaTime;
 			while (fixedAccum >= FrameTime - 1e-6f)
 			{
 				fixedAccum -= FrameTime;
 				Time.fixedTime += FrameTime;
-				foreach (var mb in Behaviours().ToArray()) if (mb) Call(mb, "FixedUpdate", null, false);
-				FixedStep?.Invoke();
+				foreach (var mb in Behaviours().ToArray()) if (mb) Call(mb, "FixedUpdate", null);
+				PhysicsWorld.Step();
 			}
-			FrameStep?.Invoke();
-			foreach (var mb in Behaviours().ToArray()) if (mb && mb.started) Call(mb, "Update", null, false);
+			foreach (var mb in Behaviours().ToArray()) if (mb && mb.started) Call(mb, "Update", null);
 			RunCoroutines(false);
-			foreach (var mb in Behaviours().ToArray()) if (mb && mb.started) Call(mb, "LateUpdate", null, false);
+			foreach (var mb in Behaviours().ToArray()) if (mb && mb.started) Call(mb, "LateUpdate", null);
 			Visibility();
 			GuiHost.BeginFrame();
 			foreach (var mb in Behaviours().ToArray())
-				if (mb) { GUI.enabled = true; GUI.color = Color.white; Call(mb, "OnGUI", null, false); }
+				if (mb) { GUI.enabled = true; GUI.color = Color.white; Call(mb, "OnGUI", null); }
 			GuiHost.EndFrame();
 			Audio.Tick();
 			RunCoroutines(true);

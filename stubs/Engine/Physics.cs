@@ -3,7 +3,7 @@
 // (ParticleEmitter, ParticleAnimator, WorldParticleCollider). Plain: colliders are axis-aligned boxes
 // and spheres (rotation ignored), bodies move by velocity and gravity with no collision response, a new
 // overlap sends the enter messages; an emitting emitter reaches along its forward. The host calls
-// PhysicsWorld.Step once a FixedUpdate step.
+// The frame loop calls PhysicsWorld.Step once a FixedUpdate step.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -190,8 +190,8 @@ namespace UnityEngine
 		}
 	}
 
-	/// <summary>The physics step: the host sets Engine.FixedStep = PhysicsWorld.Step.</summary>
-	public static class PhysicsWorld
+	/// <summary>The physics step, run by the frame loop after each FixedUpdate step.</summary>
+	internal static class PhysicsWorld
 	{
 		static HashSet<(int, int)> touching = new HashSet<(int, int)>();
 
