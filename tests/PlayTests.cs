@@ -139,8 +139,11 @@ namespace Tests
 
 				run.Do("key ]", "key ]", "key ]");
 				Assert.Equal(2f, Time.timeScale);	// the demo's limit
-				run.Do("wait 6");
+				run.Do("wait 12");	// both waves' spawners run out at double speed, each after its ten enemies
 				Assert.Equal(2f, Time.timeScale);	// no drop while the frame rate is good
+				Assert.Equal(0, game.numEnemySpawners);
+				Assert.Null(GameObject.Find("Spawn_1"));
+				Assert.Equal(20, GameObject.FindGameObjectsWithTag("enemy").Length + game.enemiesSucceded + game.enemiesDestroyed);
 				run.Do("key [");
 				Assert.Equal(1f, Time.timeScale);
 				run.Do("click change game speed");

@@ -198,6 +198,13 @@ namespace UnityEngine
 
 		internal static void ScheduleDestroy(Object obj, float t) { destroys.Add((obj, Time.time + t)); }
 
+		/// <summary>Takes out what has come due: called at the end of each loop of the frame, so a Destroy with no delay is gone before the next loop.</summary>
+		static void FlushDestroys()
+		{
+			foreach (var d in destroys.ToArray())
+				if (Time.time >= d.at) { destroys.Remove(d); if (d.obj) DestroyNow(d.obj); }
+		}
+
 		internal static void DestroyNow(Object obj)
 		{
 			if (obj.destroyed) return;
@@ -333,17 +340,25 @@ namespace UnityEngine
 			WWW.ProcessPending();
 			foreach (var mb in Behaviours().ToArray())
 				if (!mb.started && mb) { mb.started = true; Call(mb, "Start", null); }
+			FlushDestroys();
 			fixedAccum += Time.deltaTime;
+			Time.inFixedStep = true;
 			while (fixedAccum >= FrameTime - 1e-6f)
 			{
 				fixedAccum -= FrameTime;
 				Time.fixedTime += FrameTime;
 				foreach (var mb in Behaviours().ToArray()) if (mb) Call(mb, "FixedUpdate", null);
+				FlushDestroys();
 				PhysicsWorld.Step();
+				FlushDestroys();
 			}
+			Time.inFixedStep = false;
 			foreach (var mb in Behaviours().ToArray()) if (mb && mb.started) Call(mb, "Update", null);
+			FlushDestroys();
 			RunCoroutines(false);
+			FlushDestroys();
 			foreach (var mb in Behaviours().ToArray()) if (mb && mb.started) Call(mb, "LateUpdate", null);
+			FlushDestroys();
 			Visibility();
 			GuiHost.BeginFrame();
 			foreach (var mb in Behaviours().ToArray())
@@ -351,8 +366,7 @@ namespace UnityEngine
 			GuiHost.EndFrame();
 			Audio.Tick();
 			RunCoroutines(true);
-			foreach (var d in destroys.ToArray())
-				if (Time.time >= d.at) { destroys.Remove(d); if (d.obj) DestroyNow(d.obj); }
+			FlushDestroys();
 			Time.Advance();
 			if (pendingScene != null) { var s = pendingScene; pendingScene = null; LoadScene(s); }
 		}
@@ -365,10 +379,12 @@ namespace UnityEngine
 		public static float time { get; internal set; }
 		public static float fixedTime { get; internal set; }
 		public static float realtimeSinceStartup { get; internal set; }
-		public static float deltaTime { get { return Engine.FrameTime * timeScale; } }
+		internal static bool inFixedStep;
+		/// <summary>Inside FixedUpdate (and the physics step) it is fixedDeltaTime, as in Unity: the frame already runs timeScale fixed steps.</summary>
+		public static float deltaTime { get { return inFixedStep ? fixedDeltaTime : Engine.FrameTime * timeScale; } }
 		public static float fixedDeltaTime { get { return Engine.FrameTime; } }
 		internal static void Advance() { time += deltaTime; realtimeSinceStartup += Engine.FrameTime; }
-		internal static void Reset() { timeScale = 1f; time = 0; fixedTime = 0; realtimeSinceStartup = 0; }
+		internal static void Reset() { timeScale = 1f; inFixedStep = false; time = 0; fixedTime = 0; realtimeSinceStartup = 0; }
 	}
 
 	public static class Debug
