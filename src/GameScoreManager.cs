@@ -249,6 +249,7 @@ public IEnumerator GetScores ()
 	if (highscoreURL.error != null || highscoreURL.data.IndexOf("ERROR") > -1)
 	{
 		myScore = "Unable to connect to the scores server";
+		ScoresList = new string[] {myScore}; readyPage = true;
 	}
 	else
 	{

@@ -89,7 +89,9 @@ namespace Tests
 				run.Host.Load("_Scores");
 				var s = run.Do("wait 1");
 				Assert.Contains("Unable to connect to the scores server", s);
-				Assert.Contains("Button \"Classic\" (disabled)", s);
+				Assert.Contains("Button \"Classic\"\n", s);	// the filters can ask again
+				run.Do("click MAIN MENU", "wait 1");
+				Assert.Equal("_Title", UnityEngine.Engine.SceneName);
 			}
 		}
 	}
