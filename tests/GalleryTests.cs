@@ -9,10 +9,10 @@ namespace Tests
 		/// <summary>Uploads a level as owner and shares it; answers its id.</summary>
 		internal static string Level(Run run, string owner, string name, bool share = true, int downloads = 0)
 		{
-			string id = ScoresTests.Post(run, "/circuitdefenders/levels/uploadlevel_15.asp", "levelid", 0, "userid", owner, "username", "By" + owner,
+			string id = ScoresTests.Post(run, "/uploadlevel_15.asp", "levelid", 0, "userid", owner, "username", "By" + owner,
 				"levelname", name, "levelshow", 0, "levelcolour", 0, "levelversion", 1, "levelzoom", 0, "downloads", downloads,
 				"ldata", "-30@-20\n30@-20\n30@20\nENDWP", "mdata", "0@0@0@Chip\nENDMAP");
-			if (share) ScoresTests.Post(run, "/circuitdefenders/levels/setshare_15.asp", "levelid", id, "action", "plus", "userid", owner);
+			if (share) ScoresTests.Post(run, "/setshare_15.asp", "levelid", id, "action", "plus", "userid", owner);
 			return id;
 		}
 
@@ -30,7 +30,7 @@ namespace Tests
 				Level(run, "o0", "Hidden", false);
 				var f = new WWWForm();
 				f.AddBinaryData("fileUpload", new byte[] { 0xFF, 0xD8, 0xFF, 0xD9 }, "level_109.jpg", "image/jpeg");
-				new WWW("http://games.example/circuitDefenders/levels/uploadlevelimage_22.php", f);
+				new WWW("http://games.example/uploadlevelimage_22.php", f);
 				s = run.Do("click Refresh", "wait 1");
 				Assert.Contains("(1 - 8) of 10 Levels", s);
 				Assert.Equal(8, Items(s));
@@ -105,7 +105,7 @@ namespace Tests
 				Assert.Contains("Button \"YOU RATED AS 4\"", s);
 				Assert.Equal(4, ((LevelDetails)GameManager.s3Levels[3]).luserRating);
 				Assert.Equal(id + "\n1\n1\nByother\nother\nTheirs\nfalse\n0\n0\n4\n4\n", ScoresTests.Post(run,
-					"/circuitdefenders/levels/getuserlevel_22.asp", "userid", "tester", "levelid", id).Split("-30@")[0]);
+					"/getuserlevel_22.asp", "userid", "tester", "levelid", id).Split("-30@")[0]);
 			}
 		}
 
@@ -123,11 +123,11 @@ namespace Tests
 				Assert.Contains("Bytester: Mine", s);
 				s = run.Do("click Share This Level", "wait 1");
 				Assert.Contains("Button \"UnShare This Level\"", s);
-				Assert.Equal("1", ScoresTests.Post(run, "/circuitdefenders/levels/getlevelcount_20.asp", "mine", "all"));
+				Assert.Equal("1", ScoresTests.Post(run, "/getlevelcount_20.asp", "mine", "all"));
 				run.Do("click UnShare This Level", "wait 1");
 				Assert.Contains("Button \"Share This Level\"", run.Do("screen"));
 				Assert.Equal(0, ((LevelDetails)GameManager.s3Levels[3]).lUploaded);
-				Assert.Equal("0", ScoresTests.Post(run, "/circuitdefenders/levels/getlevelcount_20.asp", "mine", "all"));
+				Assert.Equal("0", ScoresTests.Post(run, "/getlevelcount_20.asp", "mine", "all"));
 			}
 		}
 	}

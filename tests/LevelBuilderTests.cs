@@ -50,8 +50,8 @@ namespace Tests
 
 				var level = (LevelDetails)GameManager.s3Levels[GameManager.levelToEdit];
 				Assert.Equal("My Level", level.lName);
-				Assert.Equal("1", Ask(run, "/circuitdefenders/levels/getlevelcount_20.asp", "userid", "builder-test", "mine", "yes"));
-				string data = Ask(run, "/circuitdefenders/levels/getlevels_22.asp", "userid", "builder-test", "mine", "yes", "level_num", "1");
+				Assert.Equal("1", Ask(run, "/getlevelcount_20.asp", "userid", "builder-test", "mine", "yes"));
+				string data = Ask(run, "/getlevels_22.asp", "userid", "builder-test", "mine", "yes", "level_num", "1");
 				int count = GameManager.s3Levels.Count;
 				fileIO.wwwload(data, "yes");
 				var back = (LevelDetails)GameManager.s3Levels[count];

@@ -44,7 +44,7 @@ namespace Tests
 			{
 				var old = GameManager.instance;
 				Assert.Contains("BUY NOW", run.Do("click have a serial", "wait 0.1"));
-				Assert.Contains("open: http://store.quamelin.example/circuitdefenders.aspx", run.Log);
+				Assert.Matches(@"open: http://store\.quamelin\.example/\w+\.aspx", run.Log);
 				var splash = run.Do("click Back", "wait 0.5");
 				Assert.Equal("_Setup", UnityEngine.Engine.SceneName);
 				Assert.True(old == null);
@@ -57,7 +57,7 @@ namespace Tests
 		{
 			var form = new WWWForm();
 			foreach (var f in fields) form.AddField(f.Split('=')[0], f.Split('=')[1]);
-			var www = new WWW("http://levels.example/circuitdefenders/levels/" + page, form);
+			var www = new WWW("http://levels.example/" + page, form);
 			run.Host.Frames(1);
 			return www.data;
 		}

@@ -18,7 +18,7 @@ namespace Tests
 
 		static void Score(Run run, string userid, string name, int score, int diff = 0, int type = 0)
 		{
-			Post(run, "/CircuitDefenders/postscore_22.asp", "userid", userid, "name", name, "levelname", "Loop", "rank", "Private",
+			Post(run, "/postscore_22.asp", "userid", userid, "name", name, "levelname", "Loop", "rank", "Private",
 				"enemies", 5, "wavenum", 3, "score", score, "diff", diff, "gametype", type);
 		}
 

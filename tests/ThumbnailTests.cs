@@ -18,7 +18,7 @@ namespace Tests
 
 		static void Upload(GameServer server, string name, string ldata, string mdata)
 		{
-			var r = new Request { Method = "POST", Path = "/circuitdefenders/levels/uploadlevel_15.asp" };
+			var r = new Request { Method = "POST", Path = "/uploadlevel_15.asp" };
 			r.Fields["levelid"] = "0"; r.Fields["userid"] = ""; r.Fields["username"] = "Maker"; r.Fields["levelname"] = name;
 			r.Fields["levelshow"] = "1"; r.Fields["levelcolour"] = "1"; r.Fields["levelversion"] = "1"; r.Fields["levelzoom"] = "0";
 			r.Fields["ldata"] = ldata; r.Fields["mdata"] = mdata;

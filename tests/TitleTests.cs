@@ -170,6 +170,22 @@ namespace Tests
 		}
 
 		[Fact]
+		public void ANewerVersionKeptByTheServerShowsTheBannerAndItsButtonOpensTheStorePage()
+		{
+			using (var run = Run.ToTitle())
+			{
+				Assert.DoesNotContain("New version", run.Do("screen"));
+				System.IO.File.WriteAllText(System.IO.Path.Combine(run.Data, "server", "version_5.txt"), "2.3.0\n");
+				run.Host.Load("_Title");
+				var screen = run.Do("wait 1");
+				Assert.Contains("\"New version\"", screen);
+				Assert.Contains("\"demo 2.3.0\"", screen);
+				run.Do("click Click to get");
+				Assert.Matches(@"open: http://games\.studio\.example/\w+_demo\.aspx", run.Log);
+			}
+		}
+
+		[Fact]
 		public void QuitEndsThePlayer()
 		{
 			using (var run = Run.ToTitle())

@@ -1,6 +1,7 @@
 // Stands in for the game's server (version check, user levels and their thumbnails, favourites,
 // shares, ratings, high scores) and for the tweet relay. It keeps what it is sent in its own
-// folder (levels.json, scores.json, thumbnails/level_ID.jpg), so a later run sees it.
+// folder (levels.json, scores.json, thumbnails/level_ID.jpg), so a later run sees it; the newest
+// version of a game is what a person or a test puts in its version_GAME.txt there.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -52,29 +53,32 @@ namespace Servers {
 		static double Avg(Level l) { return l.Ratings.Count == 0 ? 0 : l.Ratings.Values.Average(); }
 		Level Find(string id) { int n = Int(id); return levels.FirstOrDefault(l => l.Id == n); }
 
+		// Each page is answered by its file name, the last part of the request's path, without regard to case.
 		public byte[] Handle(Request request) {
-			string path = (request.Path ?? "").ToLowerInvariant();
-			const string thumbs = "/circuitdefenders/levels/thumbnails/jpg/level_";
-			if (path.StartsWith(thumbs) && path.EndsWith(".jpg")) {
-				string f = Path.Combine(folder, "thumbnails", "level_" + Int(path.Substring(thumbs.Length, path.Length - thumbs.Length - 4)));
+			string path = (request.Path ?? "").ToLowerInvariant(), page = path.Substring(path.LastIndexOf('/') + 1);
+			if (path.EndsWith("/thumbnails/jpg/" + page) && page.StartsWith("level_") && page.EndsWith(".jpg")) {
+				string f = Path.Combine(folder, "thumbnails", "level_" + Int(page.Substring(6, page.Length - 10)));
 				if (File.Exists(f + ".jpg")) return File.ReadAllBytes(f + ".jpg");
 				if (File.Exists(f + "_high.jpg")) return File.ReadAllBytes(f + "_high.jpg");
 				return Encoding.UTF8.GetBytes("<html><body>level image not found</body></html>");
 			}
-			return Encoding.UTF8.GetBytes(Answer(path, request));
+			return Encoding.UTF8.GetBytes(Answer(page, request));
 		}
 
-		string Answer(string path, Request r) {
+		string Answer(string page, Request r) {
 			Func<string,string> F = k => r.Fields.TryGetValue(k, out string v) ? v ?? "" : "";
 			Level l;
-			switch (path) {
-				case "/checkversion.asp": return "N/A";
-				case "/checkcustomerok.asp": return Encoding.UTF8.GetString(licence.Handle(r));
-				case "/circuitdefenders/levels/getlevelcount_20.asp": return Mine(F("userid"), F("mine"), F("selectionfilter")).Count().ToString(inv);
-				case "/circuitdefenders/levels/getlevels_22.asp":
+			switch (page) {
+				case "checkversion.asp": {	// the newest version of the game, as kept in version_GAME.txt
+					string f = Path.Combine(folder, "version_" + Int(QueryOf(r.Query).GetValueOrDefault("game")) + ".txt");
+					return File.Exists(f) ? File.ReadAllText(f).Trim() : "N/A";
+				}
+				case "checkcustomerok.asp": return Encoding.UTF8.GetString(licence.Handle(r));
+				case "getlevelcount_20.asp": return Mine(F("userid"), F("mine"), F("selectionfilter")).Count().ToString(inv);
+				case "getlevels_22.asp":
 					l = Mine(F("userid"), F("mine"), "0").ElementAtOrDefault(Int(F("level_num")) - 1);
 					return l == null ? "" : WwwLoad(l, F("userid"), true);
-				case "/circuitdefenders/levels/getgallery_20.asp": {
+				case "getgallery_20.asp": {
 					string uid = F("userid");
 					IEnumerable<Level> ls = Mine(uid, "all", F("selectionfilter")).OrderByDescending(x => x.Id);
 					switch (Int(F("sortfilter"))) {
@@ -87,29 +91,29 @@ namespace Servers {
 					return string.Concat(ls.Skip(from).Take(Int(F("level_count")) - from).Select(x => x.Id + "|" + x.Name + "|" + x.Owner + "|" + x.Downloads
 						+ "|" + Avg(x).ToString("0.##", inv) + "|" + (x.Favs.Contains(uid) ? 1 : 0) + "|" + x.User + "\n"));
 				}
-				case "/circuitdefenders/levels/getuserlevel_22.asp":
+				case "getuserlevel_22.asp":
 					if ((l = Find(F("levelid"))) == null) return "";
 					l.Downloads++;
 					if (F("userid").Length > 0 && !l.Favs.Contains(F("userid"))) l.Favs.Add(F("userid"));
 					Save();
 					return WwwLoad(l, F("userid"), true);
-				case "/circuitdefenders/levels/setfav_20.asp":
+				case "setfav_20.asp":
 					if ((l = Find(F("levelid"))) == null) return "not found";
 					l.Favs.Remove(F("userid"));
 					if (F("action") == "plus") l.Favs.Add(F("userid"));
 					Save();
 					return "ok";
-				case "/circuitdefenders/levels/setshare_15.asp":
+				case "setshare_15.asp":
 					if ((l = Find(F("levelid"))) == null) return "not found";
 					l.Show = F("action") == "plus" ? 1 : 0;
 					Save();
 					return "ok";
-				case "/circuitdefenders/levels/update_level_rate.asp":
+				case "update_level_rate.asp":
 					if ((l = Find(F("levelid"))) == null) return "not found";
 					l.Ratings[F("userid")] = Math.Clamp(Int(F("rate")), 1, 5);
 					Save();
 					return "ok";
-				case "/circuitdefenders/levels/uploadlevel_15.asp":
+				case "uploadlevel_15.asp":
 					if ((l = Find(F("levelid"))) == null) {
 						l = new Level { Id = levels.Count == 0 ? 100 : levels.Max(x => x.Id) + 1 };
 						levels.Add(l);
@@ -120,23 +124,23 @@ namespace Servers {
 					l.Ldata = F("ldata"); l.Mdata = F("mdata");
 					Save();
 					return l.Id.ToString(inv);
-				case "/circuitdefenders/levels/uploadlevelimage_22.php":
+				case "uploadlevelimage_22.php":
 					if (!r.Files.TryGetValue("fileUpload", out var file) || file.Data == null) return "no file";
 					string name = Path.GetFileNameWithoutExtension(Path.GetFileName(file.FileName ?? ""));
 					if (!name.StartsWith("level_") || Int(name.Substring(6)) <= 0) return "bad file name";
 					File.WriteAllBytes(Path.Combine(folder, "thumbnails", "level_" + Int(name.Substring(6)) + (F("size") == "high" ? "_high.jpg" : ".jpg")), file.Data);
 					return "ok";
-				case "/circuitdefenders/postscore_22.asp":
+				case "postscore_22.asp":
 					scores.Add(new Dictionary<string,string>(r.Fields));
 					Save();
 					return "ok";
-				case "/circuitdefenders/get_score_22.asp": return Scores(r.Query);
-				case "/circuitdefenders/levels/getlevelcount_15_all.asp": return levels.Count.ToString(inv);
-				case "/circuitdefenders/levels/getgallery_15_all.asp": return string.Concat(levels.Select(x => x.Id + "\n"));
-				case "/circuitdefenders/levels/getuserlevel_15_all.asp":
+				case "get_score_22.asp": return Scores(r.Query);
+				case "getlevelcount_15_all.asp": return levels.Count.ToString(inv);
+				case "getgallery_15_all.asp": return string.Concat(levels.Select(x => x.Id + "\n"));
+				case "getuserlevel_15_all.asp":
 					l = Find(F("levelid"));
 					return l == null ? "" : WwwLoad(l, "", false);
-				case "/twitter/twitter.asp":
+				case "twitter.asp":
 					log("tweet by " + F("tu") + " (" + F("game") + "): " + F("ts"));
 					return "ok";
 			}
@@ -163,13 +167,18 @@ namespace Servers {
 			return s + wp + "\n" + map;
 		}
 
-		// "rows@cur@recs", URL-escaped; rows laid out under GameScoreManager's column heading
-		string Scores(string query) {
+		static Dictionary<string,string> QueryOf(string query) {
 			var q = new Dictionary<string,string>(StringComparer.OrdinalIgnoreCase);
 			foreach (string p in (query ?? "").Split('&', StringSplitOptions.RemoveEmptyEntries)) {
 				int e = p.IndexOf('=');
 				q[Uri.UnescapeDataString((e < 0 ? p : p.Substring(0, e)).Replace('+', ' '))] = e < 0 ? "" : Uri.UnescapeDataString(p.Substring(e + 1).Replace('+', ' '));
 			}
+			return q;
+		}
+
+		// "rows@cur@recs", URL-escaped; rows laid out under GameScoreManager's column heading
+		string Scores(string query) {
+			var q = QueryOf(query);
 			Func<string,string> Q = k => q.TryGetValue(k, out string v) ? v : null;
 			string me = Q("userid") ?? Q("filterid") ?? "";
 			bool allDiffs = Q("diff") == null;
