@@ -21,6 +21,8 @@ public class LevelBuilderGUI : MonoBehaviour
 
 	public void OnGUI()
 	{
+		GUI.skin = GameManager.instance.mySkin;
+		
 		if(logic.numSaveStatus > 0)
 			GUI.Label(new Rect(362, 340, 300, 25), (logic.showSaveStatus ? "Uploading Level: " : "Saving Level: ") + logic.numSaveStatus + "%");
 		
@@ -38,20 +40,20 @@ public class LevelBuilderGUI : MonoBehaviour
 		
 		if(!logic.showGUI) return;
 		
-		GUI.Box(new Rect(10, 10, 220, 190), new GUIContent(GameManager.levelToEdit == -1 ? "New Level" : "Edit Level", "level"), "box");
+		GUI.Box(new Rect(10, 10, 220, 190), new GUIContent(GameManager.levelToEdit == -1 ? "New Level" : "Edit Level", "level"), "D_BOXFRAME_WHITE");
 		GUI.Label(new Rect(20, 35, 200, 20), "Level Name");
-		levelName = GUI.TextField(new Rect(20, 55, 200, 25), levelName, 30, "textfield");
+		levelName = GUI.TextField(new Rect(20, 55, 200, 25), levelName, 30, "game_mode_text");
 		
 		for(int i = 0; i < colours.Length; i++) // board colour
 		{
-			if(GUI.Toggle(new Rect(20 + i * 68, 90, 64, 25), logic.boardColour == i, colours[i], "button") && logic.boardColour != i)
+			if(GUI.Toggle(new Rect(20 + i * 68, 90, 64, 25), logic.boardColour == i, colours[i], "D_TOGGLE") && logic.boardColour != i)
 			{
 				logic.boardColour = i;
 				logic.board.swapMaterial(i);
 			}
 		}
 		
-		logic.help = GUI.Toggle(new Rect(20, 125, 200, 25), logic.help, "Help", "button");
+		logic.help = GUI.Toggle(new Rect(20, 125, 200, 25), logic.help, "Help", "D_TOGGLE");
 		
 		GUI.enabled = logic.num_issues == 0 && logic.wayPoints.Count > 1;
 		if(GUI.Button(new Rect(20, 160, 95, 25), "Save")) Save();
@@ -72,7 +74,7 @@ public class LevelBuilderGUI : MonoBehaviour
 			
 			for(int i = 0; i < logic.style1_objects.Length; i++)
 			{
-				if(GUI.Button(new Rect(80 + i * 70, Screen.height - 70, 60, 60), new GUIContent(logic.style1_images[i], logic.style1_objects[i].name), "button"))
+				if(GUI.Button(new Rect(80 + i * 70, Screen.height - 70, 60, 60), new GUIContent(logic.style1_images[i], logic.style1_objects[i].name), "buttonEmpty"))
 					logic.myNewItem = logic.style1_objects[i];
 			}
 		}
@@ -82,6 +84,12 @@ public class LevelBuilderGUI : MonoBehaviour
 	
 	private void Save()
 	{
+		if(!logic.checkBadnames(levelName.ToLower())) // its list is in lower case
+		{
+			logic.saveError = "You need to change your Level Name.";
+			return;
+		}
+		
 		LevelDetails l = GameManager.levelToEdit == -1 ? new LevelDetails() : (LevelDetails)GameManager.s3Levels[GameManager.levelToEdit];
 		
 		l.lFilename = "web";

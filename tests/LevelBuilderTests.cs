@@ -65,6 +65,13 @@ namespace Tests
 				Assert.Equal(2, files.Length);
 				foreach (var f in files) Assert.Equal(0xFF, File.ReadAllBytes(f)[0]);
 
+				screen = run.Do("type 3 Big Fart", "click Save", "wait 1");	// a refused name is neither saved nor uploaded
+				Assert.Contains("\"You need to change your Level Name.\"", screen);
+				Assert.Contains("Button \"OK\"", screen);
+				Assert.Equal("My Level", level.lName);
+				Assert.Contains("\nMy Level\n", Ask(run, "/getlevels_22.asp", "userid", "builder-test", "mine", "yes", "level_num", "1"));
+				run.Do("click OK");
+
 				run.Do("click Back to Menu", "wait 0.1");
 				Assert.Equal("_Title", UnityEngine.Engine.SceneName);
 				run.Do("click D_SEL_R", "wait 1", "click D_SEL_R", "wait 1");
