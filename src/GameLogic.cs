@@ -455,7 +455,7 @@ public class GameLogic : MonoBehaviour {
 				
 				if (numEnemySpawners == 0) waveStarted = false;
 	
-				if (!gameOver && enemiesSucceded == 10 || (GameManager.gameType == 3 && gameTime < 0)) { // GAMEOVER!!!!!
+				if (!gameOver && enemiesSucceded >= 10 || (GameManager.gameType == 3 && gameTime < 0)) { // GAMEOVER!!!!!
 					gameOver = true;
 					GameGUI.canSave = false;
 					retargeting = false;

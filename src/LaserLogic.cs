@@ -50,8 +50,8 @@ using UnityEngine;
 				
 				if(myTarget.tag == "enemy")enemy = (EnemyLogic)myTarget.gameObject.GetComponent("EnemyLogic");
 			}
-			if(myOwner) myAudioSource = myOwner.gameObject.audio;
 		}
+		if(myOwner) myAudioSource = myOwner.gameObject.audio;
     }
  
     public void FixedUpdate() {

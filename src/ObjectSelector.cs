@@ -130,9 +130,9 @@ public class ObjectSelector : MonoBehaviour
 				}
 				if (GameManager.interfaceLevel == 0)
 				{
-					// newItemLogic is cached once per new item and cleared whenever myNewItem is
-					// dropped, so a new purchase re-reads its TowerLogic.
-					if ((bool) this.GameLogic.myNewItem && (bool) this.newItemLogic == false)
+					// newItemLogic is cached once per new item and re-read whenever it is not the
+					// held item's, so a new purchase re-reads its TowerLogic.
+					if ((bool) this.GameLogic.myNewItem && ((bool) this.newItemLogic == false || this.newItemLogic.transform != this.GameLogic.myNewItem))
 					{
 						this.newItemLogic = (TowerLogic) ((Component) this.GameLogic.myNewItem).GetComponent("TowerLogic");
 						if (this.newItemLogic._name != "Radar")

@@ -71,6 +71,24 @@ namespace Tests
 		}
 
 		[Fact]
+		public void TheGameEndsWhenTwoEnemiesTakeTheCountPastTenInOneStep()
+		{
+			using (var run = Play())
+			{
+				var game = GameLogic.instance;
+				run.Do("click FirstPlayScreen", "wait 5", "key w", "wait 10");
+				var cpu = UnityEngine.Object.FindObjectsOfType(typeof(Collider)).Cast<Collider>().First(c => c.name.Contains("CPU")).transform;
+				game.enemiesSucceded = 9;
+				foreach (var e in GameObject.FindGameObjectsWithTag("enemy").Take(2)) e.transform.position = cpu.position;
+				var over = run.Do("wait 0.1");
+				Assert.Equal(11, game.enemiesSucceded);
+				Assert.True(game.gameOver);
+				Assert.Contains("G A M E  O V E R !", over);
+				Assert.DoesNotContain("exception", run.Log);
+			}
+		}
+
+		[Fact]
 		public void AGunnerFromTheTowerBarKillsAndPaysMoneyAndScore()
 		{
 			using (var run = Play())

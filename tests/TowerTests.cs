@@ -89,6 +89,41 @@ namespace Tests
 			}
 		}
 
+		[Fact]
+		public void TheCarouselJudgesTheHeldTowerByItsOwnPrice()
+		{
+			using (var run = Play())
+			{
+				int at = 0;
+				GameLogic.instance.money = 34;
+				Carousel(run, ref at, 1, -20, -16);
+				Assert.Equal(14, GameLogic.instance.money);
+				Carousel(run, ref at, 0, 0, -17);	// the Gunner's $10, after the Artillery's $20
+				Assert.Equal(4, GameLogic.instance.money);
+				GameLogic.instance.money = 14;
+				Carousel(run, ref at, 1, 10, -17);	// and not the Artillery with the Gunner's price
+				Assert.Equal(14, GameLogic.instance.money);
+			}
+		}
+
+		[Fact]
+		public void ALaserWhoseTargetDiedBeforeItsStartIsGoneAStepLater()
+		{
+			using (var run = Play())
+			{
+				int at = 0;
+				var tower = Carousel(run, ref at, 4, -20, -16);
+				var target = new GameObject("target").transform;
+				UnityEngine.Object.Destroy(target.gameObject);
+				run.Host.Frames(1);
+				var beam = ((Transform)UnityEngine.Object.Instantiate(tower._myProjectile, tower._myShootFrom.position, tower._myShootFrom.rotation)).GetComponent<LaserLogic>();
+				beam.myOwner = tower; beam.myShootFrom = tower._myShootFrom; beam.myTarget = target;
+				run.Host.Frames(2);
+				Assert.True(beam == null);
+				Assert.DoesNotContain("exception", run.Log);
+			}
+		}
+
 		/// <summary>Points at a world spot so that the selector (which sits off the pointer) lands on it.</summary>
 		static void Aim(Run run, Vector3 at)
 		{
@@ -240,13 +275,18 @@ namespace Tests
 				var booster = Bar(run, 10, -20, -6);
 				var nuclear = Bar(run, 11, -14, -3);
 				var radar = Bar(run, 8, 0, 10);
-				Assert.Equal(10000 - 10 - 35 - 30 - 80 - 70 - 100, GameLogic.instance.money);
+				var lightning = Bar(run, 6, -26, -4);
+				Assert.Equal(10000 - 10 - 35 - 30 - 80 - 70 - 100 - 60, GameLogic.instance.money);
 
 				gunner.ApplyDamage(50);
 				gunner.freezeAmount = 30;
 				Assert.True(Until(run, 3, () => gunner.freezeAmount == 0));	// Anti Freeze
 				Assert.True(Until(run, 4, () => gunner._health > 50));	// Health
 				Assert.True(Until(run, 20, () => gunner.megaTower && gunner.megaRing.active));	// Booster, once enemies come
+				lightning._radius = 80;	// the whole board, where the Booster reaches it
+				Assert.True(Until(run, 20, () => lightning.megaTower && lightning._shots > 0));
+				int shots = lightning._shots;
+				Assert.True(Until(run, 10, () => lightning.megaTower && lightning._shots > shots));	// a boosted Lightning keeps striking
 				Assert.True(booster.boostAmount < 100);
 				int low = booster.boostAmount;
 				Assert.True(Until(run, 4, () => booster.boostAmount > low));	// Nuclear Energy

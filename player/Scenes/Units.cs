@@ -208,6 +208,7 @@ namespace Player.Scenes
 				t._starthealth = 100; t._startradius = k.radius; t._startdamage = k.damage; t._startrate = k.rate; t._rotationSpeed = 20; t._myAngle = 5;
 				t._myTurret = turret.transform; t._myTurretRenderer = turret.renderer; t._myShootFrom = shoot.transform;
 				t._myProjectile = kind == null ? null : Projectile(kind, explosion);
+				if (kind == "lightning") t._myProjectileMega = Projectile(kind, explosion);	// a boosted Lightning fires its mega projectile unchecked
 				t.megaRing = mega; t.myHealthBar = health; t.mySelection = selection; t.myIssueIndicator = issue;
 				t.radius_object = radius.transform; t.mzBlast = Effect("muzzleBlast"); t.mzLight = light; t.mySmoke = smoke;
 				t.myScorch = B.Prefab(Part("scorch", null)).transform; t.myBigExplosion = Effect("bigExplosion"); t.myShootAudio = B.Clip(k.prefab + "_shot");
