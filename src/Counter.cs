@@ -9,7 +9,8 @@ public class Counter : MonoBehaviour
 	private Transform board;
 
 	/// <summary>
-	/// Places the effect at z = 1 facing the "lookat" object, which must exist or Start throws.
+	/// Places the effect at z = 1 facing the "lookat" object, which must exist or Start throws, then
+	/// sets its local Euler angles to (90, 0, 0).
 	/// </summary>
 	public void Start()
 	{
@@ -18,16 +19,15 @@ public class Counter : MonoBehaviour
 		position.z = 1f;
 		this.transform.position = position;
 		this.transform.LookAt(this.board, Vector3.up);
-		var rotation = this.transform.localRotation;
-		// These write raw quaternion parts, not Euler angles.
+		var rotation = this.transform.localEulerAngles;
 		rotation.x = 90;
-		this.transform.localRotation = rotation;
-		rotation = this.transform.localRotation;
+		this.transform.localEulerAngles = rotation;
+		rotation = this.transform.localEulerAngles;
 		rotation.y = 0;
-		this.transform.localRotation = rotation;
-		rotation = this.transform.localRotation;
+		this.transform.localEulerAngles = rotation;
+		rotation = this.transform.localEulerAngles;
 		rotation.z = 0;
-		this.transform.localRotation = rotation;
+		this.transform.localEulerAngles = rotation;
 		this.myTrail.emit = true;
 	}
 

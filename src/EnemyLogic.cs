@@ -184,7 +184,8 @@ public class EnemyLogic : MonoBehaviour {
 			if (myHealth <= 0) {
 				myHealth = 0;
 				iamDead = true;
-				Instantiate(myExplosion, myT.position, Quaternion.identity);
+				if (myExplosion)
+					Instantiate(myExplosion, myT.position, Quaternion.identity);
 				if (GameLogic.instance) {
 					if (GameManager.gameType != 1) {
 						GameLogic.instance.moneyAdd(_myValue);
@@ -247,9 +248,10 @@ public class EnemyLogic : MonoBehaviour {
 			}
 		}
 		else {
-			// 9999 works as no limit on distance. bestTarget is a field and is not cleared, so an
-			// old target can come back when nothing is in range.
+			// 9999 works as no limit on distance; bestTarget is cleared so only a target in range
+			// is taken.
 			bestDistance = 9999;
+			bestTarget = null;
 			targets = Physics.OverlapSphere (myT.position, _radius, targetMask.value);
 			for(int i = 0 ; i < targets.Length; i++) {
                 dist = Vector3.Distance(targets[i].transform.position, myT.position);

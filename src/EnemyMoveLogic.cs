@@ -47,7 +47,7 @@ public class EnemyMoveLogic : MonoBehaviour {
 				// Holds this marker while the enemy lags more than 5 units behind; after over 15
 				// seconds of lag the marker is destroyed.
 				while(myFollower && Vector3.Distance(myT.position, myFollower.position)>5){
-					myStuckTimer += Time.deltaTime;
+					myStuckTimer += 0.25f;
 					if(myStuckTimer > 15)Destroy(transform.gameObject);
 					yield return new WaitForSeconds(0.25f);
 				}

@@ -87,7 +87,7 @@ using UnityEngine;
 							}
 						}
 					}
-					else{//returning home so don't keep firing on the target
+					else if(!myTarget.CompareTag("fighterLaunch")){//returning home so don't keep firing on the target
 						myTarget = null;
 					}
 				}
@@ -115,13 +115,12 @@ using UnityEngine;
 		Collider[]  cols  =  Physics.OverlapSphere(_pos, 60, targetMask.value);
 		if(cols.Length > 0){
 			
-			// With the default myFighterNum of 99, the range from 0 is used. The int max is
-			// exclusive, so the last collider is never chosen, and with one collider the pick is
-			// index 0.
+			// With the default myFighterNum of 99, the range from 0 is used; any collider may be
+			// chosen.
 			if(myFighterNum < cols.Length-1){
-				myTarget = cols[Random.Range(myFighterNum, cols.Length-1)].transform;
+				myTarget = cols[Random.Range(myFighterNum, cols.Length)].transform;
 			}else{
-				myTarget = cols[Random.Range(0, cols.Length-1)].transform;
+				myTarget = cols[Random.Range(0, cols.Length)].transform;
 			}
 			
 			if(myTarget) enemy = (EnemyLogic)myTarget.gameObject.GetComponent("EnemyLogic");
@@ -136,9 +135,9 @@ using UnityEngine;
 		if(!goingHome){
 			GameObject[]  gos  =  GameObject.FindGameObjectsWithTag("fighterLaunch");
 			if(gos.Length > 0){
-				// The start index is myFighterNum, so this pick depends on that value being below
-				// the number of launch points.
-				myTarget = gos[Random.Range(myFighterNum, gos.Length-1)].transform;
+				// The start index is myFighterNum while it is below the number of launch points,
+				// else 0.
+				myTarget = gos[Random.Range(myFighterNum < gos.Length ? myFighterNum : 0, gos.Length)].transform;
 				if(myTarget) goingHome = true;
 			}
 		}

@@ -169,6 +169,7 @@ public class GameElementManager : MonoBehaviour
 								} else {
 									tower.shootCounter = (tower.shootCounter + Time.deltaTime);
 									if(tower._name == "Lightning") {
+										tower.mzLight.enabled = false;
 										if(tower.canShoot() && tower.activeTargets()) {
 												for(int j = 0; j < tower.lightningTargets.Count; ++j) {
 												// Dead lightning targets are removed in place; the
@@ -196,15 +197,15 @@ public class GameElementManager : MonoBehaviour
 														Li.myRadius = tower._radius;
 														Li.myDamage = tower._damage;
 													}
-													// This checks mzLight before use, but the line after
-													// the loop does not, so Lightning towers are
-													// expected to have a muzzle light.
+													// This checks mzLight before use, but the line before
+													// the shot does not, so Lightning towers are
+													// expected to have a muzzle light; it stays lit
+													// until the tower's next update.
 													if((tower.mzLight) && !tower.mzLight.enabled)
 														tower.mzLight.enabled = true;
 													tower._shots++;
 												}
 											}
-											tower.mzLight.enabled = false;
 										}
 									} else if(tower._name == "Anti Freeze") {
 										if(tower.canAFreeze())
@@ -365,13 +366,13 @@ public class GameElementManager : MonoBehaviour
 							GameLogic.tmissileList.RemoveAt(k);
 						} else {
 							if(this.tmissile.myT) {
+								eTag = "";
 								// When the target is gone and obtainNewTarget() succeeds, rot
 								// keeps whatever value it had from the last aim in this frame, so
 								// the missile turns toward that heading for one frame.
 								if((bool)this.tmissile.myTarget) {
-									// eTag is a field and is only updated while a target exists,
-									// so a missile that lost its target still uses the tag of the
-									// last target seen by any missile.
+									// eTag is cleared for each missile and set only while it has
+									// a target.
 									eTag = ((String)(this.tmissile.myTarget.tag));
 									relativePos = this.tmissile.myTarget.position - this.tmissile.myT.position;
 									rot = Quaternion.LookRotation(relativePos);

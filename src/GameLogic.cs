@@ -461,7 +461,7 @@ public class GameLogic : MonoBehaviour {
 					retargeting = false;
 					myNewItem = null;
 					Time.timeScale = 1;
-					gameTime = 0;
+					if (gameTime < 0) gameTime = 0;
 					if (score > GameManager.levelLastScore) {
 						GameManager.levelLastScore = score;
 						PlayerPrefs.SetInt("score_"+levelStuff.lID, score);
@@ -551,7 +551,7 @@ public class GameLogic : MonoBehaviour {
 	
 	public void moneyAdd(int amt) {
 		money += amt;
-		if (money > 1000000) {
+		if (money > 1000000 && GameManager.gameType != 5) {
 			money = 1000000;
 		}
 	}

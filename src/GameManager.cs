@@ -206,7 +206,7 @@ public class GameManager : MonoBehaviour
         opt_loadfavlevels = PlayerPrefs.GetInt("opt_loadfavlevels", 1) == 0 ? false : true;
         opt_filterHS = PlayerPrefs.GetInt("opt_filterHS", 0) == 0 ? false : true;
         opt_firstPlay = PlayerPrefs.GetInt("opt_firstPlay", 1) == 0 ? false : true;
-        opt_low_spec = PlayerPrefs.GetInt("opt_low_spec", 0) == 0 ? false : true;
+        opt_low_spec = PlayerPrefs.GetInt("opt_low_spec", opt_low_spec ? 1 : 0) == 0 ? false : true;
         opt_shadows = PlayerPrefs.GetInt("opt_shadows", 1) == 0 ? false : true;
 
         if (!Demo)
@@ -639,7 +639,7 @@ public class GameManager : MonoBehaviour
         audioclip.audio.Stop();
         s3Levels.Clear();
 
-        Destroy(audioclip);
+        Destroy(audioclip.gameObject);
         Destroy(this);
     }
 
@@ -871,7 +871,7 @@ public class GameManager : MonoBehaviour
     {
         float counter = 0.0f;
 
-        string url = "http://games.gamestudio.example/twitter/twitter.asp";
+        string url = "https://games.gamestudio.example/twitter/twitter.asp";
 
         WWWForm form = new WWWForm();
 

@@ -194,6 +194,7 @@ public class ObjectSelector : MonoBehaviour
 					else if ((bool) this.GameLogic.myNewItem && this.newItemLogic._cost > this.GameLogic.money)
 					{
 						this.GameLogic.myNewItem = null;
+						this.newItemLogic = null;
 					}
 				}
 				else
@@ -425,7 +426,10 @@ public class ObjectSelector : MonoBehaviour
 					// Keeps the item on the cursor for another placement only while a second one
 					// is still affordable.
 					if (this.GameLogic.money < this.itemLogic._cost)
+					{
 						this.GameLogic.myNewItem = null;
+						this.newItemLogic = null;
+					}
 					var towerItem = new tower();
 					towerItem.tLogic = this.itemLogic;
 					global::GameLogic.towerList.Add(towerItem);
@@ -493,6 +497,9 @@ public class ObjectSelector : MonoBehaviour
 			{
 				if (this.hitc[i].CompareTag("enemy") || this.hitc[i].CompareTag("powerup"))
 				{
+					// As in CanTarget: no powerup for Tower_Gunn, and only within the tower's radius plus 1.
+					if ((this.hitc[i].CompareTag("powerup") && this.GameLogic.mySelectedItem.name.IndexOf("Tower_Gunn") > -1) || Vector3.Distance(this.hitc[i].transform.position, this.GameLogic.mySelectedItem.position) > ((TowerLogic) ((Component) this.GameLogic.mySelectedItem).gameObject.GetComponent("TowerLogic"))._radius + 1)
+						continue;
 					cdis = Vector3.Distance(this.hitc[i].transform.position, this.target_good.position);
 					if (cdis < tdis)
 					{

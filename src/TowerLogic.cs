@@ -512,9 +512,7 @@ public class TowerLogic : MonoBehaviour {
 		if (launch.Length > 0) {
 			if (GameManager.instance.can_sfx())
 				audio.Play();
-			// Random.Range with ints excludes the upper bound, so the last launch point is never
-			// chosen.
-			Vector3 cloc = launch[Random.Range(0,launch.Length-1)].transform.position;
+			Vector3 cloc = launch[Random.Range(0,launch.Length)].transform.position;
 			// Fighters face the vertical axis through the world origin at the launch point's
 			// height.
 			Vector3 dir = new Vector3(0, cloc.y, 0) - cloc;

@@ -36,7 +36,7 @@ public class powerUpManager : MonoBehaviour
 			// The spinner carries all launched power-ups, so moving it moves them together.
 			powerupSpinner.Rotate(Vector3.up * Time.deltaTime * 5);
 			
-			powerupSpinner.Translate(powerupSpinner.right * Time.deltaTime);
+			powerupSpinner.Translate(powerupSpinner.right * Time.deltaTime, Space.World);
 			
 			// lastWave stops a second launch within the same wave; wave 1 never launches.
 			if (this.GameLogic.waveNum > 1 && lastWave != this.GameLogic.waveNum && numPowerups < 1) {
@@ -59,10 +59,10 @@ public class powerUpManager : MonoBehaviour
 	
 	public System.Collections.IEnumerator sendPowerup() {
 		if (powerUps.Length > 0) {
-			int r = lastNum;
-			// Rerolls until the pick differs from the previous one; with a single prefab this
-			// never ends, waiting a frame per try.
-			while (r == lastNum) {
+			int r = powerUps.Length > 1 ? lastNum : 0;
+			// Rerolls until the pick differs from the previous one, waiting a frame per try; a
+			// single prefab is taken again.
+			while (r == lastNum && powerUps.Length > 1) {
 				r = UnityEngine.Random.Range(0,powerUps.Length);
 				yield return null;
 			}

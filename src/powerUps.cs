@@ -58,6 +58,7 @@ public class powerUps : MonoBehaviour
 	/// Every way this object dies must decrement numPowerups once, or the manager stops launching.
 	/// </summary>
 	public void OnCollisionEnter(Collision collision) {
+		if (!enabled) return;	// already taken this step
 		
 		Transform collisionParent = collision.transform.root;
 		
@@ -66,6 +67,7 @@ public class powerUps : MonoBehaviour
 			pManager.numPowerups = pManager.numPowerups - 1;
 			
 			this.GameLogic.gameVO.playVO("pDestroyed");
+			enabled = false;
 			Destroy(gameObject);
 		} else if (collisionParent.CompareTag("tprojectile")) {
 			awardPowerup();
@@ -73,12 +75,14 @@ public class powerUps : MonoBehaviour
 	}
 	
 	public void awardPowerup() {
+		if (!enabled) return;	// already taken this step
 		
 		this.GameLogic.gameVO.playVO("pAvailable"); // play the power up soundclip!
 		
 		Instantiate(myParticles, this.transform.position, Quaternion.identity);
 		this.GameLogic.addPowerup(this.name);
 		pManager.numPowerups = pManager.numPowerups - 1;
+		enabled = false;
 		Destroy(gameObject);
 	}
 }

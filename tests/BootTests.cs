@@ -44,6 +44,18 @@ namespace Tests
 		}
 
 		[Fact]
+		public void OldHardwareFoundAtStartIsKeptWhenTheSettingsLoad()
+		{
+			using (var run = new Run())
+			{
+				GameManager.opt_low_spec = true;	// as Awake's check sets it on a weak graphics card
+				run.Host.Load("_Setup");
+				run.Do("wait 1");
+				Assert.True(GameManager.opt_low_spec);
+			}
+		}
+
+		[Fact]
 		public void AUseridNotIssuedForThisMachineStaysInTheDemo()
 		{
 			using (var run = new Run(null, data =>

@@ -91,6 +91,21 @@ namespace Tests
 			}
 		}
 
+		[Fact]
+		public void AShooterDropsATowerItHasPassed()
+		{
+			using (var run = Play("CLASSIC"))
+			{
+				Only(2);
+				var tower = Place(run, 0, -16);
+				tower._health = 100000; tower._rate = 1000;	// it neither falls nor fires
+				EnemyLogic e = null;
+				Assert.True(Until(run, () => (e = Enemies.FirstOrDefault(n => n.myTarget == tower.transform)) != null));
+				Assert.True(Until(run, () => Vector3.Distance(e.myTurret.position, tower.transform.position) > e._radius + 2));
+				for (int i = 0; i < 4; i++) { run.Host.Frames(1); Assert.False(e.myTarget); }
+			}
+		}
+
 		[Theory]
 		[InlineData(0)]
 		[InlineData(2)]
@@ -134,8 +149,8 @@ namespace Tests
 				int left = type == 5 ? start : start - 10;
 				Assert.Equal(left, g.money);
 				Assert.True(Until(run, () => g.enemiesDestroyed > 0));
-				// Money is capped at a million on every payment, so the first kill in unlimited money brings it down.
-				Assert.Equal(type == 1 ? left : type == 5 ? 1000000 : left + g.enemiesDestroyed, g.money);
+				// Money is capped at a million on every payment, but not in unlimited money.
+				Assert.Equal(type == 1 ? left : left + g.enemiesDestroyed, g.money);
 				Assert.Equal(type == 0, GameObject.Find("money(Clone)") != null);
 				Assert.Equal(type == 5, run.Do("screen").Contains("\"Unlimited\""));
 			}

@@ -118,10 +118,13 @@ namespace Tests
 				run.Do("click boxEmpty", "wait 1", "click CLASSIC", "wait 1");
 				Assert.Equal("_Sandbox", UnityEngine.Engine.SceneName);
 				Assert.Contains("Level: Loop, Mode: Classic!", run.Log);
+				string scheme = null;	// the relay is sent the password: over https
+				WWW.RegisterHost("games.gamestudio.example", (method, url, fields, files) => { scheme = url.Scheme; return new byte[0]; });
 				GameManager.instance.tweetHighscore(120, "Loop", 3);
 				run.Do("wait 0.1");
 				Assert.Contains("Achieved a Best Score of 120 at Wave #3 in Level: Loop!", run.Log);
 				Assert.Contains("log: Tweet Sent!", run.Log);
+				Assert.Equal("https", scheme);
 			}
 		}
 	}

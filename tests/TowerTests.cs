@@ -107,6 +107,21 @@ namespace Tests
 		}
 
 		[Fact]
+		public void AfterTheCarouselRunsOutOfMoneyTheBottomBarShowsTheDraggedTowersOwnRange()
+		{
+			using (var run = Play())
+			{
+				int at = 0;
+				GameLogic.instance.money = 15;
+				Carousel(run, ref at, 0, -20, -16);	// $5 left: the Gunner leaves the pointer
+				GameLogic.instance.money = 10000;
+				run.Do("click swap selection system", "wait 1", "mouse 80 30", "press", "point 0 -17", "wait 0.5");
+				var selector = (ObjectSelector)UnityEngine.Object.FindObjectOfType(typeof(ObjectSelector));
+				Assert.Equal(10 / 5.9f, selector.newradius.localScale.x, 3);	// the Artillery's radius, not the Gunner's
+			}
+		}
+
+		[Fact]
 		public void ALaserWhoseTargetDiedBeforeItsStartIsGoneAStepLater()
 		{
 			using (var run = Play())
@@ -211,7 +226,7 @@ namespace Tests
 				powerUps c = null;
 				Assert.True(Until(run, 1, () => (c = (powerUps)UnityEngine.Object.FindObjectOfType(typeof(powerUps))) != null));
 				run.Do("wait 0.1");
-				Assert.True(Until(run, 60, () => c.transform.position.x > -25 && c.transform.position.z > 20));
+				Assert.True(Until(run, 60, () => c.transform.position.x > -25 && c.transform.position.z > 8));
 				string name = c.name;
 				int had = Convert.ToInt32(game.powerUPlist[name]);
 				var cp = c.transform.position;
@@ -246,6 +261,27 @@ namespace Tests
 				Assert.Equal(100, laser._health);
 				Assert.True(game.powerUPlistnames.All(n => Convert.ToInt32(game.powerUPlist[n]) == (n == name ? 1 : 0)));
 				Assert.DoesNotContain("exception", run.Log);
+			}
+		}
+
+		[Fact]
+		public void WithASinglePowerUpKindTheNextLaunchWaveSendsItAgain()
+		{
+			using (var run = Play())
+			{
+				var game = GameLogic.instance;
+				var manager = (powerUpManager)UnityEngine.Object.FindObjectOfType(typeof(powerUpManager));
+				manager.powerUps = new[] { manager.powerUps[0] };
+				int at = 0;
+				Carousel(run, ref at, 0, 20, -16);	// a carrier's Start reads the towers placed so far
+				game.waveNum = 6;
+				run.Do("key w", "wait 0.5");
+				var c = (powerUps)UnityEngine.Object.FindObjectOfType(typeof(powerUps));
+				c.awardPowerup();
+				game.waveNum = 13;
+				run.Do("wait 0.1", "key w", "wait 0.5");
+				Assert.NotNull(UnityEngine.Object.FindObjectOfType(typeof(powerUps)));
+				Assert.Equal(1, manager.numPowerups);
 			}
 		}
 
