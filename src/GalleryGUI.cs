@@ -214,8 +214,8 @@ public class GalleryGUI : MonoBehaviour
 
 		GUILayout.FlexibleSpace();
 
-		// With no levels the sort button is replaced by an always-enabled Refresh, so the player
-		// can retry after a server error.
+		// With no levels the sort button is replaced by a Refresh, enabled once the page is ready,
+		// so the player can retry after a server error.
 		if(levels > 0) {
 			if(GUILayout.Button(filterList[GameManager.userGalleryFilter], GUILayout.Width(140), GUILayout.Height(30))) {
 				if(GameManager.instance.can_sfx())
@@ -228,7 +228,7 @@ public class GalleryGUI : MonoBehaviour
 			}
 		}
 		else {
-			GUI.enabled = true;
+			GUI.enabled = readyPage;
 			if(GUILayout.Button("Refresh", GUILayout.Width(140), GUILayout.Height(30))) {
 				if(GameManager.instance.can_sfx())
 					audio.Play();
@@ -300,7 +300,7 @@ public class GalleryGUI : MonoBehaviour
 			wwwTimeout += Time.deltaTime;
 			yield return null;
 		}
-		if(www.error == null)
+		if(www.isDone && www.error == null)
 			fileIO.wwwload(www.data, "no");
 		else
 			print("Could not load gallery level");
@@ -327,7 +327,7 @@ public class GalleryGUI : MonoBehaviour
 			yield return null;
 		}
 		
-		if(www.error == null) {
+		if(www.isDone && www.error == null) {
 			LevelDetails lDetails;
 			// Removal happens while walking forward, so an element right after a removed match is
 			// skipped; a single entry per id is assumed.
@@ -384,9 +384,8 @@ public class GalleryGUI : MonoBehaviour
 		// check for errors
 		if(www.error == null && www.isDone) {
 			if(www.data != null) {
-				// int.Parse throws on a non-numeric body, which ends this coroutine before
-				// readyPage and canClick are restored, leaving the page disabled.
-				levels = int.Parse(www.data);
+				// A non-numeric body counts as no levels.
+				int.TryParse(www.data, out levels);
 				recs = levels;
 				debugText += recs + " levels found\n";
 			}
@@ -453,17 +452,21 @@ public class GalleryGUI : MonoBehaviour
 					for(int nl=0;nl<(newLevelRows.Length-1);nl++) {
 						string[] newLevelDetails = newLevelRows[nl].Split('|');
 						debugText += "splitting new level data\n";
+						// A row with missing fields or non-numeric values is skipped.
+						int id, downloads, fav; float rate;
+						if(newLevelDetails.Length < 7 || !int.TryParse(newLevelDetails[0], out id) || !int.TryParse(newLevelDetails[3], out downloads) || !float.TryParse(newLevelDetails[4], NumberStyles.Float, CultureInfo.InvariantCulture, out rate) || !int.TryParse(newLevelDetails[5], out fav))
+							continue;
 						
 						userLevelDetails lDtls = new userLevelDetails();
-						lDtls.lID = int.Parse(newLevelDetails[0]);
+						lDtls.lID = id;
 						lDtls.lName = newLevelDetails[1];
 						lDtls.lOwner = newLevelDetails[2];
-						lDtls.lDownloads = int.Parse(newLevelDetails[3]);
+						lDtls.lDownloads = downloads;
 						// The rating is parsed with the invariant culture so a decimal point is
 						// read the same on every locale; the rounded value indexes rating[], so it
 						// must stay within that array.
-						lDtls.lRating = Mathf.RoundToInt(float.Parse(newLevelDetails[4], CultureInfo.InvariantCulture));
-						lDtls.lFav = (int.Parse(newLevelDetails[5]) == 0) ? false : true;
+						lDtls.lRating = Mathf.RoundToInt(rate);
+						lDtls.lFav = (fav == 0) ? false : true;
 						lDtls.lUserid = newLevelDetails[6];
 						lDtls.lThumbnail = thumbnailLoading;
 

@@ -133,9 +133,8 @@ public void OnGUI ()
 				else
 					GUI.enabled = false;
 					
-				// This overrides the readyPage test above, so Previous depends only on
-				// filterNumber and can be pressed while a page is still loading.
-				if (filterNumber > 0)
+				// Previous needs an earlier page and a page that has finished loading.
+				if (filterNumber > 0 && readyPage)
 					GUI.enabled = true;
 				else
 					GUI.enabled = false;
@@ -148,8 +147,8 @@ public void OnGUI ()
 				}
 				
 				// cur is the position the server reports and recs the total; Next stays enabled
-				// only while more records remain.
-				if (cur < recs)
+				// only while more records remain and the page has finished loading.
+				if (cur < recs && readyPage)
 					GUI.enabled = true;
 				else
 					GUI.enabled = false;

@@ -301,8 +301,9 @@ public class ImageMaker : MonoBehaviour
 
 		// snap to center
 		newPos =((Camera)myCamera).transform.position;
-		// Only the camera's x is moved. Its y and z stay as set in the scene.
-		newPos.x = GameManager.camCenter.x * -1;
+		// Only the camera's x is moved, to the origin where the level now sits. Its y and z stay as
+		// set in the scene.
+		newPos.x = 0;
 		((Camera)myCamera).transform.position = newPos;
 	
 		return true;

@@ -266,6 +266,7 @@ public class LevelBuilderLogic : MonoBehaviour
 	
 		foreach (GameObject g4 in g3) 
 		{
+			GameObject.Destroy(g4.renderer.material);
 			GameObject.Destroy(g4);
 		}
 	}
@@ -361,9 +362,7 @@ public class LevelBuilderLogic : MonoBehaviour
 			for(j = 0; j < test1.width; j++)
 			{
 				test1.SetPixel(j,test1.height - 1,Color.white);	
-				// The bottom border is drawn on row 1, not row 0, leaving row 0 unbordered; the
-				// thumbnail also uses column 1 for its left side.
-				test1.SetPixel(j,1,Color.white);	
+				test1.SetPixel(j,0,Color.white);	
 			}			
 			
 			test1.Apply();
@@ -371,18 +370,19 @@ public class LevelBuilderLogic : MonoBehaviour
 			JPGEncoder test2 = new JPGEncoder(test1, 75);
 			// Waits for the encoder to finish, one frame at a time.
 			while (!test2.isDone) { yield return null; }
+			Destroy(test1);
 			
 			test1 = TextureResize(pngScreenshotTexture,133,100,true);
 			
 			for(i = 0; i < test1.height; i++)
 			{
 				test1.SetPixel(test1.width - 1,i,Color.white);
-				test1.SetPixel(1,i,Color.white);	
+				test1.SetPixel(0,i,Color.white);	
 			}	
 			for(j = 0; j < test1.width; j++)
 			{
 				test1.SetPixel(j,test1.height - 1,Color.white);	
-				test1.SetPixel(j,1,Color.white);	
+				test1.SetPixel(j,0,Color.white);	
 			}			
 			
 			test1.Apply();
@@ -391,6 +391,7 @@ public class LevelBuilderLogic : MonoBehaviour
 			while (!test3.isDone) { yield return null; }
 			
 			Destroy(pngScreenshotTexture);
+			Destroy(test1);
 			
 			showSaveStatus = true;	
 			

@@ -36,10 +36,10 @@ public class fileIO : MonoBehaviour
 	
 	public static string loadGameState(int lnum, int ldiff) {
 		StreamReader sr = new StreamReader(Application.dataPath+"/SaveGame_"+lnum+"_"+ldiff+".txt");
-		string data = Decrypt(sr.ReadToEnd ());
+		string data = sr.ReadToEnd ();
 		sr.Close ();
 		sr = null;
-		return data;
+		return Decrypt(data);
 	}
 	
 	public static void deleteGameState(int lnum, int ldiff) {
@@ -114,17 +114,18 @@ public class fileIO : MonoBehaviour
 			}
 			return null;
 		}
-		catch(Exception) {
-			Debug.Log("internal error!");
+		catch(Exception e) {
+			Debug.Log("internal error! " + e.Message);
 			return null;
 		}
 	}
 	
 	public static object read(string filename, int levelNum)
 	{
+		StreamReader sr = null;
 		try
     	{
-			StreamReader sr = new StreamReader(Application.dataPath+"/"+filename);
+			sr = new StreamReader(Application.dataPath+"/"+filename);
 			
 			LevelDetails ld = new LevelDetails();
 			ld.lID = 0;
@@ -181,7 +182,7 @@ public class fileIO : MonoBehaviour
 				num_w = UnityBuiltins.parseInt(line);
 			}
 
-			string mapString = null;
+			string mapString = string.Empty;
 			line = sr.ReadLine();	
 			if (line != null) {	//is map data present?
 				if (line == "BEGINMAP") {
@@ -227,9 +228,12 @@ public class fileIO : MonoBehaviour
 				return null;
 			}
 		}
-		catch(Exception) {
-			Debug.Log("internal error!");
+		catch(Exception e) {
+			Debug.Log("internal error! " + e.Message);
 			return null;
+		}
+		finally {
+			if (sr != null) sr.Close();
 		}
 	}
 
@@ -347,8 +351,8 @@ public class fileIO : MonoBehaviour
 				return null;
 			}
 		
-		} catch(Exception) {
-			Debug.Log("internal error!");
+		} catch(Exception e) {
+			Debug.Log("internal error! " + e.Message);
 			GameManager.debugtext = GameManager.debugtext + "internal error!\n";
 			return null;
 		} 
@@ -441,7 +445,7 @@ public class fileIO : MonoBehaviour
 				GameManager.debugtext = GameManager.debugtext + "Num waypoints "+line+" = "+cntr+"\n";
 				
 				// check for BEGINMAP
-				string map = null;
+				string map = string.Empty;
 				int mcntr = 0;
 				line = sr[13+cntr];
 				if (line.IndexOf("BEGINMAP")>-1) {
@@ -505,8 +509,8 @@ public class fileIO : MonoBehaviour
 				return null;
 			}
 		
-		} catch(Exception) {
-			Debug.Log("internal error!");
+		} catch(Exception e) {
+			Debug.Log("internal error! " + e.Message);
 			GameManager.debugtext = GameManager.debugtext + "internal error!\n";
 			return null;
 		} 

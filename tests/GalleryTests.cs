@@ -54,6 +54,26 @@ namespace Tests
 		}
 
 		[Fact]
+		public void AnErrorPageForTheCountOrABadRowLeavesTheGalleryUsable()
+		{
+			using (var run = Run.ToTitle())
+			{
+				string count = "<html>Server Error</html>";
+				WWW.RegisterHost("games.example", (method, url, fields, files) => System.Text.Encoding.UTF8.GetBytes(
+					url.AbsolutePath.EndsWith("getlevelcount_20.asp") ? count : url.AbsolutePath.EndsWith("getgallery_20.asp")
+					? "1|Good|o1|0|0|0|o1\nbroken row\n2|Bad|o2|many|0|0|o2\n3|Also Good|o3|2|1.0|0|o3\n" : "not found"));
+				run.Host.Load("_LevelGallery");
+				var s = run.Do("wait 2");
+				Assert.Contains("NO NEW USER LEVELS FOUND", s);
+				count = "4";
+				s = run.Do("click Refresh", "wait 1");
+				Assert.Equal(2, Items(s));
+				Assert.Contains("ALSO GOOD", s);
+				Assert.Contains("Button \"Latest Added\"\n", s);
+			}
+		}
+
+		[Fact]
 		public void LicensedClickAddsAFavouriteToTheLevelsAndClickingItAgainRemovesIt()
 		{
 			using (var run = Run.ToTitle())

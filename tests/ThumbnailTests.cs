@@ -13,7 +13,7 @@ namespace Tests
 		{
 			var server = new GameServer(Path.Combine(data, "server"), _ => { });
 			Upload(server, "Loop", "-30@-20\n30@-20\n30@20\n-30@20\nENDWP", "0@0@0@Chip\n-10@10@90@Capacitor\nENDMAP");
-			Upload(server, "Line", "-35@0\n35@0\nENDWP", "ENDMAP");
+			Upload(server, "Line", "-15@0\n55@0\nENDWP", "ENDMAP");	// off the centre
 		}
 
 		static void Upload(GameServer server, string name, string ldata, string mdata)
@@ -47,6 +47,7 @@ namespace Tests
 					Assert.Equal(1, maker.roadElementParentC.childCount);	// the last level rebuilt: one straight,
 					Assert.Equal(2, maker.mapElementParent.childCount);	// its cpu and bluetooth
 					Assert.Equal(35f, maker.myCamera.orthographicSize);
+					Assert.Equal(0f, maker.myCamera.transform.position.x);	// over the level, now centred on the origin
 				}
 				var written = File.GetLastWriteTimeUtc(pngs[0]);
 				using (var run = new Run("_LevelGalleryAll", Seed))
