@@ -80,13 +80,12 @@ public class GameElementManager : MonoBehaviour
 									GameLogic.povCamera.parent = tower._myShootFrom;
 									// The point-of-view camera sits 0.2 above the shoot point; the
 									// Lightning tower also moves it 0.5 forward.
-									GameLogic.povCamera.localPosition = new Vector3(0.0f, ((float)0.2), 0.0f);
+									GameLogic.povCamera.localPosition = new Vector3(0.0f, 0.2f, 0.0f);
 									GameLogic.povCamera.localRotation = Quaternion.identity;
 									if(tower._name == "Lightning") {
-										float _2 = ((float)0.5);
-										Vector3 _3 = GameLogic.povCamera.localPosition;
-										_3.z = _2;
-										GameLogic.povCamera.localPosition = _3;
+										Vector3 povPosition = GameLogic.povCamera.localPosition;
+										povPosition.z = 0.5f;
+										GameLogic.povCamera.localPosition = povPosition;
 									}
 								}
 							} else if(tT != GameLogic.mySelectedItem && tower.mySelection.active) {
@@ -132,7 +131,7 @@ public class GameElementManager : MonoBehaviour
 									// Shield time under 0.1 counts as used up, which avoids a
 									// last, nearly empty frame of shielding.
 									if(tower.shieldAmount < 0.1f) {
-										tower.shieldAmount = ((float)0);
+										tower.shieldAmount = 0f;
 										tower.amShielded = false;
 									}
 								}
@@ -147,18 +146,16 @@ public class GameElementManager : MonoBehaviour
 									if(tower.myHealthSprite != null)
 										SM.RemoveSprite(tower.myHealthSprite);
 									scorch = ((Transform)(UnityEngine.Object.Instantiate(tower.myScorch, tT.position, Quaternion.identity)));
-									float _4 = 0.02f;
-									Vector3 _5 = scorch.position;
-									_5.y = _4;
-									scorch.position = _5;
+									Vector3 scorchPosition = scorch.position;
+									scorchPosition.y = 0.02f;
+									scorch.position = scorchPosition;
 									
 									// The scorch mark gets a random turn around y so repeated
 									// marks look different; it sits at height 0.02 just above the
 									// ground.
-									int _6 = UnityEngine.Random.Range(0, 359);
-									Vector3 _7 = scorch.transform.localEulerAngles;
-									_7.y = _6;
-									scorch.transform.localEulerAngles = _7;
+									Vector3 scorchAngles = scorch.transform.localEulerAngles;
+									scorchAngles.y = UnityEngine.Random.Range(0, 359);
+									scorch.transform.localEulerAngles = scorchAngles;
 									
 									scorch.parent = tower.myScorchParent;
 									UnityEngine.Object.Instantiate(tower.myBigExplosion, tT.position, Quaternion.identity);
@@ -230,7 +227,7 @@ public class GameElementManager : MonoBehaviour
 										// Aiming uses a fixed y of 0.3 instead of the real height
 										// difference, so turrets only turn and never tip.
 										relativePos = tower._myTarget.position - mT.position;
-										relativePos.y = ((float)0.3);
+										relativePos.y = 0.3f;
 										rot = Quaternion.LookRotation(relativePos);
 										mT.rotation = Quaternion.Lerp(mT.rotation, rot, Time.deltaTime * tower._rotationSpeed);						
 										angle = Quaternion.Angle(mT.rotation, rot);
@@ -272,13 +269,13 @@ public class GameElementManager : MonoBehaviour
 														ML.myOwner = tower;
 														// The projectile must not hit the tower that fired
 														// it.
-														Physics.IgnoreCollision(((Collider)(((Collider)(projectile.collider)))), ((Collider)(((Collider)(tT.collider)))));
-														tmissile _9 = new tmissile();
-														_9.tmLogic = ML;
+														Physics.IgnoreCollision(projectile.collider, tT.collider);
+														tmissile missileItem = new tmissile();
+														missileItem.tmLogic = ML;
 														// Missiles are only steered while they are in this
 														// list; the wrapper holds the logic under tmLogic.
-														GameLogic.tmissileList.Add(_9);
-														_9 = null;
+														GameLogic.tmissileList.Add(missileItem);
+														missileItem = null;
 														break;
 													case "laser":
 														L = ((LaserLogic)(projectile.GetComponent("LaserLogic")));
@@ -318,14 +315,13 @@ public class GameElementManager : MonoBehaviour
 														else
 															s.myDamage = tower._damage;
 														s.myOwner = tower;
-														Physics.IgnoreCollision(((Collider)(((Collider)(projectile.collider)))), ((Collider)(((Collider)(tT.collider)))));
+														Physics.IgnoreCollision(projectile.collider, tT.collider);
 														sRB = projectile.rigidbody;
-														float _10 = 0.6f;
-														Vector3 _11 = sRB.position;
-														_11.y = _10;
+														Vector3 shellPosition = sRB.position;
+														shellPosition.y = 0.6f;
 														// The shell starts at height 0.6 and is pushed once
 														// along its forward direction at mySpeed.
-														sRB.position = _11;
+														sRB.position = shellPosition;
 														sRB.AddForce((projectile.forward * s.mySpeed), ForceMode.Impulse);
 														break;
 												}
@@ -373,7 +369,7 @@ public class GameElementManager : MonoBehaviour
 								if((bool)this.tmissile.myTarget) {
 									// eTag is cleared for each missile and set only while it has
 									// a target.
-									eTag = ((String)(this.tmissile.myTarget.tag));
+									eTag = this.tmissile.myTarget.tag;
 									relativePos = this.tmissile.myTarget.position - this.tmissile.myT.position;
 									rot = Quaternion.LookRotation(relativePos);
 								} else if(!this.tmissile.obtainNewTarget())
@@ -393,10 +389,9 @@ public class GameElementManager : MonoBehaviour
 									// Missiles chasing a bomber may keep their height; all others
 									// ease toward a height of 0.8 so they stay near the ground.
 									if(eTag != "bomber") {
-										float _12 = Mathf.Lerp(this.tmissile.myRB.position.y, 0.8f, Time.deltaTime * 5);
-										Vector3 _13 = this.tmissile.myRB.position;
-										_13.y = _12;
-										this.tmissile.myRB.position = _13;
+										Vector3 missilePosition = this.tmissile.myRB.position;
+										missilePosition.y = Mathf.Lerp(this.tmissile.myRB.position.y, 0.8f, Time.deltaTime * 5);
+										this.tmissile.myRB.position = missilePosition;
 									}
 								}
 							}
@@ -421,10 +416,9 @@ public class GameElementManager : MonoBehaviour
 								this.emissile.myT.rotation = Quaternion.Lerp(this.emissile.myT.rotation, rot, Time.deltaTime * this.emissile.mySpeed * 0.25f);
 								this.emissile.myRB.velocity = this.emissile.myT.forward * this.emissile.mySpeed;
 								// Enemy missiles are held at height 0.8 every frame.
-								float _14 = 0.8f;
-								Vector3 _15 = this.emissile.myRB.position;
-								_15.y = _14;
-								this.emissile.myRB.position = _15;
+								Vector3 missilePosition = this.emissile.myRB.position;
+								missilePosition.y = 0.8f;
+								this.emissile.myRB.position = missilePosition;
 							}
 						}
 					}
@@ -454,16 +448,14 @@ public class GameElementManager : MonoBehaviour
 								if(enemy._name == "Enemy Lightning Spike") {
 									// The lightning spike sinks at 5 per second down to -0.5 and
 									// only fires once it has settled there.
-									if(eT.position.y > ((float)(0.5 * (-1)))) {
-										float _16 = eT.position.y - Time.deltaTime * 5;
-										Vector3 _17 = eT.position;
-										_17.y = _16;
-										eT.position = _17;
+									if(eT.position.y > 0.5f * -1) {
+										Vector3 spikePosition = eT.position;
+										spikePosition.y = eT.position.y - Time.deltaTime * 5;
+										eT.position = spikePosition;
 									} else {
-										float _18 = (float)(0.5 * (-1));
-										Vector3 _19 = eT.position;
-										_19.y = _18;
-										eT.position = _19;
+										Vector3 spikePosition = eT.position;
+										spikePosition.y = 0.5f * -1;
+										eT.position = spikePosition;
 										
 										if(enemy.canShoot() && enemy.activeTargets()) {
 											for(int p = 0; p < enemy.lightningTargets.Count; ++p) {
@@ -486,19 +478,19 @@ public class GameElementManager : MonoBehaviour
 									} else if(enemy._name == "Enemy Mech") {
 		                                if (enemy.activeTarget() && enemy.canShoot()) {
 		                                        projectile = ((Transform)(UnityEngine.Object.Instantiate(enemy.myProjectile, enemy.myShootFrom.position, enemy.myShootFrom.rotation)));
-		                                        if (((String)(enemy.myProjectile.name)) == "missileEnemy") {
+		                                        if (enemy.myProjectile.name == "missileEnemy") {
 		                                                MLe = ((MissileLogicEnemy)(projectile.GetComponent("MissileLogicEnemy")));
 		                                                MLe.myTarget = enemy.myTarget;
 		                                                projectile.name = "Enemy Missle";
-		                                                Physics.IgnoreCollision(((Collider)(((Collider)(projectile.collider)))), ((Collider)(((Collider)(eT.collider)))));
+		                                                Physics.IgnoreCollision(projectile.collider, eT.collider);
 
-		                                                emissile _20 = new emissile();
-		                                                _20.emLogic = MLe;
-		                                                GameLogic.emissileList.Add(_20);
-		                                                _20 = null;
+		                                                emissile missileItem = new emissile();
+		                                                missileItem.emLogic = MLe;
+		                                                GameLogic.emissileList.Add(missileItem);
+		                                                missileItem = null;
 		                                        }
 		                                        if (enemy.mzBlast)
-		                                                UnityEngine.Object.Instantiate(enemy.mzBlast, enemy.myShootFrom.position, ((Transform)(((Component)(enemy.myShootFrom)).gameObject.transform)).rotation);
+		                                                UnityEngine.Object.Instantiate(enemy.mzBlast, enemy.myShootFrom.position, enemy.myShootFrom.gameObject.transform.rotation);
 		                                }
 		                        } else {
 										if(enemy.myTurret && enemy.activeTarget()) {
@@ -510,7 +502,7 @@ public class GameElementManager : MonoBehaviour
 												projectile = ((Transform)(UnityEngine.Object.Instantiate(enemy.myProjectile, enemy.myShootFrom.position, enemy.myShootFrom.rotation)));
 												projectile.name = "Enemy Projectile";
 												if(((bool)projectile.collider))
-													Physics.IgnoreCollision(((Collider)(((Collider)(projectile.collider)))), ((Collider)(((Collider)(eT.collider)))));
+													Physics.IgnoreCollision(projectile.collider, eT.collider);
 												if(enemy._name == "Enemy Laser") {
 													el = ((LaserLogicEnemy)(projectile.GetComponent(typeof(LaserLogicEnemy))));
 													el.myTarget = enemy.myTarget;
@@ -553,12 +545,11 @@ public class GameElementManager : MonoBehaviour
 										eT.rotation = Quaternion.Lerp(eT.rotation, rot, Time.deltaTime * myTempSpeed);
 									}
 									eRB.velocity = (eT.forward * myTempSpeed);
-									float _21 = 0.1f;
-									Vector3 _22 = eRB.position;
-									_22.y = _21;
+									Vector3 enemyPosition = eRB.position;
+									enemyPosition.y = 0.1f;
 									// Enemies are held at height 0.1 so physics cannot lift them
 									// off the ground.
-									eRB.position = _22;
+									eRB.position = enemyPosition;
 									
 									// Health bars face a fixed far point on +z so they all point
 									// the same way.
