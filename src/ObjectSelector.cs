@@ -43,7 +43,6 @@ public class ObjectSelector : MonoBehaviour
 	// Update is called once per frame
 	public void Update()
 	{
-		var sr = this;
 		if (!this.GameLogic.gamePause)
 		{
 			// Retargeting takes over input; placement and selection are skipped until a target is
@@ -54,10 +53,10 @@ public class ObjectSelector : MonoBehaviour
 				// The cursor object sits just past the near clip plane, shifted by mOffX/mOffY
 				// pixels so it clears the hidden pointer.
 				this.myT.position = Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x + this.mOffX, Input.mousePosition.y + this.mOffY, Camera.main.nearClipPlane));
-				if (sr.CanTarget() == true && Input.GetMouseButtonDown(0))
+				if (this.CanTarget() == true && Input.GetMouseButtonDown(0))
 				{
-					this.tlogic = (TowerLogic) ((Component) this.GameLogic.mySelectedItem).gameObject.GetComponent("TowerLogic");
-					this.tlogic._myTarget = sr.GetTarget();
+					this.tlogic = (TowerLogic) this.GameLogic.mySelectedItem.gameObject.GetComponent("TowerLogic");
+					this.tlogic._myTarget = this.GetTarget();
 					// A click only ends retargeting when GetTarget found something; otherwise the
 					// mode stays on for another try.
 					if (this.tlogic._myTarget)
@@ -97,9 +96,7 @@ public class ObjectSelector : MonoBehaviour
 					// over the GUI does not select through it.
 					if (Input.GetMouseButtonDown(0) && this.canClick == true && this.GameLogic.guiHover == (String.Empty))
 					{
-						var mp = this.GameLogic;
-						var nm = this;
-						mp.mySelectedItem = nm.GetSelection(Input.mousePosition.x, Input.mousePosition.y);
+						this.GameLogic.mySelectedItem = this.GetSelection(Input.mousePosition.x, Input.mousePosition.y);
 					}
 				}
 				if (Input.GetButtonDown("Clear Selection"))
@@ -116,16 +113,16 @@ public class ObjectSelector : MonoBehaviour
 				// rounded to two decimals stops the Lerp once it is close enough.
 				if (this.GameLogic.amZooming)
 				{
-					if (sr.upScale(this.mOffX) != 10)
+					if (this.upScale(this.mOffX) != 10)
 						this.mOffX = Mathf.Lerp(this.mOffX, 10, Time.deltaTime * 10);
-					if (sr.upScale(this.mOffY) != 64)
+					if (this.upScale(this.mOffY) != 64)
 						this.mOffY = Mathf.Lerp(this.mOffY, 64, Time.deltaTime * 3);
 				}
 				else
 				{
-					if (sr.upScale(this.mOffX) != 5)
+					if (this.upScale(this.mOffX) != 5)
 						this.mOffX = Mathf.Lerp(this.mOffX, 5, Time.deltaTime * 10);
-					if (sr.upScale(this.mOffY) != 26)
+					if (this.upScale(this.mOffY) != 26)
 						this.mOffY = Mathf.Lerp(this.mOffY, 26, Time.deltaTime * 7);
 				}
 				if (GameManager.interfaceLevel == 0)
@@ -134,7 +131,7 @@ public class ObjectSelector : MonoBehaviour
 					// held item's, so a new purchase re-reads its TowerLogic.
 					if ((bool) this.GameLogic.myNewItem && ((bool) this.newItemLogic == false || this.newItemLogic.transform != this.GameLogic.myNewItem))
 					{
-						this.newItemLogic = (TowerLogic) ((Component) this.GameLogic.myNewItem).GetComponent("TowerLogic");
+						this.newItemLogic = (TowerLogic) this.GameLogic.myNewItem.GetComponent("TowerLogic");
 						if (this.newItemLogic._name != "Radar")
 						{
 							// The radius marker is scaled by _startradius / 5.9, e.g. a radius of
@@ -186,8 +183,8 @@ public class ObjectSelector : MonoBehaviour
 							Screen.showCursor = false;
 							// Placement happens on mouse release, not press, so the press that
 							// picked the item does not drop it at once.
-							if (sr.CanSpawn() == true && Input.GetMouseButtonUp(0))
-								sr.SpawnNewTower();
+							if (this.CanSpawn() == true && Input.GetMouseButtonUp(0))
+								this.SpawnNewTower();
 
 						}
 					}
@@ -201,7 +198,7 @@ public class ObjectSelector : MonoBehaviour
 				{
 					if ((bool) this.GameLogic.myNewItem && (bool) this.newItemLogic == false)
 					{
-						this.newItemLogic = (TowerLogic) ((Component) this.GameLogic.myNewItem).GetComponent("TowerLogic");
+						this.newItemLogic = (TowerLogic) this.GameLogic.myNewItem.GetComponent("TowerLogic");
 						if (this.newItemLogic._name != "Radar")
 						{
 							this.newradius.localScale = new Vector3(this.newItemLogic._startradius / 5.9f, this.newItemLogic._startradius / 5.9f, this.newItemLogic._startradius / 5.9f);
@@ -238,11 +235,11 @@ public class ObjectSelector : MonoBehaviour
 							this.myT.position = Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x + this.mOffX, Input.mousePosition.y + this.mOffY, Camera.main.nearClipPlane));
 							// Releasing over a bad spot, or before dragged is set, cancels the
 							// drag without placing.
-							if (sr.CanSpawn() == true && this.GameLogic.dragged == true)
+							if (this.CanSpawn() == true && this.GameLogic.dragged == true)
 							{
 								if (Input.GetMouseButtonUp(0))
 								{
-									sr.SpawnNewTower();
+									this.SpawnNewTower();
 									this.GameLogic.dragging = false;
 									Screen.showCursor = true;
 									this.selectionGood.gameObject.active = false;
@@ -352,7 +349,7 @@ public class ObjectSelector : MonoBehaviour
 						{
 							continue;
 						}
-						tlo = (TowerLogic) ((Component) this.GameLogic.mySelectedItem).gameObject.GetComponent("TowerLogic");
+						tlo = (TowerLogic) this.GameLogic.mySelectedItem.gameObject.GetComponent("TowerLogic");
 						if (Vector3.Distance(this.hitc[i].transform.position, this.GameLogic.mySelectedItem.position) <= tlo._radius + 1)
 							canTarget = true;
 					}
@@ -375,7 +372,7 @@ public class ObjectSelector : MonoBehaviour
 							groundFound = true;
 						if (this.hitc[i].CompareTag("bomber"))
 						{
-							tlo = (TowerLogic) ((Component) this.GameLogic.mySelectedItem).gameObject.GetComponent("TowerLogic");
+							tlo = (TowerLogic) this.GameLogic.mySelectedItem.gameObject.GetComponent("TowerLogic");
 							if (Vector3.Distance(this.hitc[i].transform.position, this.GameLogic.mySelectedItem.position) <= tlo._radius + 1)
 								canTarget = true;
 						}
@@ -415,7 +412,7 @@ public class ObjectSelector : MonoBehaviour
 					this.GameGUI.playSound("place");
 					this.tw = (Transform) Instantiate(this.GameLogic.myNewItem, this.hit.point, Quaternion.identity);
 					this.tw.name = this.GameLogic.myNewItem.name;
-					this.itemLogic = (TowerLogic) ((Component) this.tw).gameObject.GetComponent("TowerLogic");
+					this.itemLogic = (TowerLogic) this.tw.gameObject.GetComponent("TowerLogic");
 					if (GameManager.gameType != 5)//unlimited!
 						this.GameLogic.money -= this.itemLogic._cost;
 					this.GameLogic.spent += this.itemLogic._cost;
@@ -498,7 +495,7 @@ public class ObjectSelector : MonoBehaviour
 				if (this.hitc[i].CompareTag("enemy") || this.hitc[i].CompareTag("powerup"))
 				{
 					// As in CanTarget: no powerup for Tower_Gunn, and only within the tower's radius plus 1.
-					if ((this.hitc[i].CompareTag("powerup") && this.GameLogic.mySelectedItem.name.IndexOf("Tower_Gunn") > -1) || Vector3.Distance(this.hitc[i].transform.position, this.GameLogic.mySelectedItem.position) > ((TowerLogic) ((Component) this.GameLogic.mySelectedItem).gameObject.GetComponent("TowerLogic"))._radius + 1)
+					if ((this.hitc[i].CompareTag("powerup") && this.GameLogic.mySelectedItem.name.IndexOf("Tower_Gunn") > -1) || Vector3.Distance(this.hitc[i].transform.position, this.GameLogic.mySelectedItem.position) > ((TowerLogic) this.GameLogic.mySelectedItem.gameObject.GetComponent("TowerLogic"))._radius + 1)
 						continue;
 					cdis = Vector3.Distance(this.hitc[i].transform.position, this.target_good.position);
 					if (cdis < tdis)
