@@ -444,7 +444,7 @@ public class GameGUI : MonoBehaviour
 
 			// Splits the game time into minutes and seconds for the clock. 125.7 s gives 2 min and
 			// 5 s. At exactly 60 s the test is false, so the clock reads 0:60 for that moment.
-			if(GameLogic.gameTime > 60)gt_mins = (int)(GameLogic.gameTime/60);else gt_mins = (int)0;
+			if(GameLogic.gameTime > 60)gt_mins = (int)(GameLogic.gameTime/60);else gt_mins = 0;
 			gt_secs =  (int)(GameLogic.gameTime-(gt_mins*60));
 			// When a different item is selected, both cached logic references are dropped so the
 			// next Update looks up the component again. The two-step sell confirmation is reset so
@@ -581,10 +581,10 @@ public class GameGUI : MonoBehaviour
 			{
 				// faded box
 				
-				GUI.color = GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, 0.5f);
+				GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, 0.5f);
 				GUI.DrawTexture(new Rect(Screen.width/2-100,Screen.height/2-20,200,40), black_background);
 			
-				GUI.color = GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, 1);
+				GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, 1);
 				GUI.Label(new Rect(Screen.width/2-100,Screen.height/2-10,200,20), GameLogic.countdown, "TOWER_CENTER_W");
 			}
 		}
@@ -592,9 +592,9 @@ public class GameGUI : MonoBehaviour
 		{
 			// faded box
 			
-			GUI.color = GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, 0.5f);
+			GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, 0.5f);
 			GUI.DrawTexture(new Rect(0,0, Screen.width, Screen.height), black_background);	
-			GUI.color = GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, 1);
+			GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, 1);
 
 			if(GameManager.wanttoquit)
 				GUI.Box(new Rect(Screen.width/2-150,Screen.height/2-210,300,440), new GUIContent("W A N T  T O  Q U I T ?", "Dont Click!"), "D_BOXFRAME_WHITE");
@@ -1085,10 +1085,10 @@ public class GameGUI : MonoBehaviour
 				{
 				// faded box
 				
-				GUI.color = GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, 0.5f);
+				GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, 0.5f);
 				GUI.DrawTexture(new Rect(0,0,Screen.width,Screen.height), black_background);
 				
-				GUI.color = GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, 1);
+				GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, 1);
 				
 				GUILayout.BeginArea(new Rect(Screen.width/2-165,Screen.height/2-238,330,476), "G A M E  P A U S E D", "D_BOXFRAME_WHITE");
 				GUILayout.Space(30);
@@ -1316,13 +1316,13 @@ public class GameGUI : MonoBehaviour
 			}
 
 			if(Input.mousePosition.x < Screen.width/2)tooltipX =(int)(Input.mousePosition.x+5);else tooltipX =(int)(Input.mousePosition.x-tooltipW-5);
-			GUI.color = GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, 0.75f);
+			GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, 0.75f);
 			GUI.Label(new Rect(tooltipX, tooltipY, tooltipW, tooltipH), GUI.tooltip, "tooltip");
 		}
 
 		if(fader > 0)
 		{
-			GUI.color = GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, fader);
+			GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, fader);
 			GUI.DrawTexture(new Rect(0,0, Screen.width, Screen.height), menu_background_glow);				
 		}
 
@@ -1420,11 +1420,11 @@ public void enemyWindow(int windowID)
 
 				if(towerPropFader >0)
 				{
-					GUI.color = GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, towerPropFader);
+					GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, towerPropFader);
 					GUI.DrawTexture(new Rect(45, 30, 128, 128), towerImages128[tLogic.towerNum]);
 				}
 			}
-			GUI.color = GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, 1);
+			GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, 1);
 
 			if(Mathf.Round(tLogic.freezeAmount)==0)
 			{
@@ -1650,7 +1650,7 @@ public void enemyWindow(int windowID)
 				// *** POV camera and selected
 				if(upScale(towerPropFaderCam)>0)
 				{ 
-					GUI.color = GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, towerPropFaderCam);
+					GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, towerPropFaderCam);
 				
 					// The POV view is drawn only while the camera is attached under the selected
 					// tower.
@@ -1660,7 +1660,7 @@ public void enemyWindow(int windowID)
 						GUI.DrawTexture(new Rect(2,posY,211,110), povTexture);
 					}
 				}
-			GUI.color = GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, 1);
+			GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, 1);
 
 			
 				// tooltip 
