@@ -217,12 +217,12 @@ public class GameLogic : MonoBehaviour {
 								pos = new Vector3 ( UnityBuiltins.parseFloat(oi[0]), 0, UnityBuiltins.parseFloat(oi[1]) );
 								obj = (Transform)Instantiate(style1_objects[o_],pos,Quaternion.identity);
 								// disable child cubes
-								(obj.transform.Find("placementBad") as Transform).renderer.enabled = false;
-								(obj.transform.Find("placementGood") as Transform).renderer.enabled = false;
+								obj.transform.Find("placementBad").renderer.enabled = false;
+								obj.transform.Find("placementGood").renderer.enabled = false;
 								// destroy scripts
 								Destroy(obj.GetComponent("mapElement"));
-								Destroy( (obj.transform.Find("placementBad") as Transform).gameObject);
-								Destroy( (obj.transform.Find("placementGood") as Transform).gameObject);
+								Destroy( obj.transform.Find("placementBad").gameObject);
+								Destroy( obj.transform.Find("placementGood").gameObject);
 								// set rotation ..
 								int rr = UnityBuiltins.parseInt(oi[2]);
 								Vector3 eAngle = obj.transform.localEulerAngles;
@@ -284,7 +284,7 @@ public class GameLogic : MonoBehaviour {
 			
 			// cpu
 			final_cpu = (Transform)Instantiate(cpu,(Vector3)wayPoints[wayPoints.Count-1],Quaternion.identity);
-			((Transform)final_cpu).transform.LookAt((Vector3)wayPoints[wayPoints.Count-2]);
+			final_cpu.transform.LookAt((Vector3)wayPoints[wayPoints.Count-2]);
 			float qq = 0; // rotation x
 			Vector3 cpuAngles = final_cpu.transform.localEulerAngles;
 			cpuAngles.x = qq;
@@ -720,7 +720,7 @@ public class GameLogic : MonoBehaviour {
 		if (objs.Length > 0) {
 			foreach (GameObject obj in objs) {
 				tLogic = (TowerLogic)obj.GetComponent("TowerLogic");
-				if (tLogic) tLogic.addHealthRadar(((int)tLogic._starthealth - (int)tLogic._health));
+				if (tLogic) tLogic.addHealthRadar(tLogic._starthealth - tLogic._health);
 			}
 		}
 	}
@@ -735,10 +735,10 @@ public class GameLogic : MonoBehaviour {
 			foreach (GameObject obj in objs) {
 				if (obj.CompareTag("enemy")) {
 					eLogic = (EnemyLogic)obj.GetComponent("EnemyLogic");
-					eLogic.StartCoroutine( eLogic.ApplyDamage((int)500000, null) );
+					eLogic.StartCoroutine( eLogic.ApplyDamage(500000, null) );
 				} else if (obj.CompareTag("bomber")) {
 					eBLogic = (EnemyBomberLogic)obj.GetComponent("EnemyBomberLogic");
-					eBLogic.ApplyDamage((int)500000, null );
+					eBLogic.ApplyDamage(500000, null );
 				}
 			}
 		}
