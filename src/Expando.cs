@@ -10,7 +10,7 @@ public class Expando : MonoBehaviour {
 	public float fadeRate = 10.0f;
 	public float fadeStartSize = 5.0f;
 	
-	public LayerMask frezzezMask = -1;
+	public LayerMask freezeMask = -1;
 	private int freezeMultiplier = 10;
 	private float freezeAmount = 1.0f;
 	private Collider[] myFrozenTowers;
@@ -49,7 +49,7 @@ public class Expando : MonoBehaviour {
 				}
 				
  			    // Search radius is ten times the current z scale.
- 			    targets = Physics.OverlapSphere (myT.position, myT.localScale.z*10, frezzezMask.value);
+ 			    targets = Physics.OverlapSphere (myT.position, myT.localScale.z*10, freezeMask.value);
 			    
  				if(targets.Length>0){
 					foreach(Collider c in targets){

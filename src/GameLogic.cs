@@ -127,7 +127,7 @@ public class GameLogic : MonoBehaviour {
 	public static ArrayList towerList = new ArrayList();
 	public static ArrayList tmissileList = new ArrayList();
 	public static ArrayList emissileList = new ArrayList();
-	public static ArrayList drophipList = new ArrayList();
+	public static ArrayList dropshipList = new ArrayList();
 	
 	public static GameObject[] tws;
 	public static GameObject[] twm;

@@ -283,7 +283,7 @@ namespace Player.Scenes
 			go.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
 			var debris = B.Obj("debris", go.transform);
 			Emitter(debris, 0, 1, false);
-			B.Add<Expando>(go, x => { x.debris = debris.transform; x.explosionRadius = 1; x.expansionSpeed = 1; x.fadeStartSize = 0.5f; x.frezzezMask = Mask(TowerLayer); });
+			B.Add<Expando>(go, x => { x.debris = debris.transform; x.explosionRadius = 1; x.expansionSpeed = 1; x.fadeStartSize = 0.5f; x.freezeMask = Mask(TowerLayer); });
 			return B.Prefab(go).transform;
 		}
 
