@@ -64,7 +64,7 @@ public class AnimatedTextureUV : MonoBehaviour {
 		var uIndex = stepNum % uvAnimationTileX;
 		// Integer division picks the row. For example, step 7 on a 4x4 sheet gives column 3 and
 		// row 1, so the offset is (0.75, 0.5).
-		var vIndex = (int)(stepNum / uvAnimationTileX);
+		var vIndex = stepNum / uvAnimationTileX;
 		
 		// build offset
 		// v coordinate is the bottom of the image in opengl so we need to invert.

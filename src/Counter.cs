@@ -45,7 +45,7 @@ public class Counter : MonoBehaviour
 		{
 			this.transform.DetachChildren();
 			this.myTrail.emit = false;
-			Destroy(((Component) this).gameObject);
+			Destroy(this.gameObject);
 		}
 	}
 }

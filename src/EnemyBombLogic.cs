@@ -21,8 +21,8 @@ public class EnemyBombLogic : MonoBehaviour
 		{
 			this.beenUsed = true;
 			if ((bool) this.myExplosion)
-				Instantiate(this.myExplosion, ((Component) this).transform.position, Quaternion.identity);
-			Destroy(((Component) this).gameObject);
+				Instantiate(this.myExplosion, this.transform.position, Quaternion.identity);
+			Destroy(this.gameObject);
 		}
 	}
 }

@@ -39,7 +39,7 @@ using UnityEngine;
 			if(GameManager.gameDifficulty == 2){
 				myTargetPos = myTarget.position;myTargetPos.y += 2;
 				if(Physics.Linecast(myShootFrom.position, myTargetPos, out hit)){
-					if((Transform)hit.transform.root != myTarget){
+					if(hit.transform.root != myTarget){
 						oktoshoot = false;
 						myTarget = null;
 					}
@@ -59,7 +59,7 @@ using UnityEngine;
 			if(GameManager.gameDifficulty == 2){
 				myTargetPos = myTarget.position;myTargetPos.y += 2;
 				if(Physics.Linecast(myShootFrom.position, myTargetPos, out hit)){
-					if((Transform)hit.transform.root != myTarget){
+					if(hit.transform.root != myTarget){
 						oktoshoot = false;
 					}
 				}

@@ -48,7 +48,7 @@ using UnityEngine;
 			if(GameManager.gameDifficulty == 2){
 				myTargetPos = myTarget.position;myTargetPos.y += 2;
 				if(Physics.Linecast(myShootFrom, myTargetPos, out hit)){
-					if((Transform)hit.transform.root != myTarget){
+					if(hit.transform.root != myTarget){
 						oktoshoot = false;
 						myTarget = null;
 					}
@@ -64,7 +64,7 @@ using UnityEngine;
 			if(GameManager.gameDifficulty == 2){
 				myTargetPos = myTarget.position;myTargetPos.y += 2;
 				if(Physics.Linecast(myShootFrom, myTargetPos, out hit)){
-					if((Transform)hit.transform.root != myTarget){
+					if(hit.transform.root != myTarget){
 						oktoshoot = false;
 					}
 				}

@@ -83,8 +83,8 @@ public class MissileLogicEnemy : MonoBehaviour
 		// Collider, rigidbody and renderer are removed first so the missile stops interacting
 		// while its exhaust trails off.
 		GameLogic.emissileList.Remove(this);
-		UnityEngine.Object.Destroy(((UnityEngine.Collider)(this.collider)));
-		UnityEngine.Object.Destroy(((UnityEngine.Rigidbody)(this.rigidbody)));
+		UnityEngine.Object.Destroy(this.collider);
+		UnityEngine.Object.Destroy(this.rigidbody);
 		this.renderer.enabled = false;
 		if ((this.myExhaust))
 		{
@@ -97,7 +97,7 @@ public class MissileLogicEnemy : MonoBehaviour
 				yield return null;
 			}
 		}
-		UnityEngine.Object.Destroy(((GameObject)(this.gameObject)));
+		UnityEngine.Object.Destroy(this.gameObject);
 		yield return null;
 	}
 

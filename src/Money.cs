@@ -10,8 +10,7 @@ public class Money : MonoBehaviour
 	public void Start()
 	{
 		// Uncollected coins expire after 8 seconds.
-		UnityEngine.Object.Destroy(((GameObject)(this.gameObject))
-		, 8f);
+		UnityEngine.Object.Destroy(this.gameObject, 8f);
 	}
 
 	public void Update()

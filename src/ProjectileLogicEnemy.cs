@@ -23,8 +23,7 @@ public class ProjectileLogicEnemy : MonoBehaviour
 		this.rigidbody.position = lockY3 = temp;
 		// A single impulse launches the shell; it is not steered toward myTarget afterwards.
 		this.rigidbody.AddForce((this.transform.forward * 2), ForceMode.Impulse);
-		UnityEngine.Object.Destroy(((GameObject)(this.gameObject))
-		, this.myLifeSpan);
+		UnityEngine.Object.Destroy(this.gameObject, this.myLifeSpan);
 	}
 
 	public void OnCollisionEnter(Collision collision)
@@ -33,7 +32,7 @@ public class ProjectileLogicEnemy : MonoBehaviour
 		if (collision.gameObject.CompareTag("tower")) collision.gameObject.SendMessage("ApplyDamage", (int)this.myDamage, SendMessageOptions.DontRequireReceiver);
 		if (this.myExplosion) if (!GameManager.opt_visualfx || UnityScript.Lang.UnityBuiltins.parseInt(GameManager.instance.fps) > GameManager.fps_threshold) UnityEngine.Object.Instantiate(this.myExplosion, collision.contacts[0].point, Quaternion.identity);
 		// The shell is destroyed on any collision, tower or not.
-		UnityEngine.Object.Destroy(((GameObject)(this.gameObject)));
+		UnityEngine.Object.Destroy(this.gameObject);
 	}
 
 	public void Main()

@@ -175,7 +175,7 @@ public class TowerLogic : MonoBehaviour {
 		myScorchParent = GameObject.Find("_ScorchElements").transform;
 		if (_name == "Radar")
 			launch = GameObject.FindGameObjectsWithTag("fighterLaunch");
-		myHealthSprite = ((SpriteManager)GameLogic.instance.SM).AddSprite(myHealthBar, 2.0f, 0.5f, 0, 176, 64, 15,false);
+		myHealthSprite = GameLogic.instance.SM.AddSprite(myHealthBar, 2.0f, 0.5f, 0, 176, 64, 15,false);
 		updateHealthUV();
 	}
 
@@ -191,7 +191,7 @@ public class TowerLogic : MonoBehaviour {
 	{
 		if (myHealthSprite != null) {
 			// Each health step is 16 pixels further down the sprite sheet, starting at row 15.
-			myHealthSprite.lowerLeftUV = ((SpriteManager)GameLogic.instance.SM).PixelCoordToUVCoord(0, 15 + (myHealthValue * 16));
+			myHealthSprite.lowerLeftUV = GameLogic.instance.SM.PixelCoordToUVCoord(0, 15 + (myHealthValue * 16));
 
 			// The bar is hidden at 9 and 10, so it shows only once the tower is noticeably hurt.
 			if (myHealthValue>8)

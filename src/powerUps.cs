@@ -30,7 +30,7 @@ public class powerUps : MonoBehaviour
 		
 		// Towers must not block or collect power-ups by body contact.
 		foreach (GameObject tower in GameLogic.tws) {
-			if ((Collider) tower.collider) Physics.IgnoreCollision((Collider) tower.collider, (Collider) this.collider);
+			if (tower.collider) Physics.IgnoreCollision(tower.collider, this.collider);
 		}
 		
 		myParticles.renderer.material = renderer.material;

@@ -19,10 +19,10 @@ public class shadowController : MonoBehaviour
 		while (true)
 		{
 			yield return new WaitForSeconds(0.5f);
-			if (GameManager.opt_shadows && ((Component) this).light.shadows == LightShadows.None)
-				((Component) this).light.shadows = LightShadows.Hard;
-			else if (!GameManager.opt_shadows && ((Component) this).light.shadows == LightShadows.Hard)
-				((Component) this).light.shadows = LightShadows.None;
+			if (GameManager.opt_shadows && this.light.shadows == LightShadows.None)
+				this.light.shadows = LightShadows.Hard;
+			else if (!GameManager.opt_shadows && this.light.shadows == LightShadows.Hard)
+				this.light.shadows = LightShadows.None;
 		}
 	}
 }
