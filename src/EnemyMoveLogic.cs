@@ -52,10 +52,9 @@ public class EnemyMoveLogic : MonoBehaviour {
 					yield return new WaitForSeconds(0.25f);
 				}
 				myT.position = Vector3.Lerp(wp0, wp1, x);
-				float b = 0.1f;
 				Vector3 myPos = myT.position;
 		      	// Pins the marker to a fixed height regardless of waypoint heights.
-		      	myPos.y = b ; 
+		      	myPos.y = 0.1f;
 		    	myT.position = myPos;
 				yield return null;
 				

@@ -21,11 +21,9 @@ public class Money : MonoBehaviour
 		myT.eulerAngles = new Vector3(90f, 0f, 0f);
 		// Height is pinned to 2 after the lerp so the coin never drifts vertically.
 		float lockY = 2f;
-		float lockY2;
 		Vector3 temp = myT.position;
-		temp.y = lockY2 = lockY;
-		Vector3 lockY3;
-		myT.position = lockY3 = temp;
+		temp.y = lockY;
+		myT.position = temp;
 		yVelocity += Time.deltaTime;
 	}
 

@@ -16,11 +16,9 @@ public class ProjectileLogicEnemy : MonoBehaviour
 	{
 		// Shells always start at height 0.6, whatever the spawn height.
 		float lockY = 0.6f;
-		float lockY2;
 		Vector3 temp = this.rigidbody.position;
-		temp.y = lockY2 = lockY;
-		Vector3 lockY3;
-		this.rigidbody.position = lockY3 = temp;
+		temp.y = lockY;
+		this.rigidbody.position = temp;
 		// A single impulse launches the shell; it is not steered toward myTarget afterwards.
 		this.rigidbody.AddForce((this.transform.forward * 2), ForceMode.Impulse);
 		UnityEngine.Object.Destroy(this.gameObject, this.myLifeSpan);

@@ -8,8 +8,7 @@ public class shadowController : MonoBehaviour
 {
 	public void Start()
 	{
-		var sr = this;
-		sr.StartCoroutine(sr.checkShadows());
+		this.StartCoroutine(this.checkShadows());
 	}
 
 	public IEnumerator checkShadows()
