@@ -40,8 +40,7 @@ public class powerUpManager : MonoBehaviour
 			
 			// lastWave stops a second launch within the same wave; wave 1 never launches.
 			if (this.GameLogic.waveNum > 1 && lastWave != this.GameLogic.waveNum && numPowerups < 1) {
-				int a = (this.GameLogic.waveNum % puMod);
-				if (a == 0) {
+				if (this.GameLogic.waveNum % puMod == 0) {
 					numPowerups = 1;				
 					lastWave = this.GameLogic.waveNum;
 					StartCoroutine_Auto(sendPowerup());
