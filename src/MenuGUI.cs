@@ -10,9 +10,6 @@ using Boo.Lang;
 [Serializable]
 public class MenuGUI : MonoBehaviour
 {
-    // runtime support
-    #region runtime support
-
     public Texture2D menu_background;
     public Texture2D menu_background_glow;
     public Texture2D main_logo;
@@ -132,8 +129,6 @@ public class MenuGUI : MonoBehaviour
         }
     }
 
-    #endregion
-    
     void OnGUI()
     {
         if ((GameManager.s3Levels.Count < 1) || (((GameManager.levelToPlay > (GameManager.s3Levels.Count - 1))) || (RuntimeServices.EqualityOperator(lDetails, null))))
@@ -1268,12 +1263,8 @@ public class MenuGUI : MonoBehaviour
     }
 
 #pragma warning restore 109
-    #region extra
     public void Main()
     {
     }
-
-    #endregion
-    // end extra
 
 }
