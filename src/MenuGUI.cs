@@ -84,7 +84,7 @@ public class MenuGUI : MonoBehaviour
         StartCoroutine_Auto(OptFade());
         // if a saved game exists
         savedGame = fileIO.checkSavedGame();
-        this.lDetails = ((LevelDetails)(((LevelDetails)(RuntimeServices.Coerce(GameManager.s3Levels[GameManager.levelToPlay], typeof(LevelDetails))))));
+        this.lDetails = (LevelDetails)RuntimeServices.Coerce(GameManager.s3Levels[GameManager.levelToPlay], typeof(LevelDetails));
         this.tempRating = this.lDetails.luserRating;
         this.checkLocalScore(this.lDetails.lID);
     }
@@ -138,7 +138,7 @@ public class MenuGUI : MonoBehaviour
         GUI.skin = GameManager.instance.mySkin;
         if (posLeftDiff == 0)
         {
-            this.posLeftDiff = (int)(Mathf.RoundToInt((Screen.width / 2) + 119));
+            this.posLeftDiff = Mathf.RoundToInt((Screen.width / 2) + 119);
         }
         if (!GameManager.loadinglevels)
         {
@@ -147,7 +147,7 @@ public class MenuGUI : MonoBehaviour
             if (GameManager.opt_instructions)
             {
                 GUI.DrawTexture(new Rect((Mathf.RoundToInt(Screen.width / 2) - 320), (Mathf.RoundToInt(Screen.height / 2) - 240), 640, 480), this.helpPages[RuntimeServices.NormalizeArrayIndex(this.helpPages, this.current_help_page)]);
-                if ((this.current_help_page < (this.helpPages.Length - 1)) && GUI.Button(new Rect((int)(Mathf.RoundToInt((Screen.width / 2) + 148)), (int)(Mathf.RoundToInt((Screen.height / 2) + 198)), 60, 30), "NEXT"))
+                if ((this.current_help_page < (this.helpPages.Length - 1)) && GUI.Button(new Rect(Mathf.RoundToInt((Screen.width / 2) + 148), Mathf.RoundToInt((Screen.height / 2) + 198), 60, 30), "NEXT"))
                 {
                     if (GameManager.instance.can_sfx())
                     {
@@ -155,7 +155,7 @@ public class MenuGUI : MonoBehaviour
                     }
                     this.current_help_page++;
                 }
-                if (GUI.Button(new Rect((int)(Mathf.RoundToInt((Screen.width / 2) + 218)), (int)(Mathf.RoundToInt((Screen.height / 2) + 198)), 60, 30), "MENU"))
+                if (GUI.Button(new Rect(Mathf.RoundToInt((Screen.width / 2) + 218), Mathf.RoundToInt((Screen.height / 2) + 198), 60, 30), "MENU"))
                 {
                     if (GameManager.instance.can_sfx())
                     {
@@ -193,7 +193,7 @@ public class MenuGUI : MonoBehaviour
                     }
                     if (new Rect((Mathf.RoundToInt(Screen.width / 2) - 74), (Mathf.RoundToInt(Screen.height / 2) - 35), 137, 35).Contains(Input.mousePosition))
                     {
-                        this.tempRating = (int)(Mathf.Clamp((float)Mathf.Round(((Input.mousePosition.x - (Mathf.RoundToInt(Screen.width / 2) - 74)) / 25f)), 1f, 5f));
+                        this.tempRating = (int)Mathf.Clamp(Mathf.Round((Input.mousePosition.x - (Mathf.RoundToInt(Screen.width / 2) - 74)) / 25f), 1f, 5f);
                     }
                     if (GUI.Button(new Rect(80, 105, 140, 35), "BACK TO MENU"))
                     {
@@ -365,9 +365,9 @@ public class MenuGUI : MonoBehaviour
                     GUILayout.BeginArea(new Rect((Mathf.RoundToInt(Screen.width / 2) - 300), (Mathf.RoundToInt(Screen.height / 2) - 200), 600, 420));
                     GUILayout.BeginVertical(new GUILayoutOption[] {  });
                     GUILayout.BeginHorizontal(new GUILayoutOption[] {  });
-                    GUILayout.BeginVertical("D_BOX_SMALL_W", new GUILayoutOption[] { GUILayout.Height((float)60), GUILayout.Width((float)180) });
+                    GUILayout.BeginVertical("D_BOX_SMALL_W", new GUILayoutOption[] { GUILayout.Height(60), GUILayout.Width(180) });
                     GUILayout.Label("Music & Sound FX", "labelC", new GUILayoutOption[] {  });
-                    GUILayout.BeginHorizontal("D_BOX_SMALL_W", new GUILayoutOption[] { GUILayout.Height((float)28) });
+                    GUILayout.BeginHorizontal("D_BOX_SMALL_W", new GUILayoutOption[] { GUILayout.Height(28) });
                     if (GUILayout.Button(string.Empty, "D_ARROW_L", new GUILayoutOption[] {  }))
                     {
                         if (GameManager.instance.can_sfx())
@@ -419,18 +419,18 @@ public class MenuGUI : MonoBehaviour
                     GUILayout.EndHorizontal();
                     GUILayout.EndVertical();
                     GUILayout.Space(11);
-                    GUILayout.BeginVertical("D_BOX_SMALL_W", new GUILayoutOption[] { GUILayout.Height((float)78), GUILayout.Width((float)180) });
+                    GUILayout.BeginVertical("D_BOX_SMALL_W", new GUILayoutOption[] { GUILayout.Height(78), GUILayout.Width(180) });
                     GUILayout.Label("Music Volume", "labelC", new GUILayoutOption[] {  });
-                    GUILayout.BeginHorizontal("D_BOX_SMALL_W", new GUILayoutOption[] { GUILayout.Height((float)30) });
-                    GUILayout.Label("Low", new GUILayoutOption[] { GUILayout.Height((float)22) });
-                    GameManager.opt_volume = GUILayout.HorizontalSlider(GameManager.opt_volume, (float)0, (float)1, new GUILayoutOption[] { GUILayout.Width((float)120), GUILayout.Height((float)18) });
+                    GUILayout.BeginHorizontal("D_BOX_SMALL_W", new GUILayoutOption[] { GUILayout.Height(30) });
+                    GUILayout.Label("Low", new GUILayoutOption[] { GUILayout.Height(22) });
+                    GameManager.opt_volume = GUILayout.HorizontalSlider(GameManager.opt_volume, 0, 1, new GUILayoutOption[] { GUILayout.Width(120), GUILayout.Height(18) });
                     GameManager.instance.music_volume(GameManager.opt_volume);
-                    GUILayout.Label("High", "labelR", new GUILayoutOption[] { GUILayout.Height((float)22) });
+                    GUILayout.Label("High", "labelR", new GUILayoutOption[] { GUILayout.Height(22) });
                     GUILayout.EndHorizontal();
                     GUILayout.EndVertical();
                     GUILayout.Space(11);
-                    GUILayout.BeginVertical("D_BOX_SMALL_W", new GUILayoutOption[] { GUILayout.Height((float)78), GUILayout.Width((float)180) });
-                    GameManager.opt_voiceover = GUILayout.Toggle(GameManager.opt_voiceover, "Play Voice Over", "D_TOGGLE", new GUILayoutOption[] { GUILayout.Width((float)170) });
+                    GUILayout.BeginVertical("D_BOX_SMALL_W", new GUILayoutOption[] { GUILayout.Height(78), GUILayout.Width(180) });
+                    GameManager.opt_voiceover = GUILayout.Toggle(GameManager.opt_voiceover, "Play Voice Over", "D_TOGGLE", new GUILayoutOption[] { GUILayout.Width(170) });
                     GUILayout.EndVertical();
                     GUILayout.EndHorizontal();
                     GUILayout.Space(10);
@@ -438,16 +438,16 @@ public class MenuGUI : MonoBehaviour
                     GUILayout.Label("Game Display & Play Options", "labelC", new GUILayoutOption[] {  });
                     GUILayout.BeginHorizontal(new GUILayoutOption[] {  });
                     GUILayout.BeginVertical("D_BOX_SMALL_W", new GUILayoutOption[] {  });
-                    GameManager.opt_dropspeed = GUILayout.Toggle(GameManager.opt_dropspeed, "Drop Speed Multiplier at low FPS", "D_TOGGLE", new GUILayoutOption[] { GUILayout.Width((float)170) });
-                    GameManager.opt_visualfx = GUILayout.Toggle(GameManager.opt_visualfx, "Turn Off VisualFX at low FPS (" + GameManager.fps_threshold + " fps)", "D_TOGGLE", new GUILayoutOption[] { GUILayout.Width((float)170) });
-                    GameManager.opt_shadows = GUILayout.Toggle(GameManager.opt_shadows, "Show shadows [Expensive on FPS]", "D_TOGGLE", new GUILayoutOption[] { GUILayout.Width((float)170) });
-                    GameManager.opt_low_spec = GUILayout.Toggle(GameManager.opt_low_spec, "Support Old Hardware (eMac/P4)", "D_TOGGLE", new GUILayoutOption[] { GUILayout.Width((float)170) });
+                    GameManager.opt_dropspeed = GUILayout.Toggle(GameManager.opt_dropspeed, "Drop Speed Multiplier at low FPS", "D_TOGGLE", new GUILayoutOption[] { GUILayout.Width(170) });
+                    GameManager.opt_visualfx = GUILayout.Toggle(GameManager.opt_visualfx, "Turn Off VisualFX at low FPS (" + GameManager.fps_threshold + " fps)", "D_TOGGLE", new GUILayoutOption[] { GUILayout.Width(170) });
+                    GameManager.opt_shadows = GUILayout.Toggle(GameManager.opt_shadows, "Show shadows [Expensive on FPS]", "D_TOGGLE", new GUILayoutOption[] { GUILayout.Width(170) });
+                    GameManager.opt_low_spec = GUILayout.Toggle(GameManager.opt_low_spec, "Support Old Hardware (eMac/P4)", "D_TOGGLE", new GUILayoutOption[] { GUILayout.Width(170) });
                     GUILayout.EndVertical();
                     GUILayout.BeginVertical("D_BOX_SMALL_W", new GUILayoutOption[] {  });
-                    GameManager.opt_firstPlay = GUILayout.Toggle(GameManager.opt_firstPlay, "Show First Play Instructions Each Launch", "D_TOGGLE", new GUILayoutOption[] { GUILayout.Width((float)170) });
-                    GameManager.opt_skiprank = GUILayout.Toggle(GameManager.opt_skiprank, "Show Rank Change Screen [will pause game]", "D_TOGGLE", new GUILayoutOption[] { GUILayout.Width((float)170) });
-                    GameManager.opt_tooltips = GUILayout.Toggle(GameManager.opt_tooltips, "Show interface tool tips", "D_TOGGLE", new GUILayoutOption[] { GUILayout.Width((float)170) });
-                    GameManager.opt_interest = GUILayout.Toggle(GameManager.opt_interest, "Show interest $ earned alert panel", "D_TOGGLE", new GUILayoutOption[] { GUILayout.Width((float)170) });
+                    GameManager.opt_firstPlay = GUILayout.Toggle(GameManager.opt_firstPlay, "Show First Play Instructions Each Launch", "D_TOGGLE", new GUILayoutOption[] { GUILayout.Width(170) });
+                    GameManager.opt_skiprank = GUILayout.Toggle(GameManager.opt_skiprank, "Show Rank Change Screen [will pause game]", "D_TOGGLE", new GUILayoutOption[] { GUILayout.Width(170) });
+                    GameManager.opt_tooltips = GUILayout.Toggle(GameManager.opt_tooltips, "Show interface tool tips", "D_TOGGLE", new GUILayoutOption[] { GUILayout.Width(170) });
+                    GameManager.opt_interest = GUILayout.Toggle(GameManager.opt_interest, "Show interest $ earned alert panel", "D_TOGGLE", new GUILayoutOption[] { GUILayout.Width(170) });
                     GUILayout.EndVertical();
                     GUILayout.EndHorizontal();
                     GUILayout.EndVertical();
@@ -457,8 +457,8 @@ public class MenuGUI : MonoBehaviour
                         GUILayout.BeginVertical("D_BOX_SMALL_W", new GUILayoutOption[] {  });
                         GUILayout.Label("Internet Access", "labelC", new GUILayoutOption[] {  });
                         GUILayout.BeginVertical("D_BOX_SMALL_W", new GUILayoutOption[] {  });
-                        GameManager.opt_loaduserlevels = GUILayout.Toggle(GameManager.opt_loaduserlevels, "Load levels I created on launch", "D_TOGGLE", new GUILayoutOption[] { GUILayout.Width((float)170) });
-                        GameManager.opt_loadfavlevels = GUILayout.Toggle(GameManager.opt_loadfavlevels, "Load my favourite levels from user gallery on launch", "D_TOGGLE", new GUILayoutOption[] { GUILayout.Width((float)170) });
+                        GameManager.opt_loaduserlevels = GUILayout.Toggle(GameManager.opt_loaduserlevels, "Load levels I created on launch", "D_TOGGLE", new GUILayoutOption[] { GUILayout.Width(170) });
+                        GameManager.opt_loadfavlevels = GUILayout.Toggle(GameManager.opt_loadfavlevels, "Load my favourite levels from user gallery on launch", "D_TOGGLE", new GUILayoutOption[] { GUILayout.Width(170) });
                         GUILayout.EndVertical();
                         GUILayout.EndVertical();
                     }
@@ -467,7 +467,7 @@ public class MenuGUI : MonoBehaviour
                     GUILayout.FlexibleSpace();
                     GUILayout.BeginHorizontal(new GUILayoutOption[] {  });
                     GUILayout.FlexibleSpace();
-                    if (GUILayout.Button("Twitter Setup", new GUILayoutOption[] { GUILayout.Width((float)150), GUILayout.Height((float)24) }))
+                    if (GUILayout.Button("Twitter Setup", new GUILayoutOption[] { GUILayout.Width(150), GUILayout.Height(24) }))
                     {
                         if (GameManager.instance.can_sfx())
                         {
@@ -476,7 +476,7 @@ public class MenuGUI : MonoBehaviour
                         StartCoroutine_Auto(gotoLevel("twitter"));
                     }
                     GUILayout.FlexibleSpace();
-                    if (GUILayout.Button("Save and Close", new GUILayoutOption[] { GUILayout.Width((float)150), GUILayout.Height((float)24) }))
+                    if (GUILayout.Button("Save and Close", new GUILayoutOption[] { GUILayout.Width(150), GUILayout.Height(24) }))
                     {
                         if (GameManager.instance.can_sfx())
                         {
@@ -745,7 +745,7 @@ public class MenuGUI : MonoBehaviour
                             {
                                 GameManager.levelToPlay = 0;
                             }
-                            this.lDetails = ((LevelDetails)(((LevelDetails)(RuntimeServices.Coerce(GameManager.s3Levels[GameManager.levelToPlay], typeof(LevelDetails))))));
+                            this.lDetails = (LevelDetails)RuntimeServices.Coerce(GameManager.s3Levels[GameManager.levelToPlay], typeof(LevelDetails));
                             this.tempRating = this.lDetails.luserRating;
                             savedGame = fileIO.checkSavedGame();
                             this.checkLocalScore(this.lDetails.lID);
@@ -757,11 +757,11 @@ public class MenuGUI : MonoBehaviour
                     }
                     if (this.lDetails.lOwner == "Quamelin")
                     {
-                        GUILayout.Label("S3: " + this.lDetails.lName, "D_BOX_SEL", new GUILayoutOption[] { GUILayout.Width((float)502), GUILayout.Height((float)32) });
+                        GUILayout.Label("S3: " + this.lDetails.lName, "D_BOX_SEL", new GUILayoutOption[] { GUILayout.Width(502), GUILayout.Height(32) });
                     }
                     else
                     {
-                        GUILayout.Label(this.lDetails.lOwner + ": " + this.lDetails.lName, "D_BOX_SEL", new GUILayoutOption[] { GUILayout.Width((float)502), GUILayout.Height((float)32) });
+                        GUILayout.Label(this.lDetails.lOwner + ": " + this.lDetails.lName, "D_BOX_SEL", new GUILayoutOption[] { GUILayout.Width(502), GUILayout.Height(32) });
                     }
                     if (GameManager.levelToPlay < (GameManager.s3Levels.Count - 1))
                     {
@@ -776,7 +776,7 @@ public class MenuGUI : MonoBehaviour
                             {
                                 GameManager.levelToPlay = (GameManager.s3Levels.Count - 1);
                             }
-                            this.lDetails = ((LevelDetails)(((LevelDetails)(RuntimeServices.Coerce(GameManager.s3Levels[GameManager.levelToPlay], typeof(LevelDetails))))));
+                            this.lDetails = (LevelDetails)RuntimeServices.Coerce(GameManager.s3Levels[GameManager.levelToPlay], typeof(LevelDetails));
                             this.tempRating = this.lDetails.luserRating;
                             savedGame = fileIO.checkSavedGame();
                             this.checkLocalScore(this.lDetails.lID);
@@ -799,7 +799,7 @@ public class MenuGUI : MonoBehaviour
                 GUILayout.BeginArea(new Rect((Mathf.RoundToInt(Screen.width / 2) - 250), (Mathf.RoundToInt(Screen.height / 2) + 119), 500, 150));
                 GUILayout.BeginHorizontal(new GUILayoutOption[] {  });
                 GUILayout.BeginVertical(new GUILayoutOption[] {  });
-                if (GUILayout.Button("Instructions", new GUILayoutOption[] { GUILayout.Width((float)160), GUILayout.Height((float)30) }))
+                if (GUILayout.Button("Instructions", new GUILayoutOption[] { GUILayout.Width(160), GUILayout.Height(30) }))
                 {
                     if (GameManager.instance.can_sfx())
                     {
@@ -807,7 +807,7 @@ public class MenuGUI : MonoBehaviour
                     }
                     StartCoroutine_Auto(gotoLevel("instructions"));
                 }
-                if (GUILayout.Button("High Scores", new GUILayoutOption[] { GUILayout.Width((float)160), GUILayout.Height((float)30) }))
+                if (GUILayout.Button("High Scores", new GUILayoutOption[] { GUILayout.Width(160), GUILayout.Height(30) }))
                 {
                     if (GameManager.instance.can_sfx())
                     {
@@ -815,7 +815,7 @@ public class MenuGUI : MonoBehaviour
                     }
                     StartCoroutine_Auto(gotoLevel("scores"));
                 }
-                if (GUILayout.Button("Game Options", new GUILayoutOption[] { GUILayout.Width((float)160), GUILayout.Height((float)30) }))
+                if (GUILayout.Button("Game Options", new GUILayoutOption[] { GUILayout.Width(160), GUILayout.Height(30) }))
                 {
                     if (GameManager.instance.can_sfx())
                     {
@@ -830,7 +830,7 @@ public class MenuGUI : MonoBehaviour
                 {
                     GUI.enabled = false;
                 }
-                if (GUILayout.Button("Create New Level", new GUILayoutOption[] { GUILayout.Width((float)160), GUILayout.Height((float)30) }))
+                if (GUILayout.Button("Create New Level", new GUILayoutOption[] { GUILayout.Width(160), GUILayout.Height(30) }))
                 {
                     if (GameManager.instance.can_sfx())
                     {
@@ -842,14 +842,14 @@ public class MenuGUI : MonoBehaviour
                 if ((this.lDetails.lSerial != PlayerPrefs.GetString("userid")) || ((GameManager.iWoz == "WebPlayer") || GameManager.Demo))
                 {
                     GUI.enabled = false;
-                    if (GUILayout.Button("N/A", new GUILayoutOption[] { GUILayout.Width((float)160), GUILayout.Height((float)30) }))
+                    if (GUILayout.Button("N/A", new GUILayoutOption[] { GUILayout.Width(160), GUILayout.Height(30) }))
                     {
                     }
                 }
                 else
                 {
                     GUI.enabled = true;
-                    if (GUILayout.Button("Edit This Level", new GUILayoutOption[] { GUILayout.Width((float)160), GUILayout.Height((float)30) }))
+                    if (GUILayout.Button("Edit This Level", new GUILayoutOption[] { GUILayout.Width(160), GUILayout.Height(30) }))
                     {
                         if (GameManager.instance.can_sfx())
                         {
@@ -862,13 +862,13 @@ public class MenuGUI : MonoBehaviour
                 if ((this.lDetails.lSerial != PlayerPrefs.GetString("userid")) || ((GameManager.iWoz == "WebPlayer") || GameManager.Demo))
                 {
                     GUI.enabled = false;
-                    if (GUILayout.Button("N/A", new GUILayoutOption[] { GUILayout.Width((float)160), GUILayout.Height((float)30) }))
+                    if (GUILayout.Button("N/A", new GUILayoutOption[] { GUILayout.Width(160), GUILayout.Height(30) }))
                     {
                     }
                 }
                 else if (this.lDetails.lUploaded == 0)
                 {
-                    if (GUILayout.Button("Share This Level", new GUILayoutOption[] { GUILayout.Width((float)160), GUILayout.Height((float)30) }))
+                    if (GUILayout.Button("Share This Level", new GUILayoutOption[] { GUILayout.Width(160), GUILayout.Height(30) }))
                     {
                         if (GameManager.instance.can_sfx())
                         {
@@ -877,7 +877,7 @@ public class MenuGUI : MonoBehaviour
                         GameManager.instance.StartCoroutine_Auto(GameManager.instance.doSharing(this.lDetails.lID, "plus", GameManager.levelToPlay));
                     }
                 }
-                else if (GUILayout.Button("UnShare This Level", new GUILayoutOption[] { GUILayout.Width((float)160), GUILayout.Height((float)30) }))
+                else if (GUILayout.Button("UnShare This Level", new GUILayoutOption[] { GUILayout.Width(160), GUILayout.Height(30) }))
                 {
                     if (GameManager.instance.can_sfx())
                     {
@@ -889,7 +889,7 @@ public class MenuGUI : MonoBehaviour
                 GUILayout.FlexibleSpace();
                 GUILayout.BeginVertical(new GUILayoutOption[] {  });
                 GUI.enabled = true;
-                if (GUILayout.Button("User Level Gallery", new GUILayoutOption[] { GUILayout.Width((float)160), GUILayout.Height((float)30) }))
+                if (GUILayout.Button("User Level Gallery", new GUILayoutOption[] { GUILayout.Width(160), GUILayout.Height(30) }))
                 {
                     if (GameManager.instance.can_sfx())
                     {
@@ -909,7 +909,7 @@ public class MenuGUI : MonoBehaviour
                 {
                     if (lDetails.luserRating > 0)
                     {
-                        if (GUILayout.Button("YOU RATED AS " + this.lDetails.luserRating, new GUILayoutOption[] { GUILayout.Width((float)160), GUILayout.Height((float)30) }))
+                        if (GUILayout.Button("YOU RATED AS " + this.lDetails.luserRating, new GUILayoutOption[] { GUILayout.Width(160), GUILayout.Height(30) }))
                         {
                             if (GameManager.instance.can_sfx())
                             {
@@ -918,7 +918,7 @@ public class MenuGUI : MonoBehaviour
                             StartCoroutine_Auto(gotoLevel("rate"));
                         }
                     }
-                    else if (GUILayout.Button("RATE THIS LEVEL", new GUILayoutOption[] { GUILayout.Width((float)160), GUILayout.Height((float)30) }))
+                    else if (GUILayout.Button("RATE THIS LEVEL", new GUILayoutOption[] { GUILayout.Width(160), GUILayout.Height(30) }))
                     {
                         if (GameManager.instance.can_sfx())
                         {
@@ -930,7 +930,7 @@ public class MenuGUI : MonoBehaviour
                 else if (lDetails.lFav != 1)
                 {
                     GUI.enabled = false;
-                    if (GUILayout.Button("RATE THIS LEVEL", new GUILayoutOption[] { GUILayout.Width((float)160), GUILayout.Height((float)30) }))
+                    if (GUILayout.Button("RATE THIS LEVEL", new GUILayoutOption[] { GUILayout.Width(160), GUILayout.Height(30) }))
                     {
                         if (GameManager.instance.can_sfx())
                         {
@@ -940,7 +940,7 @@ public class MenuGUI : MonoBehaviour
                 }
                 GUI.color = new Color(1.0f, 1.0f, 1.0f);
                 GUI.enabled = true;
-                if ((GameManager.iWoz != "WebPlayer") && GUILayout.Button("Quit", new GUILayoutOption[] { GUILayout.Width((float)160), GUILayout.Height((float)30) }))
+                if ((GameManager.iWoz != "WebPlayer") && GUILayout.Button("Quit", new GUILayoutOption[] { GUILayout.Width(160), GUILayout.Height(30) }))
                 {
                     if (GameManager.instance.can_sfx())
                     {
@@ -953,7 +953,7 @@ public class MenuGUI : MonoBehaviour
                 GUILayout.Space(3);
                 GUILayout.BeginHorizontal(new GUILayoutOption[] {  });
                 GUILayout.FlexibleSpace();
-                if (GUILayout.Button("(C) 2010 Quamelin Pty Ltd. All rights reserved. www.studio.example", "diff_text", new GUILayoutOption[] { GUILayout.Width((float)450) }))
+                if (GUILayout.Button("(C) 2010 Quamelin Pty Ltd. All rights reserved. www.studio.example", "diff_text", new GUILayoutOption[] { GUILayout.Width(450) }))
                 {
                     if (GameManager.instance.can_sfx())
                     {
