@@ -363,12 +363,12 @@ public class MenuGUI : MonoBehaviour
                 else
                 {
                     GUILayout.BeginArea(new Rect((Mathf.RoundToInt(Screen.width / 2) - 300), (Mathf.RoundToInt(Screen.height / 2) - 200), 600, 420));
-                    GUILayout.BeginVertical(new GUILayoutOption[] {  });
-                    GUILayout.BeginHorizontal(new GUILayoutOption[] {  });
+                    GUILayout.BeginVertical();
+                    GUILayout.BeginHorizontal();
                     GUILayout.BeginVertical("D_BOX_SMALL_W", new GUILayoutOption[] { GUILayout.Height(60), GUILayout.Width(180) });
-                    GUILayout.Label("Music & Sound FX", "labelC", new GUILayoutOption[] {  });
+                    GUILayout.Label("Music & Sound FX", "labelC");
                     GUILayout.BeginHorizontal("D_BOX_SMALL_W", new GUILayoutOption[] { GUILayout.Height(28) });
-                    if (GUILayout.Button(string.Empty, "D_ARROW_L", new GUILayoutOption[] {  }))
+                    if (GUILayout.Button(string.Empty, "D_ARROW_L"))
                     {
                         if (GameManager.instance.can_sfx())
                         {
@@ -382,27 +382,27 @@ public class MenuGUI : MonoBehaviour
                         PlayerPrefs.SetInt("opt_sound", GameManager.opt_sound);
                         GameManager.instance.setSound();
                     }
-                    GUILayout.BeginVertical(new GUILayoutOption[] {  });
+                    GUILayout.BeginVertical();
                     GUILayout.Space(1);
                     int soundMode = GameManager.opt_sound;
                     if (soundMode == 0)
                     {
-                        GUILayout.Label("Sound Off", "labelC", new GUILayoutOption[] {  });
+                        GUILayout.Label("Sound Off", "labelC");
                     }
                     else if (soundMode == 1)
                     {
-                        GUILayout.Label("Just SFX", "labelC", new GUILayoutOption[] {  });
+                        GUILayout.Label("Just SFX", "labelC");
                     }
                     else if (soundMode == 2)
                     {
-                        GUILayout.Label("Just Music", "labelC", new GUILayoutOption[] {  });
+                        GUILayout.Label("Just Music", "labelC");
                     }
                     else if (soundMode == 3)
                     {
-                        GUILayout.Label("Music & SFX", "labelC", new GUILayoutOption[] {  });
+                        GUILayout.Label("Music & SFX", "labelC");
                     }
                     GUILayout.EndVertical();
-                    if (GUILayout.Button(string.Empty, "D_ARROW_R", new GUILayoutOption[] {  }))
+                    if (GUILayout.Button(string.Empty, "D_ARROW_R"))
                     {
                         if (GameManager.instance.can_sfx())
                         {
@@ -420,7 +420,7 @@ public class MenuGUI : MonoBehaviour
                     GUILayout.EndVertical();
                     GUILayout.Space(11);
                     GUILayout.BeginVertical("D_BOX_SMALL_W", new GUILayoutOption[] { GUILayout.Height(78), GUILayout.Width(180) });
-                    GUILayout.Label("Music Volume", "labelC", new GUILayoutOption[] {  });
+                    GUILayout.Label("Music Volume", "labelC");
                     GUILayout.BeginHorizontal("D_BOX_SMALL_W", new GUILayoutOption[] { GUILayout.Height(30) });
                     GUILayout.Label("Low", new GUILayoutOption[] { GUILayout.Height(22) });
                     GameManager.opt_volume = GUILayout.HorizontalSlider(GameManager.opt_volume, 0, 1, new GUILayoutOption[] { GUILayout.Width(120), GUILayout.Height(18) });
@@ -434,16 +434,16 @@ public class MenuGUI : MonoBehaviour
                     GUILayout.EndVertical();
                     GUILayout.EndHorizontal();
                     GUILayout.Space(10);
-                    GUILayout.BeginVertical("D_BOX_SMALL_W", new GUILayoutOption[] {  });
-                    GUILayout.Label("Game Display & Play Options", "labelC", new GUILayoutOption[] {  });
-                    GUILayout.BeginHorizontal(new GUILayoutOption[] {  });
-                    GUILayout.BeginVertical("D_BOX_SMALL_W", new GUILayoutOption[] {  });
+                    GUILayout.BeginVertical("D_BOX_SMALL_W");
+                    GUILayout.Label("Game Display & Play Options", "labelC");
+                    GUILayout.BeginHorizontal();
+                    GUILayout.BeginVertical("D_BOX_SMALL_W");
                     GameManager.opt_dropspeed = GUILayout.Toggle(GameManager.opt_dropspeed, "Drop Speed Multiplier at low FPS", "D_TOGGLE", new GUILayoutOption[] { GUILayout.Width(170) });
                     GameManager.opt_visualfx = GUILayout.Toggle(GameManager.opt_visualfx, "Turn Off VisualFX at low FPS (" + GameManager.fps_threshold + " fps)", "D_TOGGLE", new GUILayoutOption[] { GUILayout.Width(170) });
                     GameManager.opt_shadows = GUILayout.Toggle(GameManager.opt_shadows, "Show shadows [Expensive on FPS]", "D_TOGGLE", new GUILayoutOption[] { GUILayout.Width(170) });
                     GameManager.opt_low_spec = GUILayout.Toggle(GameManager.opt_low_spec, "Support Old Hardware (eMac/P4)", "D_TOGGLE", new GUILayoutOption[] { GUILayout.Width(170) });
                     GUILayout.EndVertical();
-                    GUILayout.BeginVertical("D_BOX_SMALL_W", new GUILayoutOption[] {  });
+                    GUILayout.BeginVertical("D_BOX_SMALL_W");
                     GameManager.opt_firstPlay = GUILayout.Toggle(GameManager.opt_firstPlay, "Show First Play Instructions Each Launch", "D_TOGGLE", new GUILayoutOption[] { GUILayout.Width(170) });
                     GameManager.opt_skiprank = GUILayout.Toggle(GameManager.opt_skiprank, "Show Rank Change Screen [will pause game]", "D_TOGGLE", new GUILayoutOption[] { GUILayout.Width(170) });
                     GameManager.opt_tooltips = GUILayout.Toggle(GameManager.opt_tooltips, "Show interface tool tips", "D_TOGGLE", new GUILayoutOption[] { GUILayout.Width(170) });
@@ -454,18 +454,18 @@ public class MenuGUI : MonoBehaviour
                     GUILayout.Space(10);
                     if (!GameManager.Demo)
                     {
-                        GUILayout.BeginVertical("D_BOX_SMALL_W", new GUILayoutOption[] {  });
-                        GUILayout.Label("Internet Access", "labelC", new GUILayoutOption[] {  });
-                        GUILayout.BeginVertical("D_BOX_SMALL_W", new GUILayoutOption[] {  });
+                        GUILayout.BeginVertical("D_BOX_SMALL_W");
+                        GUILayout.Label("Internet Access", "labelC");
+                        GUILayout.BeginVertical("D_BOX_SMALL_W");
                         GameManager.opt_loaduserlevels = GUILayout.Toggle(GameManager.opt_loaduserlevels, "Load levels I created on launch", "D_TOGGLE", new GUILayoutOption[] { GUILayout.Width(170) });
                         GameManager.opt_loadfavlevels = GUILayout.Toggle(GameManager.opt_loadfavlevels, "Load my favourite levels from user gallery on launch", "D_TOGGLE", new GUILayoutOption[] { GUILayout.Width(170) });
                         GUILayout.EndVertical();
                         GUILayout.EndVertical();
                     }
                     GUILayout.FlexibleSpace();
-                    GUILayout.Label(" Graphics Card - " + SystemInfo.graphicsDeviceName, new GUILayoutOption[] {  });
+                    GUILayout.Label(" Graphics Card - " + SystemInfo.graphicsDeviceName);
                     GUILayout.FlexibleSpace();
-                    GUILayout.BeginHorizontal(new GUILayoutOption[] {  });
+                    GUILayout.BeginHorizontal();
                     GUILayout.FlexibleSpace();
                     if (GUILayout.Button("Twitter Setup", new GUILayoutOption[] { GUILayout.Width(150), GUILayout.Height(24) }))
                     {
@@ -507,14 +507,14 @@ public class MenuGUI : MonoBehaviour
                 GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, 1f);
                 GUI.Box(new Rect((Mathf.RoundToInt(Screen.width / 2) - 120), (Mathf.RoundToInt(Screen.height / 2) - 150), 240, 300), new GUIContent("Saved game notification", "Dont Click!"), "D_BOXFRAME_WHITE");
                 GUILayout.BeginArea(new Rect((Mathf.RoundToInt(Screen.width / 2) - 110), (Mathf.RoundToInt(Screen.height / 2) - 135), 220, 290));
-                GUILayout.BeginVertical(new GUILayoutOption[] {  });
+                GUILayout.BeginVertical();
                 GUILayout.FlexibleSpace();
-                GUILayout.Label("you have a game saved for", "labelC", new GUILayoutOption[] {  });
-                GUILayout.Label("this level and difficulty!", "labelC", new GUILayoutOption[] {  });
+                GUILayout.Label("you have a game saved for", "labelC");
+                GUILayout.Label("this level and difficulty!", "labelC");
                 GUILayout.Space(8);
-                GUILayout.Label("What would you like to do?", "labelC", new GUILayoutOption[] {  });
+                GUILayout.Label("What would you like to do?", "labelC");
                 GUILayout.Space(8);
-                GUILayout.BeginHorizontal(new GUILayoutOption[] {  });
+                GUILayout.BeginHorizontal();
                 GUILayout.FlexibleSpace();
                 if (GUILayout.Button("Continue Saved Game", new GUILayoutOption[] { GUILayout.Width(180), GUILayout.Height(30) }))
                 {
@@ -527,11 +527,11 @@ public class MenuGUI : MonoBehaviour
                 }
                 GUILayout.FlexibleSpace();
                 GUILayout.EndHorizontal();
-                GUILayout.Label("Warning, playing a saved gane will", "labelC_smaller", new GUILayoutOption[] {  });
-                GUILayout.Label("remove it, you may keep re-saving", "labelC_smaller", new GUILayoutOption[] {  });
-                GUILayout.Label("it while your playing.", "labelC_smaller", new GUILayoutOption[] {  });
+                GUILayout.Label("Warning, playing a saved gane will", "labelC_smaller");
+                GUILayout.Label("remove it, you may keep re-saving", "labelC_smaller");
+                GUILayout.Label("it while your playing.", "labelC_smaller");
                 GUILayout.Space(10);
-                GUILayout.BeginHorizontal(new GUILayoutOption[] {  });
+                GUILayout.BeginHorizontal();
                 GUILayout.FlexibleSpace();
                 if (GUILayout.Button("Start New Game", new GUILayoutOption[] { GUILayout.Width(180), GUILayout.Height(30) }))
                 {
@@ -544,8 +544,8 @@ public class MenuGUI : MonoBehaviour
                 }
                 GUILayout.FlexibleSpace();
                 GUILayout.EndHorizontal();
-                GUILayout.Label("Starting a new game will not", "labelC_smaller", new GUILayoutOption[] {  });
-                GUILayout.Label("remove this saved game.", "labelC_smaller", new GUILayoutOption[] {  });
+                GUILayout.Label("Starting a new game will not", "labelC_smaller");
+                GUILayout.Label("remove this saved game.", "labelC_smaller");
                 GUILayout.FlexibleSpace();
                 GUILayout.EndVertical();
                 GUILayout.EndArea();
@@ -727,14 +727,14 @@ public class MenuGUI : MonoBehaviour
                     GUI.color = new Color(1f, 1f, 1f, 1f);
                 }
                 GUILayout.BeginArea(new Rect((Mathf.RoundToInt(Screen.width / 2) - 284), (Mathf.RoundToInt(Screen.height / 2) + 83), 572, 32));
-                GUILayout.BeginVertical(new GUILayoutOption[] {  });
+                GUILayout.BeginVertical();
                 if (GameManager.s3Levels.Count > 0)
                 {
-                    GUILayout.BeginVertical(new GUILayoutOption[] {  });
-                    GUILayout.BeginHorizontal(new GUILayoutOption[] {  });
+                    GUILayout.BeginVertical();
+                    GUILayout.BeginHorizontal();
                     if (GameManager.levelToPlay > 0)
                     {
-                        if (GUILayout.Button(string.Empty, "D_SEL_L", new GUILayoutOption[] {  }))
+                        if (GUILayout.Button(string.Empty, "D_SEL_L"))
                         {
                             if (GameManager.instance.can_sfx())
                             {
@@ -753,7 +753,7 @@ public class MenuGUI : MonoBehaviour
                     }
                     else
                     {
-                        GUILayout.Label(string.Empty, "D_CAP_L", new GUILayoutOption[] {  });
+                        GUILayout.Label(string.Empty, "D_CAP_L");
                     }
                     if (this.lDetails.lOwner == "Quamelin")
                     {
@@ -765,7 +765,7 @@ public class MenuGUI : MonoBehaviour
                     }
                     if (GameManager.levelToPlay < (GameManager.s3Levels.Count - 1))
                     {
-                        if (GUILayout.Button(string.Empty, "D_SEL_R", new GUILayoutOption[] {  }))
+                        if (GUILayout.Button(string.Empty, "D_SEL_R"))
                         {
                             if (GameManager.instance.can_sfx())
                             {
@@ -784,21 +784,21 @@ public class MenuGUI : MonoBehaviour
                     }
                     else
                     {
-                        GUILayout.Label(string.Empty, "D_CAP_R", new GUILayoutOption[] {  });
+                        GUILayout.Label(string.Empty, "D_CAP_R");
                     }
                     GUILayout.EndHorizontal();
                     GUILayout.EndVertical();
                 }
                 else
                 {
-                    GUILayout.Label("There are no levels!", new GUILayoutOption[] {  });
+                    GUILayout.Label("There are no levels!");
                 }
                 GUILayout.EndVertical();
                 GUILayout.EndArea();
 
                 GUILayout.BeginArea(new Rect((Mathf.RoundToInt(Screen.width / 2) - 250), (Mathf.RoundToInt(Screen.height / 2) + 119), 500, 150));
-                GUILayout.BeginHorizontal(new GUILayoutOption[] {  });
-                GUILayout.BeginVertical(new GUILayoutOption[] {  });
+                GUILayout.BeginHorizontal();
+                GUILayout.BeginVertical();
                 if (GUILayout.Button("Instructions", new GUILayoutOption[] { GUILayout.Width(160), GUILayout.Height(30) }))
                 {
                     if (GameManager.instance.can_sfx())
@@ -825,7 +825,7 @@ public class MenuGUI : MonoBehaviour
                 }
                 GUILayout.EndVertical();
                 GUILayout.FlexibleSpace();
-                GUILayout.BeginVertical(new GUILayoutOption[] {  });
+                GUILayout.BeginVertical();
                 if ((GameManager.iWoz == "WebPlayer") || GameManager.Demo)
                 {
                     GUI.enabled = false;
@@ -887,7 +887,7 @@ public class MenuGUI : MonoBehaviour
                 }
                 GUILayout.EndVertical();
                 GUILayout.FlexibleSpace();
-                GUILayout.BeginVertical(new GUILayoutOption[] {  });
+                GUILayout.BeginVertical();
                 GUI.enabled = true;
                 if (GUILayout.Button("User Level Gallery", new GUILayoutOption[] { GUILayout.Width(160), GUILayout.Height(30) }))
                 {
@@ -951,7 +951,7 @@ public class MenuGUI : MonoBehaviour
                 GUILayout.EndVertical();
                 GUILayout.EndHorizontal();
                 GUILayout.Space(3);
-                GUILayout.BeginHorizontal(new GUILayoutOption[] {  });
+                GUILayout.BeginHorizontal();
                 GUILayout.FlexibleSpace();
                 if (GUILayout.Button("(C) 2010 Quamelin Pty Ltd. All rights reserved. www.studio.example", "diff_text", new GUILayoutOption[] { GUILayout.Width(450) }))
                 {
@@ -1076,89 +1076,89 @@ public class MenuGUI : MonoBehaviour
     {
         GUILayout.BeginArea(new Rect(10, 220, 580, 175), "Game Keyboard Controls", "D_BOXFRAME_WHITE");
         GUILayout.Space(30);
-        GUILayout.BeginHorizontal(new GUILayoutOption[] {  });
-        GUILayout.BeginVertical(new GUILayoutOption[] {  });
-        GUILayout.BeginHorizontal(new GUILayoutOption[] {  });
+        GUILayout.BeginHorizontal();
+        GUILayout.BeginVertical();
+        GUILayout.BeginHorizontal();
         GUILayout.Space(10);
         GUILayout.Label("1", "D_BOX_SQUARE_KB", new GUILayoutOption[] { GUILayout.Width(20f), GUILayout.Height(20f) });
         GUILayout.Space(10);
-        GUILayout.Label("Heal Selected Tower", new GUILayoutOption[] {  });
+        GUILayout.Label("Heal Selected Tower");
         GUILayout.FlexibleSpace();
         GUILayout.EndHorizontal();
         GUILayout.Space(5);
-        GUILayout.BeginHorizontal(new GUILayoutOption[] {  });
+        GUILayout.BeginHorizontal();
         GUILayout.Space(10);
         GUILayout.Label("2", "D_BOX_SQUARE_KB", new GUILayoutOption[] { GUILayout.Width(20f), GUILayout.Height(20f) });
         GUILayout.Space(10);
-        GUILayout.Label("Upgrade Selected Tower Damage Ability", new GUILayoutOption[] {  });
+        GUILayout.Label("Upgrade Selected Tower Damage Ability");
         GUILayout.FlexibleSpace();
         GUILayout.EndHorizontal();
         GUILayout.Space(5);
-        GUILayout.BeginHorizontal(new GUILayoutOption[] {  });
+        GUILayout.BeginHorizontal();
         GUILayout.Space(10);
         GUILayout.Label("3", "D_BOX_SQUARE_KB", new GUILayoutOption[] { GUILayout.Width(20f), GUILayout.Height(20f) });
         GUILayout.Space(10);
-        GUILayout.Label("Upgrade Selected Tower Fire Frequency", new GUILayoutOption[] {  });
+        GUILayout.Label("Upgrade Selected Tower Fire Frequency");
         GUILayout.FlexibleSpace();
         GUILayout.EndHorizontal();
         GUILayout.Space(5);
-        GUILayout.BeginHorizontal(new GUILayoutOption[] {  });
+        GUILayout.BeginHorizontal();
         GUILayout.Space(10);
         GUILayout.Label("4", "D_BOX_SQUARE_KB", new GUILayoutOption[] { GUILayout.Width(20f), GUILayout.Height(20f) });
         GUILayout.Space(10);
-        GUILayout.Label("Upgrade Selected Tower Target Range", new GUILayoutOption[] {  });
+        GUILayout.Label("Upgrade Selected Tower Target Range");
         GUILayout.FlexibleSpace();
         GUILayout.EndHorizontal();
         GUILayout.Space(5);
-        GUILayout.BeginHorizontal(new GUILayoutOption[] {  });
+        GUILayout.BeginHorizontal();
         GUILayout.Space(10);
         GUILayout.Label("T", "D_BOX_SQUARE_KB", new GUILayoutOption[] { GUILayout.Width(20f), GUILayout.Height(20f) });
         GUILayout.Space(10);
-        GUILayout.Label("Manually Target a Tower", new GUILayoutOption[] {  });
+        GUILayout.Label("Manually Target a Tower");
         GUILayout.FlexibleSpace();
         GUILayout.EndHorizontal();
         GUILayout.EndVertical();
         GUILayout.Space(10);
-        GUILayout.BeginVertical(new GUILayoutOption[] {  });
-        GUILayout.BeginHorizontal(new GUILayoutOption[] {  });
+        GUILayout.BeginVertical();
+        GUILayout.BeginHorizontal();
         GUILayout.Space(30);
         GUILayout.Label("P", "D_BOX_SQUARE_KB", new GUILayoutOption[] { GUILayout.Width(20f), GUILayout.Height(20f) });
         GUILayout.Space(10);
-        GUILayout.Label("Pause / UnPause the current game", new GUILayoutOption[] {  });
+        GUILayout.Label("Pause / UnPause the current game");
         GUILayout.FlexibleSpace();
         GUILayout.EndHorizontal();
         GUILayout.Space(5);
-        GUILayout.BeginHorizontal(new GUILayoutOption[] {  });
+        GUILayout.BeginHorizontal();
         GUILayout.Space(5);
         GUILayout.Label("[", "D_BOX_SQUARE_KB", new GUILayoutOption[] { GUILayout.Width(20f), GUILayout.Height(20f) });
         GUILayout.Space(5);
         GUILayout.Label("]", "D_BOX_SQUARE_KB", new GUILayoutOption[] { GUILayout.Width(20f), GUILayout.Height(20f) });
         GUILayout.Space(10);
-        GUILayout.Label("Increase/Decrease Game Speed", new GUILayoutOption[] {  });
+        GUILayout.Label("Increase/Decrease Game Speed");
         GUILayout.FlexibleSpace();
         GUILayout.EndHorizontal();
         GUILayout.Space(5);
-        GUILayout.BeginHorizontal(new GUILayoutOption[] {  });
+        GUILayout.BeginHorizontal();
         GUILayout.Space(10);
         GUILayout.Label("ESC", "D_BOX_SQUARE_KB", new GUILayoutOption[] { GUILayout.Width(40f), GUILayout.Height(20f) });
         GUILayout.Space(10);
-        GUILayout.Label("Exit current game", new GUILayoutOption[] {  });
+        GUILayout.Label("Exit current game");
         GUILayout.FlexibleSpace();
         GUILayout.EndHorizontal();
         GUILayout.Space(5);
-        GUILayout.BeginHorizontal(new GUILayoutOption[] {  });
+        GUILayout.BeginHorizontal();
         GUILayout.Space(10);
         GUILayout.Label("CTRL", "D_BOX_SQUARE_KB", new GUILayoutOption[] { GUILayout.Width(40f), GUILayout.Height(20f) });
         GUILayout.Space(10);
-        GUILayout.Label("Zoom in/out of the game circuit", new GUILayoutOption[] {  });
+        GUILayout.Label("Zoom in/out of the game circuit");
         GUILayout.FlexibleSpace();
         GUILayout.EndHorizontal();
         GUILayout.Space(5);
-        GUILayout.BeginHorizontal(new GUILayoutOption[] {  });
+        GUILayout.BeginHorizontal();
         GUILayout.Space(10);
         GUILayout.Label("SPACE", "D_BOX_SQUARE_KB", new GUILayoutOption[] { GUILayout.Width(40f), GUILayout.Height(20f) });
         GUILayout.Space(10);
-        GUILayout.Label("Clear Current Selection", new GUILayoutOption[] {  });
+        GUILayout.Label("Clear Current Selection");
         GUILayout.FlexibleSpace();
         GUILayout.EndHorizontal();
         GUILayout.FlexibleSpace();
@@ -1221,39 +1221,39 @@ public class MenuGUI : MonoBehaviour
     {
         GUILayout.BeginArea(new Rect(10, 280, 580, 120), "Editor Keyboard Controls", "D_BOXFRAME_WHITE");
         GUILayout.Space(30);
-        GUILayout.BeginHorizontal(new GUILayoutOption[] {  });
-        GUILayout.BeginVertical(new GUILayoutOption[] {  });
-        GUILayout.BeginHorizontal(new GUILayoutOption[] {  });
+        GUILayout.BeginHorizontal();
+        GUILayout.BeginVertical();
+        GUILayout.BeginHorizontal();
         GUILayout.Space(10);
         GUILayout.Label("R", "D_BOX_SQUARE_LOADER", new GUILayoutOption[] { GUILayout.Width(20f), GUILayout.Height(20f) });
         GUILayout.Space(10);
-        GUILayout.Label("Rotate Selected Map Element", new GUILayoutOption[] {  });
+        GUILayout.Label("Rotate Selected Map Element");
         GUILayout.FlexibleSpace();
         GUILayout.EndHorizontal();
         GUILayout.Space(5);
-        GUILayout.BeginHorizontal(new GUILayoutOption[] {  });
+        GUILayout.BeginHorizontal();
         GUILayout.Space(10);
         GUILayout.Label(" ", "D_BOX_SQUARE_LOADER", new GUILayoutOption[] { GUILayout.Width(20f), GUILayout.Height(20f) });
         GUILayout.Space(10);
-        GUILayout.Label(" ", new GUILayoutOption[] {  });
+        GUILayout.Label(" ");
         GUILayout.FlexibleSpace();
         GUILayout.EndHorizontal();
         GUILayout.EndVertical();
         GUILayout.Space(10);
-        GUILayout.BeginVertical(new GUILayoutOption[] {  });
-        GUILayout.BeginHorizontal(new GUILayoutOption[] {  });
+        GUILayout.BeginVertical();
+        GUILayout.BeginHorizontal();
         GUILayout.Space(10);
         GUILayout.Label("DEL", "D_BOX_SQUARE_LOADER", new GUILayoutOption[] { GUILayout.Width(40f), GUILayout.Height(20f) });
         GUILayout.Space(10);
-        GUILayout.Label("Delete current Map Element or circuit joint", new GUILayoutOption[] {  });
+        GUILayout.Label("Delete current Map Element or circuit joint");
         GUILayout.FlexibleSpace();
         GUILayout.EndHorizontal();
         GUILayout.Space(5);
-        GUILayout.BeginHorizontal(new GUILayoutOption[] {  });
+        GUILayout.BeginHorizontal();
         GUILayout.Space(10);
         GUILayout.Label("SPACE", "D_BOX_SQUARE_LOADER", new GUILayoutOption[] { GUILayout.Width(40f), GUILayout.Height(20f) });
         GUILayout.Space(10);
-        GUILayout.Label("Add new circuit length", new GUILayoutOption[] {  });
+        GUILayout.Label("Add new circuit length");
         GUILayout.FlexibleSpace();
         GUILayout.EndHorizontal();
         GUILayout.FlexibleSpace();
