@@ -226,9 +226,8 @@ public void OnGUI ()
 	if (fader > 0.0f)
 	{
 		//draw the fader
-		float temp = fader;
 		Color col = GUI.color;
-		col.a = temp;
+		col.a = fader;
 		GUI.color = col;
 		GUI.DrawTexture (new Rect (0,0,Screen.width,Screen.height) , menu_background_glow);
 	}

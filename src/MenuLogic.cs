@@ -179,9 +179,8 @@ public class MenuLogic : MonoBehaviour
 		Transform cpuT = (Transform) Instantiate(cpu, (Vector3) wayPoints[wayPoints.Count -1], Quaternion.identity);
 		cpuT.transform.LookAt((Vector3) wayPoints[wayPoints.Count -2]);
 		
-		int q1 = 0;
 		Vector3 cpuAngles = cpuT.transform.localEulerAngles;
-		cpuAngles.x = q1;
+		cpuAngles.x = 0;
 		cpuT.transform.localEulerAngles = cpuAngles;
 		
 		cpuT.parent = mapElementParent;
@@ -190,9 +189,8 @@ public class MenuLogic : MonoBehaviour
 		Transform bluetoothT = (Transform) Instantiate(bluetooth, (Vector3) wayPoints[0], Quaternion.identity);
 		bluetoothT.transform.LookAt((Vector3) wayPoints[1]);
 		
-		int q2 = 0;
 		Vector3 bluetoothAngles = bluetoothT.transform.localEulerAngles;
-		bluetoothAngles.x = q2;
+		bluetoothAngles.x = 0;
 		bluetoothT.transform.localEulerAngles = bluetoothAngles;
 		
 		bluetoothT.parent = mapElementParent;
