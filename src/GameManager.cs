@@ -565,7 +565,7 @@ public class GameManager : MonoBehaviour
 
         if (req.error == null)
         {
-            LevelDetails details = ((LevelDetails)(s3Levels[s3levelid]));
+            LevelDetails details = (LevelDetails)s3Levels[s3levelid];
 
             if (action == "minus")
                 details.lUploaded = 0;

@@ -165,7 +165,7 @@ public class MenuLogic : MonoBehaviour
 			Vector3 newGravelScale = newGravel.transform.localScale;
 			newGravelScale.z = t * 0.314f;
 			newGravel.transform.localScale = newGravelScale;
-			Vector3 gravelLookAt = ((Vector3) wayPoints[i+1]);
+			Vector3 gravelLookAt = (Vector3) wayPoints[i+1];
 			gravelLookAt.y = 0.01f;
 			newGravel.transform.LookAt(gravelLookAt);	
 			// Each segment sits 0.0005 higher than the last so overlapping segments do not
