@@ -1,4 +1,3 @@
-#pragma warning disable 109
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -1262,7 +1261,6 @@ public class MenuGUI : MonoBehaviour
         GUILayout.EndArea();
     }
 
-#pragma warning restore 109
     public void Main()
     {
     }
