@@ -1,4 +1,3 @@
-#pragma warning disable 109
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -10,9 +9,6 @@ using Boo.Lang;
 [Serializable]
 public class MenuGUI : MonoBehaviour
 {
-    // runtime support
-    #region runtime support
-
     public Texture2D menu_background;
     public Texture2D menu_background_glow;
     public Texture2D main_logo;
@@ -87,7 +83,7 @@ public class MenuGUI : MonoBehaviour
         StartCoroutine_Auto(OptFade());
         // if a saved game exists
         savedGame = fileIO.checkSavedGame();
-        this.lDetails = ((LevelDetails)(((LevelDetails)(RuntimeServices.Coerce(GameManager.s3Levels[GameManager.levelToPlay], typeof(LevelDetails))))));
+        this.lDetails = (LevelDetails)RuntimeServices.Coerce(GameManager.s3Levels[GameManager.levelToPlay], typeof(LevelDetails));
         this.tempRating = this.lDetails.luserRating;
         this.checkLocalScore(this.lDetails.lID);
     }
@@ -132,8 +128,6 @@ public class MenuGUI : MonoBehaviour
         }
     }
 
-    #endregion
-    
     void OnGUI()
     {
         if ((GameManager.s3Levels.Count < 1) || (((GameManager.levelToPlay > (GameManager.s3Levels.Count - 1))) || (RuntimeServices.EqualityOperator(lDetails, null))))
@@ -143,7 +137,7 @@ public class MenuGUI : MonoBehaviour
         GUI.skin = GameManager.instance.mySkin;
         if (posLeftDiff == 0)
         {
-            this.posLeftDiff = (int)(Mathf.RoundToInt((Screen.width / 2) + 119));
+            this.posLeftDiff = Mathf.RoundToInt((Screen.width / 2) + 119);
         }
         if (!GameManager.loadinglevels)
         {
@@ -152,7 +146,7 @@ public class MenuGUI : MonoBehaviour
             if (GameManager.opt_instructions)
             {
                 GUI.DrawTexture(new Rect((Mathf.RoundToInt(Screen.width / 2) - 320), (Mathf.RoundToInt(Screen.height / 2) - 240), 640, 480), this.helpPages[RuntimeServices.NormalizeArrayIndex(this.helpPages, this.current_help_page)]);
-                if ((this.current_help_page < (this.helpPages.Length - 1)) && GUI.Button(new Rect((int)(Mathf.RoundToInt((Screen.width / 2) + 148)), (int)(Mathf.RoundToInt((Screen.height / 2) + 198)), 60, 30), "NEXT"))
+                if ((this.current_help_page < (this.helpPages.Length - 1)) && GUI.Button(new Rect(Mathf.RoundToInt((Screen.width / 2) + 148), Mathf.RoundToInt((Screen.height / 2) + 198), 60, 30), "NEXT"))
                 {
                     if (GameManager.instance.can_sfx())
                     {
@@ -160,7 +154,7 @@ public class MenuGUI : MonoBehaviour
                     }
                     this.current_help_page++;
                 }
-                if (GUI.Button(new Rect((int)(Mathf.RoundToInt((Screen.width / 2) + 218)), (int)(Mathf.RoundToInt((Screen.height / 2) + 198)), 60, 30), "MENU"))
+                if (GUI.Button(new Rect(Mathf.RoundToInt((Screen.width / 2) + 218), Mathf.RoundToInt((Screen.height / 2) + 198), 60, 30), "MENU"))
                 {
                     if (GameManager.instance.can_sfx())
                     {
@@ -198,7 +192,7 @@ public class MenuGUI : MonoBehaviour
                     }
                     if (new Rect((Mathf.RoundToInt(Screen.width / 2) - 74), (Mathf.RoundToInt(Screen.height / 2) - 35), 137, 35).Contains(Input.mousePosition))
                     {
-                        this.tempRating = (int)(Mathf.Clamp((float)Mathf.Round(((Input.mousePosition.x - (Mathf.RoundToInt(Screen.width / 2) - 74)) / 25f)), 1f, 5f));
+                        this.tempRating = (int)Mathf.Clamp(Mathf.Round((Input.mousePosition.x - (Mathf.RoundToInt(Screen.width / 2) - 74)) / 25f), 1f, 5f);
                     }
                     if (GUI.Button(new Rect(80, 105, 140, 35), "BACK TO MENU"))
                     {
@@ -368,12 +362,12 @@ public class MenuGUI : MonoBehaviour
                 else
                 {
                     GUILayout.BeginArea(new Rect((Mathf.RoundToInt(Screen.width / 2) - 300), (Mathf.RoundToInt(Screen.height / 2) - 200), 600, 420));
-                    GUILayout.BeginVertical(new GUILayoutOption[] {  });
-                    GUILayout.BeginHorizontal(new GUILayoutOption[] {  });
-                    GUILayout.BeginVertical("D_BOX_SMALL_W", new GUILayoutOption[] { GUILayout.Height((float)60), GUILayout.Width((float)180) });
-                    GUILayout.Label("Music & Sound FX", "labelC", new GUILayoutOption[] {  });
-                    GUILayout.BeginHorizontal("D_BOX_SMALL_W", new GUILayoutOption[] { GUILayout.Height((float)28) });
-                    if (GUILayout.Button(string.Empty, "D_ARROW_L", new GUILayoutOption[] {  }))
+                    GUILayout.BeginVertical();
+                    GUILayout.BeginHorizontal();
+                    GUILayout.BeginVertical("D_BOX_SMALL_W", new GUILayoutOption[] { GUILayout.Height(60), GUILayout.Width(180) });
+                    GUILayout.Label("Music & Sound FX", "labelC");
+                    GUILayout.BeginHorizontal("D_BOX_SMALL_W", new GUILayoutOption[] { GUILayout.Height(28) });
+                    if (GUILayout.Button(string.Empty, "D_ARROW_L"))
                     {
                         if (GameManager.instance.can_sfx())
                         {
@@ -387,27 +381,27 @@ public class MenuGUI : MonoBehaviour
                         PlayerPrefs.SetInt("opt_sound", GameManager.opt_sound);
                         GameManager.instance.setSound();
                     }
-                    GUILayout.BeginVertical(new GUILayoutOption[] {  });
+                    GUILayout.BeginVertical();
                     GUILayout.Space(1);
                     int soundMode = GameManager.opt_sound;
                     if (soundMode == 0)
                     {
-                        GUILayout.Label("Sound Off", "labelC", new GUILayoutOption[] {  });
+                        GUILayout.Label("Sound Off", "labelC");
                     }
                     else if (soundMode == 1)
                     {
-                        GUILayout.Label("Just SFX", "labelC", new GUILayoutOption[] {  });
+                        GUILayout.Label("Just SFX", "labelC");
                     }
                     else if (soundMode == 2)
                     {
-                        GUILayout.Label("Just Music", "labelC", new GUILayoutOption[] {  });
+                        GUILayout.Label("Just Music", "labelC");
                     }
                     else if (soundMode == 3)
                     {
-                        GUILayout.Label("Music & SFX", "labelC", new GUILayoutOption[] {  });
+                        GUILayout.Label("Music & SFX", "labelC");
                     }
                     GUILayout.EndVertical();
-                    if (GUILayout.Button(string.Empty, "D_ARROW_R", new GUILayoutOption[] {  }))
+                    if (GUILayout.Button(string.Empty, "D_ARROW_R"))
                     {
                         if (GameManager.instance.can_sfx())
                         {
@@ -424,55 +418,55 @@ public class MenuGUI : MonoBehaviour
                     GUILayout.EndHorizontal();
                     GUILayout.EndVertical();
                     GUILayout.Space(11);
-                    GUILayout.BeginVertical("D_BOX_SMALL_W", new GUILayoutOption[] { GUILayout.Height((float)78), GUILayout.Width((float)180) });
-                    GUILayout.Label("Music Volume", "labelC", new GUILayoutOption[] {  });
-                    GUILayout.BeginHorizontal("D_BOX_SMALL_W", new GUILayoutOption[] { GUILayout.Height((float)30) });
-                    GUILayout.Label("Low", new GUILayoutOption[] { GUILayout.Height((float)22) });
-                    GameManager.opt_volume = GUILayout.HorizontalSlider(GameManager.opt_volume, (float)0, (float)1, new GUILayoutOption[] { GUILayout.Width((float)120), GUILayout.Height((float)18) });
+                    GUILayout.BeginVertical("D_BOX_SMALL_W", new GUILayoutOption[] { GUILayout.Height(78), GUILayout.Width(180) });
+                    GUILayout.Label("Music Volume", "labelC");
+                    GUILayout.BeginHorizontal("D_BOX_SMALL_W", new GUILayoutOption[] { GUILayout.Height(30) });
+                    GUILayout.Label("Low", new GUILayoutOption[] { GUILayout.Height(22) });
+                    GameManager.opt_volume = GUILayout.HorizontalSlider(GameManager.opt_volume, 0, 1, new GUILayoutOption[] { GUILayout.Width(120), GUILayout.Height(18) });
                     GameManager.instance.music_volume(GameManager.opt_volume);
-                    GUILayout.Label("High", "labelR", new GUILayoutOption[] { GUILayout.Height((float)22) });
+                    GUILayout.Label("High", "labelR", new GUILayoutOption[] { GUILayout.Height(22) });
                     GUILayout.EndHorizontal();
                     GUILayout.EndVertical();
                     GUILayout.Space(11);
-                    GUILayout.BeginVertical("D_BOX_SMALL_W", new GUILayoutOption[] { GUILayout.Height((float)78), GUILayout.Width((float)180) });
-                    GameManager.opt_voiceover = GUILayout.Toggle(GameManager.opt_voiceover, "Play Voice Over", "D_TOGGLE", new GUILayoutOption[] { GUILayout.Width((float)170) });
+                    GUILayout.BeginVertical("D_BOX_SMALL_W", new GUILayoutOption[] { GUILayout.Height(78), GUILayout.Width(180) });
+                    GameManager.opt_voiceover = GUILayout.Toggle(GameManager.opt_voiceover, "Play Voice Over", "D_TOGGLE", new GUILayoutOption[] { GUILayout.Width(170) });
                     GUILayout.EndVertical();
                     GUILayout.EndHorizontal();
                     GUILayout.Space(10);
-                    GUILayout.BeginVertical("D_BOX_SMALL_W", new GUILayoutOption[] {  });
-                    GUILayout.Label("Game Display & Play Options", "labelC", new GUILayoutOption[] {  });
-                    GUILayout.BeginHorizontal(new GUILayoutOption[] {  });
-                    GUILayout.BeginVertical("D_BOX_SMALL_W", new GUILayoutOption[] {  });
-                    GameManager.opt_dropspeed = GUILayout.Toggle(GameManager.opt_dropspeed, "Drop Speed Multiplier at low FPS", "D_TOGGLE", new GUILayoutOption[] { GUILayout.Width((float)170) });
-                    GameManager.opt_visualfx = GUILayout.Toggle(GameManager.opt_visualfx, "Turn Off VisualFX at low FPS (" + GameManager.fps_threshold + " fps)", "D_TOGGLE", new GUILayoutOption[] { GUILayout.Width((float)170) });
-                    GameManager.opt_shadows = GUILayout.Toggle(GameManager.opt_shadows, "Show shadows [Expensive on FPS]", "D_TOGGLE", new GUILayoutOption[] { GUILayout.Width((float)170) });
-                    GameManager.opt_low_spec = GUILayout.Toggle(GameManager.opt_low_spec, "Support Old Hardware (eMac/P4)", "D_TOGGLE", new GUILayoutOption[] { GUILayout.Width((float)170) });
+                    GUILayout.BeginVertical("D_BOX_SMALL_W");
+                    GUILayout.Label("Game Display & Play Options", "labelC");
+                    GUILayout.BeginHorizontal();
+                    GUILayout.BeginVertical("D_BOX_SMALL_W");
+                    GameManager.opt_dropspeed = GUILayout.Toggle(GameManager.opt_dropspeed, "Drop Speed Multiplier at low FPS", "D_TOGGLE", new GUILayoutOption[] { GUILayout.Width(170) });
+                    GameManager.opt_visualfx = GUILayout.Toggle(GameManager.opt_visualfx, "Turn Off VisualFX at low FPS (" + GameManager.fps_threshold + " fps)", "D_TOGGLE", new GUILayoutOption[] { GUILayout.Width(170) });
+                    GameManager.opt_shadows = GUILayout.Toggle(GameManager.opt_shadows, "Show shadows [Expensive on FPS]", "D_TOGGLE", new GUILayoutOption[] { GUILayout.Width(170) });
+                    GameManager.opt_low_spec = GUILayout.Toggle(GameManager.opt_low_spec, "Support Old Hardware (eMac/P4)", "D_TOGGLE", new GUILayoutOption[] { GUILayout.Width(170) });
                     GUILayout.EndVertical();
-                    GUILayout.BeginVertical("D_BOX_SMALL_W", new GUILayoutOption[] {  });
-                    GameManager.opt_firstPlay = GUILayout.Toggle(GameManager.opt_firstPlay, "Show First Play Instructions Each Launch", "D_TOGGLE", new GUILayoutOption[] { GUILayout.Width((float)170) });
-                    GameManager.opt_skiprank = GUILayout.Toggle(GameManager.opt_skiprank, "Show Rank Change Screen [will pause game]", "D_TOGGLE", new GUILayoutOption[] { GUILayout.Width((float)170) });
-                    GameManager.opt_tooltips = GUILayout.Toggle(GameManager.opt_tooltips, "Show interface tool tips", "D_TOGGLE", new GUILayoutOption[] { GUILayout.Width((float)170) });
-                    GameManager.opt_interest = GUILayout.Toggle(GameManager.opt_interest, "Show interest $ earned alert panel", "D_TOGGLE", new GUILayoutOption[] { GUILayout.Width((float)170) });
+                    GUILayout.BeginVertical("D_BOX_SMALL_W");
+                    GameManager.opt_firstPlay = GUILayout.Toggle(GameManager.opt_firstPlay, "Show First Play Instructions Each Launch", "D_TOGGLE", new GUILayoutOption[] { GUILayout.Width(170) });
+                    GameManager.opt_skiprank = GUILayout.Toggle(GameManager.opt_skiprank, "Show Rank Change Screen [will pause game]", "D_TOGGLE", new GUILayoutOption[] { GUILayout.Width(170) });
+                    GameManager.opt_tooltips = GUILayout.Toggle(GameManager.opt_tooltips, "Show interface tool tips", "D_TOGGLE", new GUILayoutOption[] { GUILayout.Width(170) });
+                    GameManager.opt_interest = GUILayout.Toggle(GameManager.opt_interest, "Show interest $ earned alert panel", "D_TOGGLE", new GUILayoutOption[] { GUILayout.Width(170) });
                     GUILayout.EndVertical();
                     GUILayout.EndHorizontal();
                     GUILayout.EndVertical();
                     GUILayout.Space(10);
                     if (!GameManager.Demo)
                     {
-                        GUILayout.BeginVertical("D_BOX_SMALL_W", new GUILayoutOption[] {  });
-                        GUILayout.Label("Internet Access", "labelC", new GUILayoutOption[] {  });
-                        GUILayout.BeginVertical("D_BOX_SMALL_W", new GUILayoutOption[] {  });
-                        GameManager.opt_loaduserlevels = GUILayout.Toggle(GameManager.opt_loaduserlevels, "Load levels I created on launch", "D_TOGGLE", new GUILayoutOption[] { GUILayout.Width((float)170) });
-                        GameManager.opt_loadfavlevels = GUILayout.Toggle(GameManager.opt_loadfavlevels, "Load my favourite levels from user gallery on launch", "D_TOGGLE", new GUILayoutOption[] { GUILayout.Width((float)170) });
+                        GUILayout.BeginVertical("D_BOX_SMALL_W");
+                        GUILayout.Label("Internet Access", "labelC");
+                        GUILayout.BeginVertical("D_BOX_SMALL_W");
+                        GameManager.opt_loaduserlevels = GUILayout.Toggle(GameManager.opt_loaduserlevels, "Load levels I created on launch", "D_TOGGLE", new GUILayoutOption[] { GUILayout.Width(170) });
+                        GameManager.opt_loadfavlevels = GUILayout.Toggle(GameManager.opt_loadfavlevels, "Load my favourite levels from user gallery on launch", "D_TOGGLE", new GUILayoutOption[] { GUILayout.Width(170) });
                         GUILayout.EndVertical();
                         GUILayout.EndVertical();
                     }
                     GUILayout.FlexibleSpace();
-                    GUILayout.Label(" Graphics Card - " + SystemInfo.graphicsDeviceName, new GUILayoutOption[] {  });
+                    GUILayout.Label(" Graphics Card - " + SystemInfo.graphicsDeviceName);
                     GUILayout.FlexibleSpace();
-                    GUILayout.BeginHorizontal(new GUILayoutOption[] {  });
+                    GUILayout.BeginHorizontal();
                     GUILayout.FlexibleSpace();
-                    if (GUILayout.Button("Twitter Setup", new GUILayoutOption[] { GUILayout.Width((float)150), GUILayout.Height((float)24) }))
+                    if (GUILayout.Button("Twitter Setup", new GUILayoutOption[] { GUILayout.Width(150), GUILayout.Height(24) }))
                     {
                         if (GameManager.instance.can_sfx())
                         {
@@ -481,7 +475,7 @@ public class MenuGUI : MonoBehaviour
                         StartCoroutine_Auto(gotoLevel("twitter"));
                     }
                     GUILayout.FlexibleSpace();
-                    if (GUILayout.Button("Save and Close", new GUILayoutOption[] { GUILayout.Width((float)150), GUILayout.Height((float)24) }))
+                    if (GUILayout.Button("Save and Close", new GUILayoutOption[] { GUILayout.Width(150), GUILayout.Height(24) }))
                     {
                         if (GameManager.instance.can_sfx())
                         {
@@ -512,14 +506,14 @@ public class MenuGUI : MonoBehaviour
                 GUI.color = new Color(GUI.color.r, GUI.color.g, GUI.color.b, 1f);
                 GUI.Box(new Rect((Mathf.RoundToInt(Screen.width / 2) - 120), (Mathf.RoundToInt(Screen.height / 2) - 150), 240, 300), new GUIContent("Saved game notification", "Dont Click!"), "D_BOXFRAME_WHITE");
                 GUILayout.BeginArea(new Rect((Mathf.RoundToInt(Screen.width / 2) - 110), (Mathf.RoundToInt(Screen.height / 2) - 135), 220, 290));
-                GUILayout.BeginVertical(new GUILayoutOption[] {  });
+                GUILayout.BeginVertical();
                 GUILayout.FlexibleSpace();
-                GUILayout.Label("you have a game saved for", "labelC", new GUILayoutOption[] {  });
-                GUILayout.Label("this level and difficulty!", "labelC", new GUILayoutOption[] {  });
+                GUILayout.Label("you have a game saved for", "labelC");
+                GUILayout.Label("this level and difficulty!", "labelC");
                 GUILayout.Space(8);
-                GUILayout.Label("What would you like to do?", "labelC", new GUILayoutOption[] {  });
+                GUILayout.Label("What would you like to do?", "labelC");
                 GUILayout.Space(8);
-                GUILayout.BeginHorizontal(new GUILayoutOption[] {  });
+                GUILayout.BeginHorizontal();
                 GUILayout.FlexibleSpace();
                 if (GUILayout.Button("Continue Saved Game", new GUILayoutOption[] { GUILayout.Width(180), GUILayout.Height(30) }))
                 {
@@ -532,11 +526,11 @@ public class MenuGUI : MonoBehaviour
                 }
                 GUILayout.FlexibleSpace();
                 GUILayout.EndHorizontal();
-                GUILayout.Label("Warning, playing a saved gane will", "labelC_smaller", new GUILayoutOption[] {  });
-                GUILayout.Label("remove it, you may keep re-saving", "labelC_smaller", new GUILayoutOption[] {  });
-                GUILayout.Label("it while your playing.", "labelC_smaller", new GUILayoutOption[] {  });
+                GUILayout.Label("Warning, playing a saved gane will", "labelC_smaller");
+                GUILayout.Label("remove it, you may keep re-saving", "labelC_smaller");
+                GUILayout.Label("it while your playing.", "labelC_smaller");
                 GUILayout.Space(10);
-                GUILayout.BeginHorizontal(new GUILayoutOption[] {  });
+                GUILayout.BeginHorizontal();
                 GUILayout.FlexibleSpace();
                 if (GUILayout.Button("Start New Game", new GUILayoutOption[] { GUILayout.Width(180), GUILayout.Height(30) }))
                 {
@@ -549,8 +543,8 @@ public class MenuGUI : MonoBehaviour
                 }
                 GUILayout.FlexibleSpace();
                 GUILayout.EndHorizontal();
-                GUILayout.Label("Starting a new game will not", "labelC_smaller", new GUILayoutOption[] {  });
-                GUILayout.Label("remove this saved game.", "labelC_smaller", new GUILayoutOption[] {  });
+                GUILayout.Label("Starting a new game will not", "labelC_smaller");
+                GUILayout.Label("remove this saved game.", "labelC_smaller");
                 GUILayout.FlexibleSpace();
                 GUILayout.EndVertical();
                 GUILayout.EndArea();
@@ -732,14 +726,14 @@ public class MenuGUI : MonoBehaviour
                     GUI.color = new Color(1f, 1f, 1f, 1f);
                 }
                 GUILayout.BeginArea(new Rect((Mathf.RoundToInt(Screen.width / 2) - 284), (Mathf.RoundToInt(Screen.height / 2) + 83), 572, 32));
-                GUILayout.BeginVertical(new GUILayoutOption[] {  });
+                GUILayout.BeginVertical();
                 if (GameManager.s3Levels.Count > 0)
                 {
-                    GUILayout.BeginVertical(new GUILayoutOption[] {  });
-                    GUILayout.BeginHorizontal(new GUILayoutOption[] {  });
+                    GUILayout.BeginVertical();
+                    GUILayout.BeginHorizontal();
                     if (GameManager.levelToPlay > 0)
                     {
-                        if (GUILayout.Button(string.Empty, "D_SEL_L", new GUILayoutOption[] {  }))
+                        if (GUILayout.Button(string.Empty, "D_SEL_L"))
                         {
                             if (GameManager.instance.can_sfx())
                             {
@@ -750,7 +744,7 @@ public class MenuGUI : MonoBehaviour
                             {
                                 GameManager.levelToPlay = 0;
                             }
-                            this.lDetails = ((LevelDetails)(((LevelDetails)(RuntimeServices.Coerce(GameManager.s3Levels[GameManager.levelToPlay], typeof(LevelDetails))))));
+                            this.lDetails = (LevelDetails)RuntimeServices.Coerce(GameManager.s3Levels[GameManager.levelToPlay], typeof(LevelDetails));
                             this.tempRating = this.lDetails.luserRating;
                             savedGame = fileIO.checkSavedGame();
                             this.checkLocalScore(this.lDetails.lID);
@@ -758,19 +752,19 @@ public class MenuGUI : MonoBehaviour
                     }
                     else
                     {
-                        GUILayout.Label(string.Empty, "D_CAP_L", new GUILayoutOption[] {  });
+                        GUILayout.Label(string.Empty, "D_CAP_L");
                     }
                     if (this.lDetails.lOwner == "Quamelin")
                     {
-                        GUILayout.Label("S3: " + this.lDetails.lName, "D_BOX_SEL", new GUILayoutOption[] { GUILayout.Width((float)502), GUILayout.Height((float)32) });
+                        GUILayout.Label("S3: " + this.lDetails.lName, "D_BOX_SEL", new GUILayoutOption[] { GUILayout.Width(502), GUILayout.Height(32) });
                     }
                     else
                     {
-                        GUILayout.Label(this.lDetails.lOwner + ": " + this.lDetails.lName, "D_BOX_SEL", new GUILayoutOption[] { GUILayout.Width((float)502), GUILayout.Height((float)32) });
+                        GUILayout.Label(this.lDetails.lOwner + ": " + this.lDetails.lName, "D_BOX_SEL", new GUILayoutOption[] { GUILayout.Width(502), GUILayout.Height(32) });
                     }
                     if (GameManager.levelToPlay < (GameManager.s3Levels.Count - 1))
                     {
-                        if (GUILayout.Button(string.Empty, "D_SEL_R", new GUILayoutOption[] {  }))
+                        if (GUILayout.Button(string.Empty, "D_SEL_R"))
                         {
                             if (GameManager.instance.can_sfx())
                             {
@@ -781,7 +775,7 @@ public class MenuGUI : MonoBehaviour
                             {
                                 GameManager.levelToPlay = (GameManager.s3Levels.Count - 1);
                             }
-                            this.lDetails = ((LevelDetails)(((LevelDetails)(RuntimeServices.Coerce(GameManager.s3Levels[GameManager.levelToPlay], typeof(LevelDetails))))));
+                            this.lDetails = (LevelDetails)RuntimeServices.Coerce(GameManager.s3Levels[GameManager.levelToPlay], typeof(LevelDetails));
                             this.tempRating = this.lDetails.luserRating;
                             savedGame = fileIO.checkSavedGame();
                             this.checkLocalScore(this.lDetails.lID);
@@ -789,22 +783,22 @@ public class MenuGUI : MonoBehaviour
                     }
                     else
                     {
-                        GUILayout.Label(string.Empty, "D_CAP_R", new GUILayoutOption[] {  });
+                        GUILayout.Label(string.Empty, "D_CAP_R");
                     }
                     GUILayout.EndHorizontal();
                     GUILayout.EndVertical();
                 }
                 else
                 {
-                    GUILayout.Label("There are no levels!", new GUILayoutOption[] {  });
+                    GUILayout.Label("There are no levels!");
                 }
                 GUILayout.EndVertical();
                 GUILayout.EndArea();
 
                 GUILayout.BeginArea(new Rect((Mathf.RoundToInt(Screen.width / 2) - 250), (Mathf.RoundToInt(Screen.height / 2) + 119), 500, 150));
-                GUILayout.BeginHorizontal(new GUILayoutOption[] {  });
-                GUILayout.BeginVertical(new GUILayoutOption[] {  });
-                if (GUILayout.Button("Instructions", new GUILayoutOption[] { GUILayout.Width((float)160), GUILayout.Height((float)30) }))
+                GUILayout.BeginHorizontal();
+                GUILayout.BeginVertical();
+                if (GUILayout.Button("Instructions", new GUILayoutOption[] { GUILayout.Width(160), GUILayout.Height(30) }))
                 {
                     if (GameManager.instance.can_sfx())
                     {
@@ -812,7 +806,7 @@ public class MenuGUI : MonoBehaviour
                     }
                     StartCoroutine_Auto(gotoLevel("instructions"));
                 }
-                if (GUILayout.Button("High Scores", new GUILayoutOption[] { GUILayout.Width((float)160), GUILayout.Height((float)30) }))
+                if (GUILayout.Button("High Scores", new GUILayoutOption[] { GUILayout.Width(160), GUILayout.Height(30) }))
                 {
                     if (GameManager.instance.can_sfx())
                     {
@@ -820,7 +814,7 @@ public class MenuGUI : MonoBehaviour
                     }
                     StartCoroutine_Auto(gotoLevel("scores"));
                 }
-                if (GUILayout.Button("Game Options", new GUILayoutOption[] { GUILayout.Width((float)160), GUILayout.Height((float)30) }))
+                if (GUILayout.Button("Game Options", new GUILayoutOption[] { GUILayout.Width(160), GUILayout.Height(30) }))
                 {
                     if (GameManager.instance.can_sfx())
                     {
@@ -830,12 +824,12 @@ public class MenuGUI : MonoBehaviour
                 }
                 GUILayout.EndVertical();
                 GUILayout.FlexibleSpace();
-                GUILayout.BeginVertical(new GUILayoutOption[] {  });
+                GUILayout.BeginVertical();
                 if ((GameManager.iWoz == "WebPlayer") || GameManager.Demo)
                 {
                     GUI.enabled = false;
                 }
-                if (GUILayout.Button("Create New Level", new GUILayoutOption[] { GUILayout.Width((float)160), GUILayout.Height((float)30) }))
+                if (GUILayout.Button("Create New Level", new GUILayoutOption[] { GUILayout.Width(160), GUILayout.Height(30) }))
                 {
                     if (GameManager.instance.can_sfx())
                     {
@@ -847,14 +841,14 @@ public class MenuGUI : MonoBehaviour
                 if ((this.lDetails.lSerial != PlayerPrefs.GetString("userid")) || ((GameManager.iWoz == "WebPlayer") || GameManager.Demo))
                 {
                     GUI.enabled = false;
-                    if (GUILayout.Button("N/A", new GUILayoutOption[] { GUILayout.Width((float)160), GUILayout.Height((float)30) }))
+                    if (GUILayout.Button("N/A", new GUILayoutOption[] { GUILayout.Width(160), GUILayout.Height(30) }))
                     {
                     }
                 }
                 else
                 {
                     GUI.enabled = true;
-                    if (GUILayout.Button("Edit This Level", new GUILayoutOption[] { GUILayout.Width((float)160), GUILayout.Height((float)30) }))
+                    if (GUILayout.Button("Edit This Level", new GUILayoutOption[] { GUILayout.Width(160), GUILayout.Height(30) }))
                     {
                         if (GameManager.instance.can_sfx())
                         {
@@ -867,13 +861,13 @@ public class MenuGUI : MonoBehaviour
                 if ((this.lDetails.lSerial != PlayerPrefs.GetString("userid")) || ((GameManager.iWoz == "WebPlayer") || GameManager.Demo))
                 {
                     GUI.enabled = false;
-                    if (GUILayout.Button("N/A", new GUILayoutOption[] { GUILayout.Width((float)160), GUILayout.Height((float)30) }))
+                    if (GUILayout.Button("N/A", new GUILayoutOption[] { GUILayout.Width(160), GUILayout.Height(30) }))
                     {
                     }
                 }
                 else if (this.lDetails.lUploaded == 0)
                 {
-                    if (GUILayout.Button("Share This Level", new GUILayoutOption[] { GUILayout.Width((float)160), GUILayout.Height((float)30) }))
+                    if (GUILayout.Button("Share This Level", new GUILayoutOption[] { GUILayout.Width(160), GUILayout.Height(30) }))
                     {
                         if (GameManager.instance.can_sfx())
                         {
@@ -882,7 +876,7 @@ public class MenuGUI : MonoBehaviour
                         GameManager.instance.StartCoroutine_Auto(GameManager.instance.doSharing(this.lDetails.lID, "plus", GameManager.levelToPlay));
                     }
                 }
-                else if (GUILayout.Button("UnShare This Level", new GUILayoutOption[] { GUILayout.Width((float)160), GUILayout.Height((float)30) }))
+                else if (GUILayout.Button("UnShare This Level", new GUILayoutOption[] { GUILayout.Width(160), GUILayout.Height(30) }))
                 {
                     if (GameManager.instance.can_sfx())
                     {
@@ -892,9 +886,9 @@ public class MenuGUI : MonoBehaviour
                 }
                 GUILayout.EndVertical();
                 GUILayout.FlexibleSpace();
-                GUILayout.BeginVertical(new GUILayoutOption[] {  });
+                GUILayout.BeginVertical();
                 GUI.enabled = true;
-                if (GUILayout.Button("User Level Gallery", new GUILayoutOption[] { GUILayout.Width((float)160), GUILayout.Height((float)30) }))
+                if (GUILayout.Button("User Level Gallery", new GUILayoutOption[] { GUILayout.Width(160), GUILayout.Height(30) }))
                 {
                     if (GameManager.instance.can_sfx())
                     {
@@ -914,7 +908,7 @@ public class MenuGUI : MonoBehaviour
                 {
                     if (lDetails.luserRating > 0)
                     {
-                        if (GUILayout.Button("YOU RATED AS " + this.lDetails.luserRating, new GUILayoutOption[] { GUILayout.Width((float)160), GUILayout.Height((float)30) }))
+                        if (GUILayout.Button("YOU RATED AS " + this.lDetails.luserRating, new GUILayoutOption[] { GUILayout.Width(160), GUILayout.Height(30) }))
                         {
                             if (GameManager.instance.can_sfx())
                             {
@@ -923,7 +917,7 @@ public class MenuGUI : MonoBehaviour
                             StartCoroutine_Auto(gotoLevel("rate"));
                         }
                     }
-                    else if (GUILayout.Button("RATE THIS LEVEL", new GUILayoutOption[] { GUILayout.Width((float)160), GUILayout.Height((float)30) }))
+                    else if (GUILayout.Button("RATE THIS LEVEL", new GUILayoutOption[] { GUILayout.Width(160), GUILayout.Height(30) }))
                     {
                         if (GameManager.instance.can_sfx())
                         {
@@ -935,7 +929,7 @@ public class MenuGUI : MonoBehaviour
                 else if (lDetails.lFav != 1)
                 {
                     GUI.enabled = false;
-                    if (GUILayout.Button("RATE THIS LEVEL", new GUILayoutOption[] { GUILayout.Width((float)160), GUILayout.Height((float)30) }))
+                    if (GUILayout.Button("RATE THIS LEVEL", new GUILayoutOption[] { GUILayout.Width(160), GUILayout.Height(30) }))
                     {
                         if (GameManager.instance.can_sfx())
                         {
@@ -945,7 +939,7 @@ public class MenuGUI : MonoBehaviour
                 }
                 GUI.color = new Color(1.0f, 1.0f, 1.0f);
                 GUI.enabled = true;
-                if ((GameManager.iWoz != "WebPlayer") && GUILayout.Button("Quit", new GUILayoutOption[] { GUILayout.Width((float)160), GUILayout.Height((float)30) }))
+                if ((GameManager.iWoz != "WebPlayer") && GUILayout.Button("Quit", new GUILayoutOption[] { GUILayout.Width(160), GUILayout.Height(30) }))
                 {
                     if (GameManager.instance.can_sfx())
                     {
@@ -956,9 +950,9 @@ public class MenuGUI : MonoBehaviour
                 GUILayout.EndVertical();
                 GUILayout.EndHorizontal();
                 GUILayout.Space(3);
-                GUILayout.BeginHorizontal(new GUILayoutOption[] {  });
+                GUILayout.BeginHorizontal();
                 GUILayout.FlexibleSpace();
-                if (GUILayout.Button("(C) 2010 Quamelin Pty Ltd. All rights reserved. www.studio.example", "diff_text", new GUILayoutOption[] { GUILayout.Width((float)450) }))
+                if (GUILayout.Button("(C) 2010 Quamelin Pty Ltd. All rights reserved. www.studio.example", "diff_text", new GUILayoutOption[] { GUILayout.Width(450) }))
                 {
                     if (GameManager.instance.can_sfx())
                     {
@@ -1081,89 +1075,89 @@ public class MenuGUI : MonoBehaviour
     {
         GUILayout.BeginArea(new Rect(10, 220, 580, 175), "Game Keyboard Controls", "D_BOXFRAME_WHITE");
         GUILayout.Space(30);
-        GUILayout.BeginHorizontal(new GUILayoutOption[] {  });
-        GUILayout.BeginVertical(new GUILayoutOption[] {  });
-        GUILayout.BeginHorizontal(new GUILayoutOption[] {  });
+        GUILayout.BeginHorizontal();
+        GUILayout.BeginVertical();
+        GUILayout.BeginHorizontal();
         GUILayout.Space(10);
         GUILayout.Label("1", "D_BOX_SQUARE_KB", new GUILayoutOption[] { GUILayout.Width(20f), GUILayout.Height(20f) });
         GUILayout.Space(10);
-        GUILayout.Label("Heal Selected Tower", new GUILayoutOption[] {  });
+        GUILayout.Label("Heal Selected Tower");
         GUILayout.FlexibleSpace();
         GUILayout.EndHorizontal();
         GUILayout.Space(5);
-        GUILayout.BeginHorizontal(new GUILayoutOption[] {  });
+        GUILayout.BeginHorizontal();
         GUILayout.Space(10);
         GUILayout.Label("2", "D_BOX_SQUARE_KB", new GUILayoutOption[] { GUILayout.Width(20f), GUILayout.Height(20f) });
         GUILayout.Space(10);
-        GUILayout.Label("Upgrade Selected Tower Damage Ability", new GUILayoutOption[] {  });
+        GUILayout.Label("Upgrade Selected Tower Damage Ability");
         GUILayout.FlexibleSpace();
         GUILayout.EndHorizontal();
         GUILayout.Space(5);
-        GUILayout.BeginHorizontal(new GUILayoutOption[] {  });
+        GUILayout.BeginHorizontal();
         GUILayout.Space(10);
         GUILayout.Label("3", "D_BOX_SQUARE_KB", new GUILayoutOption[] { GUILayout.Width(20f), GUILayout.Height(20f) });
         GUILayout.Space(10);
-        GUILayout.Label("Upgrade Selected Tower Fire Frequency", new GUILayoutOption[] {  });
+        GUILayout.Label("Upgrade Selected Tower Fire Frequency");
         GUILayout.FlexibleSpace();
         GUILayout.EndHorizontal();
         GUILayout.Space(5);
-        GUILayout.BeginHorizontal(new GUILayoutOption[] {  });
+        GUILayout.BeginHorizontal();
         GUILayout.Space(10);
         GUILayout.Label("4", "D_BOX_SQUARE_KB", new GUILayoutOption[] { GUILayout.Width(20f), GUILayout.Height(20f) });
         GUILayout.Space(10);
-        GUILayout.Label("Upgrade Selected Tower Target Range", new GUILayoutOption[] {  });
+        GUILayout.Label("Upgrade Selected Tower Target Range");
         GUILayout.FlexibleSpace();
         GUILayout.EndHorizontal();
         GUILayout.Space(5);
-        GUILayout.BeginHorizontal(new GUILayoutOption[] {  });
+        GUILayout.BeginHorizontal();
         GUILayout.Space(10);
         GUILayout.Label("T", "D_BOX_SQUARE_KB", new GUILayoutOption[] { GUILayout.Width(20f), GUILayout.Height(20f) });
         GUILayout.Space(10);
-        GUILayout.Label("Manually Target a Tower", new GUILayoutOption[] {  });
+        GUILayout.Label("Manually Target a Tower");
         GUILayout.FlexibleSpace();
         GUILayout.EndHorizontal();
         GUILayout.EndVertical();
         GUILayout.Space(10);
-        GUILayout.BeginVertical(new GUILayoutOption[] {  });
-        GUILayout.BeginHorizontal(new GUILayoutOption[] {  });
+        GUILayout.BeginVertical();
+        GUILayout.BeginHorizontal();
         GUILayout.Space(30);
         GUILayout.Label("P", "D_BOX_SQUARE_KB", new GUILayoutOption[] { GUILayout.Width(20f), GUILayout.Height(20f) });
         GUILayout.Space(10);
-        GUILayout.Label("Pause / UnPause the current game", new GUILayoutOption[] {  });
+        GUILayout.Label("Pause / UnPause the current game");
         GUILayout.FlexibleSpace();
         GUILayout.EndHorizontal();
         GUILayout.Space(5);
-        GUILayout.BeginHorizontal(new GUILayoutOption[] {  });
+        GUILayout.BeginHorizontal();
         GUILayout.Space(5);
         GUILayout.Label("[", "D_BOX_SQUARE_KB", new GUILayoutOption[] { GUILayout.Width(20f), GUILayout.Height(20f) });
         GUILayout.Space(5);
         GUILayout.Label("]", "D_BOX_SQUARE_KB", new GUILayoutOption[] { GUILayout.Width(20f), GUILayout.Height(20f) });
         GUILayout.Space(10);
-        GUILayout.Label("Increase/Decrease Game Speed", new GUILayoutOption[] {  });
+        GUILayout.Label("Increase/Decrease Game Speed");
         GUILayout.FlexibleSpace();
         GUILayout.EndHorizontal();
         GUILayout.Space(5);
-        GUILayout.BeginHorizontal(new GUILayoutOption[] {  });
+        GUILayout.BeginHorizontal();
         GUILayout.Space(10);
         GUILayout.Label("ESC", "D_BOX_SQUARE_KB", new GUILayoutOption[] { GUILayout.Width(40f), GUILayout.Height(20f) });
         GUILayout.Space(10);
-        GUILayout.Label("Exit current game", new GUILayoutOption[] {  });
+        GUILayout.Label("Exit current game");
         GUILayout.FlexibleSpace();
         GUILayout.EndHorizontal();
         GUILayout.Space(5);
-        GUILayout.BeginHorizontal(new GUILayoutOption[] {  });
+        GUILayout.BeginHorizontal();
         GUILayout.Space(10);
         GUILayout.Label("CTRL", "D_BOX_SQUARE_KB", new GUILayoutOption[] { GUILayout.Width(40f), GUILayout.Height(20f) });
         GUILayout.Space(10);
-        GUILayout.Label("Zoom in/out of the game circuit", new GUILayoutOption[] {  });
+        GUILayout.Label("Zoom in/out of the game circuit");
         GUILayout.FlexibleSpace();
         GUILayout.EndHorizontal();
         GUILayout.Space(5);
-        GUILayout.BeginHorizontal(new GUILayoutOption[] {  });
+        GUILayout.BeginHorizontal();
         GUILayout.Space(10);
         GUILayout.Label("SPACE", "D_BOX_SQUARE_KB", new GUILayoutOption[] { GUILayout.Width(40f), GUILayout.Height(20f) });
         GUILayout.Space(10);
-        GUILayout.Label("Clear Current Selection", new GUILayoutOption[] {  });
+        GUILayout.Label("Clear Current Selection");
         GUILayout.FlexibleSpace();
         GUILayout.EndHorizontal();
         GUILayout.FlexibleSpace();
@@ -1226,39 +1220,39 @@ public class MenuGUI : MonoBehaviour
     {
         GUILayout.BeginArea(new Rect(10, 280, 580, 120), "Editor Keyboard Controls", "D_BOXFRAME_WHITE");
         GUILayout.Space(30);
-        GUILayout.BeginHorizontal(new GUILayoutOption[] {  });
-        GUILayout.BeginVertical(new GUILayoutOption[] {  });
-        GUILayout.BeginHorizontal(new GUILayoutOption[] {  });
+        GUILayout.BeginHorizontal();
+        GUILayout.BeginVertical();
+        GUILayout.BeginHorizontal();
         GUILayout.Space(10);
         GUILayout.Label("R", "D_BOX_SQUARE_LOADER", new GUILayoutOption[] { GUILayout.Width(20f), GUILayout.Height(20f) });
         GUILayout.Space(10);
-        GUILayout.Label("Rotate Selected Map Element", new GUILayoutOption[] {  });
+        GUILayout.Label("Rotate Selected Map Element");
         GUILayout.FlexibleSpace();
         GUILayout.EndHorizontal();
         GUILayout.Space(5);
-        GUILayout.BeginHorizontal(new GUILayoutOption[] {  });
+        GUILayout.BeginHorizontal();
         GUILayout.Space(10);
         GUILayout.Label(" ", "D_BOX_SQUARE_LOADER", new GUILayoutOption[] { GUILayout.Width(20f), GUILayout.Height(20f) });
         GUILayout.Space(10);
-        GUILayout.Label(" ", new GUILayoutOption[] {  });
+        GUILayout.Label(" ");
         GUILayout.FlexibleSpace();
         GUILayout.EndHorizontal();
         GUILayout.EndVertical();
         GUILayout.Space(10);
-        GUILayout.BeginVertical(new GUILayoutOption[] {  });
-        GUILayout.BeginHorizontal(new GUILayoutOption[] {  });
+        GUILayout.BeginVertical();
+        GUILayout.BeginHorizontal();
         GUILayout.Space(10);
         GUILayout.Label("DEL", "D_BOX_SQUARE_LOADER", new GUILayoutOption[] { GUILayout.Width(40f), GUILayout.Height(20f) });
         GUILayout.Space(10);
-        GUILayout.Label("Delete current Map Element or circuit joint", new GUILayoutOption[] {  });
+        GUILayout.Label("Delete current Map Element or circuit joint");
         GUILayout.FlexibleSpace();
         GUILayout.EndHorizontal();
         GUILayout.Space(5);
-        GUILayout.BeginHorizontal(new GUILayoutOption[] {  });
+        GUILayout.BeginHorizontal();
         GUILayout.Space(10);
         GUILayout.Label("SPACE", "D_BOX_SQUARE_LOADER", new GUILayoutOption[] { GUILayout.Width(40f), GUILayout.Height(20f) });
         GUILayout.Space(10);
-        GUILayout.Label("Add new circuit length", new GUILayoutOption[] {  });
+        GUILayout.Label("Add new circuit length");
         GUILayout.FlexibleSpace();
         GUILayout.EndHorizontal();
         GUILayout.FlexibleSpace();
@@ -1267,13 +1261,8 @@ public class MenuGUI : MonoBehaviour
         GUILayout.EndArea();
     }
 
-#pragma warning restore 109
-    #region extra
     public void Main()
     {
     }
-
-    #endregion
-    // end extra
 
 }

@@ -165,7 +165,7 @@ public class MenuLogic : MonoBehaviour
 			Vector3 newGravelScale = newGravel.transform.localScale;
 			newGravelScale.z = t * 0.314f;
 			newGravel.transform.localScale = newGravelScale;
-			Vector3 gravelLookAt = ((Vector3) wayPoints[i+1]);
+			Vector3 gravelLookAt = (Vector3) wayPoints[i+1];
 			gravelLookAt.y = 0.01f;
 			newGravel.transform.LookAt(gravelLookAt);	
 			// Each segment sits 0.0005 higher than the last so overlapping segments do not
@@ -179,9 +179,8 @@ public class MenuLogic : MonoBehaviour
 		Transform cpuT = (Transform) Instantiate(cpu, (Vector3) wayPoints[wayPoints.Count -1], Quaternion.identity);
 		cpuT.transform.LookAt((Vector3) wayPoints[wayPoints.Count -2]);
 		
-		int q1 = 0;
 		Vector3 cpuAngles = cpuT.transform.localEulerAngles;
-		cpuAngles.x = q1;
+		cpuAngles.x = 0;
 		cpuT.transform.localEulerAngles = cpuAngles;
 		
 		cpuT.parent = mapElementParent;
@@ -190,9 +189,8 @@ public class MenuLogic : MonoBehaviour
 		Transform bluetoothT = (Transform) Instantiate(bluetooth, (Vector3) wayPoints[0], Quaternion.identity);
 		bluetoothT.transform.LookAt((Vector3) wayPoints[1]);
 		
-		int q2 = 0;
 		Vector3 bluetoothAngles = bluetoothT.transform.localEulerAngles;
-		bluetoothAngles.x = q2;
+		bluetoothAngles.x = 0;
 		bluetoothT.transform.localEulerAngles = bluetoothAngles;
 		
 		bluetoothT.parent = mapElementParent;
