@@ -18,10 +18,10 @@ public class LB_ObjectSelector : UnityEngine.MonoBehaviour
     public void Start()
     {
         GameLogic = ((LevelBuilderLogic) UnityEngine.GameObject.Find("_LevelBuilderLogic").GetComponent("LevelBuilderLogic"));
-        ((UnityEngine.Component) selectionGood).gameObject.active = false;
-        ((UnityEngine.Component) selectionBad).gameObject.active = false;
-        ((UnityEngine.Component) newradius).gameObject.active = false;
-        ((UnityEngine.Component) tempWP).gameObject.active = false;
+        selectionGood.gameObject.active = false;
+        selectionBad.gameObject.active = false;
+        newradius.gameObject.active = false;
+        tempWP.gameObject.active = false;
     }
     
     public void Update()
@@ -45,7 +45,7 @@ public class LB_ObjectSelector : UnityEngine.MonoBehaviour
                     GameLogic.helpTextMessage = string.Empty;
                 }
             }
-            ((UnityEngine.Component) this).transform.position = UnityEngine.Camera.main.ScreenToWorldPoint(new UnityEngine.Vector3(UnityEngine.Mathf.Round((UnityEngine.Input.mousePosition.x + mOffX) / grid) * grid, UnityEngine.Mathf.Round((UnityEngine.Input.mousePosition.y + mOffY) / grid) * grid, UnityEngine.Camera.main.nearClipPlane));
+            this.transform.position = UnityEngine.Camera.main.ScreenToWorldPoint(new UnityEngine.Vector3(UnityEngine.Mathf.Round((UnityEngine.Input.mousePosition.x + mOffX) / grid) * grid, UnityEngine.Mathf.Round((UnityEngine.Input.mousePosition.y + mOffY) / grid) * grid, UnityEngine.Camera.main.nearClipPlane));
             // While the GUI is hovered, clicks are blocked for this frame. They are allowed again
             // at the end of Update once the hover clears.
             if (GameLogic.guiHover != string.Empty)
@@ -55,16 +55,16 @@ public class LB_ObjectSelector : UnityEngine.MonoBehaviour
             if (!GameLogic.myNewItem)
             {
                 UnityEngine.Screen.showCursor = true;
-                ((UnityEngine.Component) selectionGood).gameObject.active = false;
-                ((UnityEngine.Component) selectionBad).gameObject.active = false;
-                ((UnityEngine.Component) newradius).gameObject.active = false;
-                ((UnityEngine.Component) tempWP).gameObject.active = false;
+                selectionGood.gameObject.active = false;
+                selectionBad.gameObject.active = false;
+                newradius.gameObject.active = false;
+                tempWP.gameObject.active = false;
                 if (UnityEngine.Input.GetMouseButtonDown(0) && canClick && !GameLogic.mySelectedItem)
                 {
                     GameLogic.mySelectedItem = GetSelection(UnityEngine.Input.mousePosition.x, UnityEngine.Input.mousePosition.y);
                     if (!GameLogic.mySelectedItem)
                     {
-                        ((UnityEngine.Component) tempWP).gameObject.active = true;
+                        tempWP.gameObject.active = true;
                         // The temporary way point is lifted to y = 1, the height of way points,
                         // before the route crossing test.
                         UnityEngine.Vector3 tempPosition = tempWP.position;
@@ -73,7 +73,7 @@ public class LB_ObjectSelector : UnityEngine.MonoBehaviour
                         int segment = checkIntersecting();
                         if (segment > -1)
                         {
-                            UnityEngine.Vector3 newPoint = ((UnityEngine.Component) this).transform.position;
+                            UnityEngine.Vector3 newPoint = this.transform.position;
                             newPoint.y = 1f;
                             // checkIntersecting gives the index of the segment's start point, so
                             // the new point goes directly after it, between the two ends. Killing
@@ -89,7 +89,7 @@ public class LB_ObjectSelector : UnityEngine.MonoBehaviour
                 {
                     if (UnityEngine.Input.GetMouseButton(0) && canClick && GameLogic.mySelectedItem)
                     {
-                        if (((UnityEngine.Object) GameLogic.mySelectedItem).name.IndexOf("WayPoint") > -1)
+                        if (GameLogic.mySelectedItem.name.IndexOf("WayPoint") > -1)
                         {
                             GameLogic.helpTextMessage = "Drag this WayPoint around and release Button to place.";
                         }
@@ -97,18 +97,18 @@ public class LB_ObjectSelector : UnityEngine.MonoBehaviour
                         {
                             GameLogic.helpTextMessage = "Move this object or press R to rotate, DEL to remove.";
                         }
-                        if (UnityEngine.Input.GetKeyUp(UnityEngine.KeyCode.R) && ((UnityEngine.Object) GameLogic.mySelectedItem).name.IndexOf("WayPoint") == -1)
+                        if (UnityEngine.Input.GetKeyUp(UnityEngine.KeyCode.R) && GameLogic.mySelectedItem.name.IndexOf("WayPoint") == -1)
                         {
-                            mapElement element = ((mapElement) ((UnityEngine.Component) GameLogic.mySelectedItem).GetComponent("mapElement"));
+                            mapElement element = ((mapElement) GameLogic.mySelectedItem.GetComponent("mapElement"));
                             int elementNum = element.myNum;
-                            UnityEngine.Vector3 angles = ((UnityEngine.Component) GameLogic.mySelectedItem).transform.localEulerAngles;
+                            UnityEngine.Vector3 angles = GameLogic.mySelectedItem.transform.localEulerAngles;
                             angles.y = angles.y + 45;
-                            ((UnityEngine.Component) GameLogic.mySelectedItem).transform.localEulerAngles = angles;
+                            GameLogic.mySelectedItem.transform.localEulerAngles = angles;
                             // The entry is coerced out, changed and written back. This keeps the
                             // stored list in step with the object's new rotation. Each R release
                             // turns the object 45 degrees about y.
-                            mapItem item = ((mapItem) Boo.Lang.Runtime.RuntimeServices.Coerce(GameLogic.mapElements[elementNum - 1], typeof(mapItem)));
-                            item.mRotation = (int) ((UnityEngine.Component) GameLogic.mySelectedItem).transform.localEulerAngles.y;
+                            mapItem item = ((mapItem) GameLogic.mapElements[elementNum - 1]);
+                            item.mRotation = (int) GameLogic.mySelectedItem.transform.localEulerAngles.y;
                             GameLogic.mapElements[elementNum - 1] = item;
                             // Returning here ends this frame's handling after a rotation, so the
                             // move and release steps below wait until the next frame.
@@ -116,9 +116,9 @@ public class LB_ObjectSelector : UnityEngine.MonoBehaviour
                         }
                         if (UnityEngine.Input.GetKeyUp(UnityEngine.KeyCode.Backspace) || UnityEngine.Input.GetKeyUp(UnityEngine.KeyCode.Delete))
                         {
-                            if (((UnityEngine.Object) GameLogic.mySelectedItem).name.IndexOf("WayPoint") > -1)
+                            if (GameLogic.mySelectedItem.name.IndexOf("WayPoint") > -1)
                             {
-                                Waypoint removedWaypoint = ((Waypoint) ((UnityEngine.Component) GameLogic.mySelectedItem).GetComponent("Waypoint"));
+                                Waypoint removedWaypoint = ((Waypoint) GameLogic.mySelectedItem.GetComponent("Waypoint"));
                                 // Way point numbers are 1-based list positions. The objects are
                                 // rebuilt right away so the numbers after the removed one shift
                                 // down.
@@ -127,13 +127,13 @@ public class LB_ObjectSelector : UnityEngine.MonoBehaviour
                                 GameLogic.drawWP();
                                 return;
                             }
-                            mapElement removedElement = ((mapElement) ((UnityEngine.Component) GameLogic.mySelectedItem).GetComponent("mapElement"));
+                            mapElement removedElement = ((mapElement) GameLogic.mySelectedItem.GetComponent("mapElement"));
                             int removedNum = removedElement.myNum;
                             // mapElements is indexed by myNum - 1. Every element numbered above
                             // the removed one is lowered by one, so each myNum still points to its
                             // own entry.
                             GameLogic.mapElements.RemoveAt(removedNum - 1);
-                            UnityEngine.Object.Destroy(((UnityEngine.Object) ((UnityEngine.Component) GameLogic.mySelectedItem).gameObject));
+                            UnityEngine.Object.Destroy(GameLogic.mySelectedItem.gameObject);
                             UnityEngine.GameObject[] elementObjects = UnityEngine.GameObject.FindGameObjectsWithTag("map_element");
                             foreach (UnityEngine.GameObject elementObject in elementObjects)
                             {
@@ -148,14 +148,14 @@ public class LB_ObjectSelector : UnityEngine.MonoBehaviour
                         // uses the object's snapped world x and z.
                         if (CanSpawn(UnityEngine.Mathf.Round(UnityEngine.Input.mousePosition.x / grid) * grid, UnityEngine.Mathf.Round(UnityEngine.Input.mousePosition.y / grid) * grid))
                         {
-                            UnityEngine.Vector3 snapped = ((UnityEngine.Component) this).transform.position;
+                            UnityEngine.Vector3 snapped = this.transform.position;
                             snapped.x = UnityEngine.Mathf.Round(snapped.x / grid) * grid;
                             snapped.z = UnityEngine.Mathf.Round(snapped.z / grid) * grid;
                             UnityEngine.Vector3 itemPosition = GameLogic.mySelectedItem.position;
                             itemPosition.x = snapped.x;
                             itemPosition.z = snapped.z;
                             GameLogic.mySelectedItem.position = itemPosition;
-                            if (((UnityEngine.Object) GameLogic.mySelectedItem).name.IndexOf("WayPoint") > -1)
+                            if (GameLogic.mySelectedItem.name.IndexOf("WayPoint") > -1)
                             {
                                 UnityEngine.Vector3 waypointPosition = GameLogic.mySelectedItem.position;
                                 // Way points are kept at y = 1 and other items at y = 0. The way
@@ -163,7 +163,7 @@ public class LB_ObjectSelector : UnityEngine.MonoBehaviour
                                 // back to mapElements only on release.
                                 waypointPosition.y = 1f;
                                 GameLogic.mySelectedItem.position = waypointPosition;
-                                Waypoint movedWaypoint = ((Waypoint) ((UnityEngine.Component) GameLogic.mySelectedItem).GetComponent("Waypoint"));
+                                Waypoint movedWaypoint = ((Waypoint) GameLogic.mySelectedItem.GetComponent("Waypoint"));
                                 GameLogic.wayPoints[movedWaypoint.myNum - 1] = GameLogic.mySelectedItem.position;
                             }
                             else
@@ -177,9 +177,9 @@ public class LB_ObjectSelector : UnityEngine.MonoBehaviour
                 }
                 if (UnityEngine.Input.GetMouseButtonUp(0) && canClick && GameLogic.mySelectedItem)
                 {
-                    if (((UnityEngine.Object) GameLogic.mySelectedItem).name.IndexOf("WayPoint") > -1)
+                    if (GameLogic.mySelectedItem.name.IndexOf("WayPoint") > -1)
                     {
-                        Waypoint releasedWaypoint = ((Waypoint) ((UnityEngine.Component) GameLogic.mySelectedItem).GetComponent("Waypoint"));
+                        Waypoint releasedWaypoint = ((Waypoint) GameLogic.mySelectedItem.GetComponent("Waypoint"));
                         int waypointNum = releasedWaypoint.myNum;
                         // On release the list entry is set again and the way point objects are
                         // rebuilt. mySelectedItem is cleared only for items, not way points.
@@ -189,11 +189,11 @@ public class LB_ObjectSelector : UnityEngine.MonoBehaviour
                     }
                     else
                     {
-                        mapElement releasedElement = ((mapElement) ((UnityEngine.Component) GameLogic.mySelectedItem).GetComponent("mapElement"));
-                        mapItem releasedItem = ((mapItem) Boo.Lang.Runtime.RuntimeServices.Coerce(GameLogic.mapElements[releasedElement.myNum - 1], typeof(mapItem)));
+                        mapElement releasedElement = ((mapElement) GameLogic.mySelectedItem.GetComponent("mapElement"));
+                        mapItem releasedItem = ((mapItem) GameLogic.mapElements[releasedElement.myNum - 1]);
                         releasedItem.mPosition = GameLogic.mySelectedItem.position;
                         GameLogic.mapElements[releasedElement.myNum - 1] = releasedItem;
-                        ((UnityEngine.Component) releasedElement.mySelectionGood).gameObject.active = false;
+                        releasedElement.mySelectionGood.gameObject.active = false;
                         GameLogic.mySelectedItem = null;
                     }
                     GameLogic.helpTextMessage = string.Empty;
@@ -208,13 +208,13 @@ public class LB_ObjectSelector : UnityEngine.MonoBehaviour
                     if (UnityEngine.Input.mousePosition.y > 80)
                     {
                         UnityEngine.Screen.showCursor = false;
-                        UnityEngine.Vector3 snapped = ((UnityEngine.Component) this).transform.position;
+                        UnityEngine.Vector3 snapped = this.transform.position;
                         snapped.x = UnityEngine.Mathf.Round(snapped.x / grid) * grid;
                         snapped.z = UnityEngine.Mathf.Round(snapped.z / grid) * grid;
-                        ((UnityEngine.Component) this).transform.position = snapped;
+                        this.transform.position = snapped;
                         if (CanSpawn(snapped.x, snapped.z))
                         {
-                            if (((UnityEngine.Object) GameLogic.myNewItem).name == "WayPoint")
+                            if (GameLogic.myNewItem.name == "WayPoint")
                             {
                                 // Way points are placed on button release and other items on
                                 // button press.
@@ -236,10 +236,10 @@ public class LB_ObjectSelector : UnityEngine.MonoBehaviour
                     else
                     {
                         UnityEngine.Screen.showCursor = true;
-                        ((UnityEngine.Component) selectionGood).gameObject.active = false;
-                        ((UnityEngine.Component) selectionBad).gameObject.active = false;
-                        ((UnityEngine.Component) newradius).gameObject.active = false;
-                        ((UnityEngine.Component) tempWP).gameObject.active = false;
+                        selectionGood.gameObject.active = false;
+                        selectionBad.gameObject.active = false;
+                        newradius.gameObject.active = false;
+                        tempWP.gameObject.active = false;
                     }
                 }
             }
@@ -254,7 +254,7 @@ public class LB_ObjectSelector : UnityEngine.MonoBehaviour
     {
         bool isFree = true;
         bool onGround = false;
-        int intersection = default(int);
+        int intersection = 0;
         UnityEngine.Vector3 markerPosition = selectionGood.position;
         markerPosition.y = 0.1f;
         selectionGood.position = markerPosition;
@@ -285,23 +285,23 @@ public class LB_ObjectSelector : UnityEngine.MonoBehaviour
             // back to 2. This makes the linecast catch routes that pass near the spot, not only
             // through it.
             tempWP.localScale = new UnityEngine.Vector3(6f, 6f, 6f);
-            ((UnityEngine.Component) tempWP).gameObject.active = true;
+            tempWP.gameObject.active = true;
             intersection = checkIntersecting();
-            ((UnityEngine.Component) tempWP).gameObject.active = false;
+            tempWP.gameObject.active = false;
             tempWP.localScale = new UnityEngine.Vector3(2f, 2f, 2f);
         }
         // A spot is valid only if it is clear of other objects, touches ground and is not on the
         // route. The markers show the result either way.
         if (isFree && onGround && intersection < 0)
         {
-            ((UnityEngine.Component) selectionGood).gameObject.active = true;
-            ((UnityEngine.Component) selectionBad).gameObject.active = false;
+            selectionGood.gameObject.active = true;
+            selectionBad.gameObject.active = false;
             return true;
         }
         else
         {
-            ((UnityEngine.Component) selectionGood).gameObject.active = false;
-            ((UnityEngine.Component) selectionBad).gameObject.active = true;
+            selectionGood.gameObject.active = false;
+            selectionBad.gameObject.active = true;
             return false;
         }
     }
@@ -311,7 +311,7 @@ public class LB_ObjectSelector : UnityEngine.MonoBehaviour
         UnityEngine.RaycastHit hit;
         // Only a downward ray that hits an object with "Ground" in its name places anything. The x
         // and y arguments are not used.
-        if (UnityEngine.Physics.Raycast(((UnityEngine.Component) this).transform.position, UnityEngine.Vector3.down, out hit) && ((UnityEngine.Object) hit.transform).name.IndexOf("Ground") > -1)
+        if (UnityEngine.Physics.Raycast(this.transform.position, UnityEngine.Vector3.down, out hit) && hit.transform.name.IndexOf("Ground") > -1)
         {
             GameLogic.SpawnWP(hit.point);
         }
@@ -320,17 +320,17 @@ public class LB_ObjectSelector : UnityEngine.MonoBehaviour
     public void SpawnNewItem(float x, float y)
     {
         UnityEngine.RaycastHit hit;
-        if (UnityEngine.Physics.Raycast(((UnityEngine.Component) this).transform.position, UnityEngine.Vector3.down, out hit))
+        if (UnityEngine.Physics.Raycast(this.transform.position, UnityEngine.Vector3.down, out hit))
         {
-            if (((UnityEngine.Object) hit.transform).name.IndexOf("Ground") > -1)
+            if (hit.transform.name.IndexOf("Ground") > -1)
             {
                 mapItem item = new mapItem();
                 item.mPosition = hit.point;
                 item.mRotation = 0;
-                item.mItemName = ((UnityEngine.Object) GameLogic.myNewItem).name;
+                item.mItemName = GameLogic.myNewItem.name;
                 GameLogic.mapElements.Add(item);
                 UnityEngine.Transform spawned = ((UnityEngine.Transform) UnityEngine.Object.Instantiate(GameLogic.myNewItem, hit.point, UnityEngine.Quaternion.identity));
-                mapElement element = ((mapElement) ((UnityEngine.Component) spawned).gameObject.GetComponent("mapElement"));
+                mapElement element = ((mapElement) spawned.gameObject.GetComponent("mapElement"));
                 // A new element's number is its 1-based position, added at the end of mapElements.
                 element.myNum = GameLogic.mapElements.Count;
             }
@@ -343,7 +343,7 @@ public class LB_ObjectSelector : UnityEngine.MonoBehaviour
         UnityEngine.Ray ray = UnityEngine.Camera.main.ScreenPointToRay(screenPoint);
         UnityEngine.RaycastHit hit;
         // Ground and the item already selected cannot be picked. A null return means empty ground.
-        if (UnityEngine.Physics.Raycast(ray.origin, ray.direction, out hit) && (hit.transform != GameLogic.mySelectedItem && ((UnityEngine.Object) hit.transform).name.IndexOf("Ground") == -1))
+        if (UnityEngine.Physics.Raycast(ray.origin, ray.direction, out hit) && (hit.transform != GameLogic.mySelectedItem && hit.transform.name.IndexOf("Ground") == -1))
         {
             return hit.transform;
         }
@@ -368,14 +368,14 @@ public class LB_ObjectSelector : UnityEngine.MonoBehaviour
             {
                 UnityEngine.RaycastHit hit;
                 UnityEngine.Debug.DrawLine(((UnityEngine.Vector3) GameLogic.wayPoints[index]), ((UnityEngine.Vector3) GameLogic.wayPoints[index + 1]), UnityEngine.Color.red);
-                if (UnityEngine.Physics.Linecast(((UnityEngine.Vector3) GameLogic.wayPoints[index]), ((UnityEngine.Vector3) GameLogic.wayPoints[index + 1]), out hit, (int) intersectMark))
+                if (UnityEngine.Physics.Linecast(((UnityEngine.Vector3) GameLogic.wayPoints[index]), ((UnityEngine.Vector3) GameLogic.wayPoints[index + 1]), out hit, intersectMark))
                 {
                     // For a selected way point, a hit on one of its own segments does not return,
                     // so the loop moves on. The result < 0 check above is always true, so every
                     // segment is tried.
-                    if (GameLogic.mySelectedItem && ((UnityEngine.Component) GameLogic.mySelectedItem).tag == "waypoint")
+                    if (GameLogic.mySelectedItem && GameLogic.mySelectedItem.tag == "waypoint")
                     {
-                        Waypoint selectedWaypoint = ((Waypoint) ((UnityEngine.Component) GameLogic.mySelectedItem).GetComponent("Waypoint"));
+                        Waypoint selectedWaypoint = ((Waypoint) GameLogic.mySelectedItem.GetComponent("Waypoint"));
                         int selectedNum = selectedWaypoint.myNum;
                         // myNum is 1-based, so the segment at index joins way points index + 1 and
                         // index + 2. A dragged way point's own two segments are skipped; otherwise
