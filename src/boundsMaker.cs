@@ -15,17 +15,15 @@ public class boundsMaker : MonoBehaviour
 	// create a bounding box around our level mesh
 	public void makeBounds()
 	{
-		var bs = this;
 		// Without a renderer on this object the first child renderer seeds the bounds; with none
 		// at all this throws.
-		if ((bool) ((Component) this).renderer)
-			this.totalBounds = ((Component) this).gameObject.renderer.bounds;
+		if (this.renderer)
+			this.totalBounds = this.gameObject.renderer.bounds;
 		else
 		{
-			var lmr = (Renderer) ((Component) this).gameObject.GetComponentInChildren(typeof(Renderer));
-			this.totalBounds = lmr.bounds;
+			this.totalBounds = ((Renderer) this.gameObject.GetComponentInChildren(typeof(Renderer))).bounds;
 		}
-		bs.AddChildrenToBounds(((Component) this).transform);
+		this.AddChildrenToBounds(this.transform);
 		var cf = 1f;
 		// Camera extent from the longer side, corrected by the aspect ratio cf: e.g. 40 by 20
 		// gives cf 2 and 20 - 4 = 16.
@@ -45,15 +43,13 @@ public class boundsMaker : MonoBehaviour
 	// main menu backgroud animation
 	public void makeBoundsTitle()
 	{
-		var bs = this;
-		if ((bool) ((Component) this).renderer)
-			this.totalBounds = ((Component) this).gameObject.renderer.bounds;
+		if (this.renderer)
+			this.totalBounds = this.gameObject.renderer.bounds;
 		else
 		{
-			var lmr = (Renderer) ((Component) this).gameObject.GetComponentInChildren(typeof(Renderer));
-			this.totalBounds = lmr.bounds;
+			this.totalBounds = ((Renderer) this.gameObject.GetComponentInChildren(typeof(Renderer))).bounds;
 		}
-		bs.AddChildrenToBounds(((Component) this).transform);
+		this.AddChildrenToBounds(this.transform);
 		if (this.totalBounds.size.x > this.totalBounds.size.z)
 			GameManager.camBounds = this.totalBounds.size.x;
 		else
@@ -65,21 +61,20 @@ public class boundsMaker : MonoBehaviour
 
 	public void AddChildrenToBounds(Transform child)
 	{
-		var bs = this;
 		var transform_enumerator = UnityRuntimeServices.GetEnumerator(child);
 		while (transform_enumerator.MoveNext())
 		{
-			var tr = (Transform) RuntimeServices.Coerce(transform_enumerator.Current, typeof(Transform));
-			if ((bool) ((Component) tr).renderer)
+			var tr = (Transform) transform_enumerator.Current;
+			if (tr.renderer)
 			{
-				this.totalBounds.Encapsulate(((Component) tr).renderer.bounds.min);
+				this.totalBounds.Encapsulate(tr.renderer.bounds.min);
 				UnityRuntimeServices.Update(transform_enumerator, tr);
-				this.totalBounds.Encapsulate(((Component) tr).renderer.bounds.max);
+				this.totalBounds.Encapsulate(tr.renderer.bounds.max);
 				UnityRuntimeServices.Update(transform_enumerator, tr);
 
 			}
 			// Recurses so grandchildren are included, not just direct children.
-			bs.AddChildrenToBounds(tr);
+			this.AddChildrenToBounds(tr);
 			UnityRuntimeServices.Update(transform_enumerator, tr);
 		}
 	}
