@@ -297,14 +297,14 @@ public class ImageMaker : MonoBehaviour
 		mapElementParent.position = newPos;
 		
 
-		((Camera)myCamera).orthographicSize = (float)GameManager.camBounds;
+		myCamera.orthographicSize = GameManager.camBounds;
 
 		// snap to center
-		newPos =((Camera)myCamera).transform.position;
+		newPos =myCamera.transform.position;
 		// Only the camera's x is moved, to the origin where the level now sits. Its y and z stay as
 		// set in the scene.
 		newPos.x = 0;
-		((Camera)myCamera).transform.position = newPos;
+		myCamera.transform.position = newPos;
 	
 		return true;
 	}
@@ -328,7 +328,7 @@ public class ImageMaker : MonoBehaviour
 			yield return null;
 		}
 
-		if ((String)www.error != null || !www.isDone)
+		if (www.error != null || !www.isDone)
 		{
 			print("Could not load gallery level");
 		}
@@ -494,14 +494,14 @@ public class ImageMaker : MonoBehaviour
 			
 		Int32 levelcount = 0;
 			
-		if ((String)www.error != null || !www.isDone)
+		if (www.error != null || !www.isDone)
 		{
 			levelcount = 0;
 			MonoBehaviour.print("Error getting to S3 server to get level count!");
 		
 		}else if(www.isDone)
 		{
-			if((String)www.data != null)
+			if(www.data != null)
 			{
 					levelcount = UnityBuiltins.parseInt(www.data);
 					Int32 temp = levelcount;
@@ -530,10 +530,10 @@ public class ImageMaker : MonoBehaviour
 				yield return null;
 			}
 
-			if ((String)www2.error != null || !www2.isDone)
+			if (www2.error != null || !www2.isDone)
 			{
 				MonoBehaviour.print("error accessing S3 server to grab level data");
-			}else if((String)www2.data != null)
+			}else if(www2.data != null)
 			{
 				String[] sr = www2.data.Split("\n"[0]);
 				// The last entry is skipped because the list ends with a newline, which leaves an
@@ -602,14 +602,14 @@ public class ImageMaker : MonoBehaviour
 				s = v+1; if(s >= texture.height) s = v;
 				// Fractional position between the sampled pixels, each in [0,1). The four colours
 				// are weighted by it bilinearly: x 6.5 gives 0.5 of t and 0.5 of r.
-				NewXY			= new Vector2((float)((x * vtiv.x) - t), (float)((y * vtiv.y) - v));
+				NewXY			= new Vector2((x * vtiv.x) - t, (y * vtiv.y) - v);
 				t_passXY		= v_passXY - NewXY;
 				
 				// GetPixels is row-major from the bottom row, so index = row * width + column.
-				PXA				= textureColors[(int)(v * texture.width + t)];
-				PXB				= textureColors[(int)(v * texture.width + r)];
-				PXC				= textureColors[(int)(s * texture.width + t)];
-				PXD				= textureColors[(int)(s * texture.width + r)];
+				PXA				= textureColors[v * texture.width + t];
+				PXB				= textureColors[v * texture.width + r];
+				PXC				= textureColors[s * texture.width + t];
+				PXD				= textureColors[s * texture.width + r];
 				
 				B1 = (t_passXY.x * PXA.b) + (NewXY.x  * PXB.b);
 				B2 = (t_passXY.x * PXC.b) + (NewXY.x  * PXD.b);
@@ -627,7 +627,7 @@ public class ImageMaker : MonoBehaviour
 				B2 = (t_passXY.x * PXC.a) + (NewXY.x  * PXD.a);
 				alpha = (t_passXY.y * (B1 + 0)) + (NewXY.y  * (B2 + 0));
 				
-				resultArray[(int)(y * result.width + x)] = new Color(red, green, blue, alpha);
+				resultArray[y * result.width + x] = new Color(red, green, blue, alpha);
 			}
 		}
 		
