@@ -199,10 +199,8 @@ public class ImageMaker : MonoBehaviour
 			Transform partRef = GameObject.Instantiate(Gravel_Road_Straight,     (Vector3)wayPoints[i],     Quaternion.identity)     as Transform;
 			GameObject.Destroy(partRef.collider);
 			
-			float yy = rr;
-			
 			Vector3 pppa = partRef.transform.position;
-			pppa.y = yy;
+			pppa.y = rr;
 			partRef.transform.position = pppa;
 			
 			
@@ -504,8 +502,7 @@ public class ImageMaker : MonoBehaviour
 			if(www.data != null)
 			{
 					levelcount = UnityBuiltins.parseInt(www.data);
-					Int32 temp = levelcount;
-					MonoBehaviour.print(temp + " levels found");
+					MonoBehaviour.print(levelcount + " levels found");
 			}
 			else
 			{
@@ -563,7 +560,7 @@ public class ImageMaker : MonoBehaviour
 		
 		// Source-to-target scale per axis. Shrinking a 200x100 texture to 100x50 gives (2.0, 2.0),
 		// so target pixel (3,1) samples from source (6,2).
-		Vector2 vtiv = new Vector2((texture.width + 0f) / (newWidth + 0f), (texture.height + 0f) / (newHeight + 0f));
+		Vector2 textureScaleFactor = new Vector2((texture.width + 0f) / (newWidth + 0f), (texture.height + 0f) / (newHeight + 0f));
 		
 		Vector2 NewXY	= new Vector2(0f,0f);
 		Vector2 t_passXY = new Vector2(0,0);
@@ -594,15 +591,15 @@ public class ImageMaker : MonoBehaviour
 		{
 			for (int y = 0; y < newHeight; y++) 
 			{
-				t = (Int32)Mathf.Floor((x * vtiv.x));
-				v = (Int32)Mathf.Floor((y * vtiv.y));
+				t = (Int32)Mathf.Floor((x * textureScaleFactor.x));
+				v = (Int32)Mathf.Floor((y * textureScaleFactor.y));
 				// The right and lower neighbours clamp to the last column or row, so edge pixels
 				// blend with themselves and never index past the source.
 				r = t+1; if(r >= texture.width) r = t;
 				s = v+1; if(s >= texture.height) s = v;
 				// Fractional position between the sampled pixels, each in [0,1). The four colours
 				// are weighted by it bilinearly: x 6.5 gives 0.5 of t and 0.5 of r.
-				NewXY			= new Vector2((x * vtiv.x) - t, (y * vtiv.y) - v);
+				NewXY			= new Vector2((x * textureScaleFactor.x) - t, (y * textureScaleFactor.y) - v);
 				t_passXY		= v_passXY - NewXY;
 				
 				// GetPixels is row-major from the bottom row, so index = row * width + column.
