@@ -347,51 +347,51 @@ public class LevelBuilderLogic : MonoBehaviour
 			pngScreenshotTexture.Apply();
 			yield return null;
 			
-			Texture2D test1 = null;
+			Texture2D thumbnail = null;
 			
-			test1 = TextureResize(pngScreenshotTexture,640,480,true);
+			thumbnail = TextureResize(pngScreenshotTexture,640,480,true);
 			
 			int i = 0;
 			int j = 0;
 			
-			for(i = 0; i < test1.height; i++) // add white border to the image
+			for(i = 0; i < thumbnail.height; i++) // add white border to the image
 			{
-				test1.SetPixel(test1.width - 1,i,Color.white);
-				test1.SetPixel(0,i,Color.white);	
+				thumbnail.SetPixel(thumbnail.width - 1,i,Color.white);
+				thumbnail.SetPixel(0,i,Color.white);	
 			}	
-			for(j = 0; j < test1.width; j++)
+			for(j = 0; j < thumbnail.width; j++)
 			{
-				test1.SetPixel(j,test1.height - 1,Color.white);	
-				test1.SetPixel(j,0,Color.white);	
+				thumbnail.SetPixel(j,thumbnail.height - 1,Color.white);	
+				thumbnail.SetPixel(j,0,Color.white);	
 			}			
 			
-			test1.Apply();
+			thumbnail.Apply();
 		
-			JPGEncoder test2 = new JPGEncoder(test1, 75);
+			JPGEncoder highEncoder = new JPGEncoder(thumbnail, 75);
 			// Waits for the encoder to finish, one frame at a time.
-			while (!test2.isDone) { yield return null; }
-			Destroy(test1);
+			while (!highEncoder.isDone) { yield return null; }
+			Destroy(thumbnail);
 			
-			test1 = TextureResize(pngScreenshotTexture,133,100,true);
+			thumbnail = TextureResize(pngScreenshotTexture,133,100,true);
 			
-			for(i = 0; i < test1.height; i++)
+			for(i = 0; i < thumbnail.height; i++)
 			{
-				test1.SetPixel(test1.width - 1,i,Color.white);
-				test1.SetPixel(0,i,Color.white);	
+				thumbnail.SetPixel(thumbnail.width - 1,i,Color.white);
+				thumbnail.SetPixel(0,i,Color.white);	
 			}	
-			for(j = 0; j < test1.width; j++)
+			for(j = 0; j < thumbnail.width; j++)
 			{
-				test1.SetPixel(j,test1.height - 1,Color.white);	
-				test1.SetPixel(j,0,Color.white);	
+				thumbnail.SetPixel(j,thumbnail.height - 1,Color.white);	
+				thumbnail.SetPixel(j,0,Color.white);	
 			}			
 			
-			test1.Apply();
+			thumbnail.Apply();
 			
-			JPGEncoder test3 = new JPGEncoder(test1, 75);
-			while (!test3.isDone) { yield return null; }
+			JPGEncoder lowEncoder = new JPGEncoder(thumbnail, 75);
+			while (!lowEncoder.isDone) { yield return null; }
 			
 			Destroy(pngScreenshotTexture);
-			Destroy(test1);
+			Destroy(thumbnail);
 			
 			showSaveStatus = true;	
 			
@@ -459,11 +459,11 @@ public class LevelBuilderLogic : MonoBehaviour
 				l.lID = UnityBuiltins.parseInt(upload1.data);
 				GameManager.s3Levels[levelNum] = l;			
 					
-				this.StartCoroutine(UploadPNG( test2.GetBytes(), l.lID.ToString(),"high" ));
+				this.StartCoroutine(UploadPNG( highEncoder.GetBytes(), l.lID.ToString(),"high" ));
 				
 				yield return null;
 				
-				this.StartCoroutine(UploadPNG( test3.GetBytes(), l.lID.ToString(),"low" )); // upload to server
+				this.StartCoroutine(UploadPNG( lowEncoder.GetBytes(), l.lID.ToString(),"low" )); // upload to server
 				
 				yield return null;
 			}
