@@ -255,19 +255,19 @@ public class LevelBuilderLogic : MonoBehaviour
 	
 	public void killWP()
 	{
-		GameObject[] g1 = GameObject.FindGameObjectsWithTag("waypoint");
+		GameObject[] waypointObjects = GameObject.FindGameObjectsWithTag("waypoint");
   
-		foreach (GameObject g2 in g1) 
+		foreach (GameObject waypointObject in waypointObjects) 
 		{
-			GameObject.Destroy(g2);
+			GameObject.Destroy(waypointObject);
 		}
 		
-		GameObject[] g3 = GameObject.FindGameObjectsWithTag("lb_road");
+		GameObject[] roadObjects = GameObject.FindGameObjectsWithTag("lb_road");
 	
-		foreach (GameObject g4 in g3) 
+		foreach (GameObject roadObject in roadObjects) 
 		{
-			GameObject.Destroy(g4.renderer.material);
-			GameObject.Destroy(g4);
+			GameObject.Destroy(roadObject.renderer.material);
+			GameObject.Destroy(roadObject);
 		}
 	}
 	
@@ -484,15 +484,15 @@ public class LevelBuilderLogic : MonoBehaviour
 	public IEnumerator UploadPNG (byte[] imagedata, string levelid,string isize) 
 	{
 		float tWait = 0;
-		WWWForm p1 = new WWWForm();
+		WWWForm form = new WWWForm();
 						
 		string fileVar = "level_" + levelid + ".jpg";
 		
-		p1.AddField("action","Upload Image");
-		p1.AddField("size",isize);
-		p1.AddBinaryData("fileUpload",imagedata, fileVar,"image/jpeg");
+		form.AddField("action","Upload Image");
+		form.AddField("size",isize);
+		form.AddBinaryData("fileUpload",imagedata, fileVar,"image/jpeg");
 		
-		WWW upload = new WWW("http://levels.example/circuitDefenders/levels/uploadlevelimage_22.php",p1);
+		WWW upload = new WWW("http://levels.example/circuitDefenders/levels/uploadlevelimage_22.php",form);
 		
 		
 		// Gives up waiting after about 15 seconds; numSaveStatus rises by one each frame, up to
