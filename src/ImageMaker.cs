@@ -102,7 +102,7 @@ public class ImageMaker : MonoBehaviour
 		//place scenery objects
 		if(mp.Length > 0)
 		{
-			float g = style1_objects.Length;
+			float objectCount = style1_objects.Length;
 			
 			for(int i = 0; i < mp.Length; i++)
 			{
@@ -114,7 +114,7 @@ public class ImageMaker : MonoBehaviour
 				//not a blank line
 				if(objParms.Length == 4)
 				{
-					Vector3 cc = Vector3.zero;
+					Vector3 objPosition = Vector3.zero;
 					
 					// Lines are split on '\n' only, so a '\r' (13) may remain on the last field
 					// and would stop the name from matching any prefab.
@@ -124,13 +124,13 @@ public class ImageMaker : MonoBehaviour
 					//is the last char a new line char
 					if(charAsInt == 13)objParms[3] = objParms[3].Substring(0, objParms[3].Length - 1);
 					
-					for(int t = 0; t < g; t++)
+					for(int t = 0; t < objectCount; t++)
 					{
 						if(objParms[3] == style1_objects[t].name)
 						{
-							cc = new Vector3(UnityBuiltins.parseFloat(objParms[0]),0,UnityBuiltins.parseFloat(objParms[1]));
+							objPosition = new Vector3(UnityBuiltins.parseFloat(objParms[0]),0,UnityBuiltins.parseFloat(objParms[1]));
 							
-							Transform objRef = GameObject.Instantiate(style1_objects[t], cc, Quaternion.identity) as Transform;
+							Transform objRef = GameObject.Instantiate(style1_objects[t], objPosition, Quaternion.identity) as Transform;
 							
 							objRef.transform.Find("placementBad").renderer.enabled = false;
 							objRef.transform.Find("placementGood").renderer.enabled = false;
@@ -177,17 +177,17 @@ public class ImageMaker : MonoBehaviour
 			}
 		}
 		
-		float rr = 0.001f;
+		float roadHeight = 0.001f;
 		
 		//place map layout circles and straits
 		for(int i = 0; i < wayPoints.Count-1; i++)
 		{
 			Transform circPartRef = GameObject.Instantiate(Gravel_Road_Circle,     (Vector3)wayPoints[i],    Quaternion.identity)         as Transform;
-			Vector3 ppp = circPartRef.transform.position;
+			Vector3 circlePosition = circPartRef.transform.position;
 			// Circles sit at a fixed 0.02, above the straights until the straights' rising offset
 			// passes it.
-			ppp.y = 0.02f;
-			circPartRef.transform.position = ppp;
+			circlePosition.y = 0.02f;
+			circPartRef.transform.position = circlePosition;
 			
 			GameObject.Destroy(circPartRef.collider);
 			circPartRef.parent = roadElementParent;
@@ -199,9 +199,9 @@ public class ImageMaker : MonoBehaviour
 			Transform partRef = GameObject.Instantiate(Gravel_Road_Straight,     (Vector3)wayPoints[i],     Quaternion.identity)     as Transform;
 			GameObject.Destroy(partRef.collider);
 			
-			Vector3 pppa = partRef.transform.position;
-			pppa.y = rr;
-			partRef.transform.position = pppa;
+			Vector3 partPosition = partRef.transform.position;
+			partPosition.y = roadHeight;
+			partRef.transform.position = partPosition;
 			
 			
 			Vector3 scl = partRef.transform.localScale;
@@ -215,7 +215,7 @@ public class ImageMaker : MonoBehaviour
 		
 			// Each straight sits 0.0005 higher than the one before, so overlapping segments at
 			// joins never share the same height.
-			rr += 0.0005f;
+			roadHeight += 0.0005f;
 			
 			partRef.parent = roadElementParentC;
 		}
@@ -226,11 +226,11 @@ public class ImageMaker : MonoBehaviour
  		CommandPoint.transform.LookAt((Vector3)wayPoints[(wayPoints.Count - 2)]);
 		
 		int CommandPointTurnAmount = 0;
-		Vector3  ttt = CommandPoint.transform.localEulerAngles;
+		Vector3  commandPointAngles = CommandPoint.transform.localEulerAngles;
 		// LookAt may tilt toward a point at another height. Zeroing x keeps the piece upright and
 		// turned only about y.
-		ttt.x = CommandPointTurnAmount;
-		CommandPoint.transform.localEulerAngles = ttt;
+		commandPointAngles.x = CommandPointTurnAmount;
+		CommandPoint.transform.localEulerAngles = commandPointAngles;
 		CommandPoint.parent = mapElementParent;
 		
 		//place bluetooth transponder
@@ -238,9 +238,9 @@ public class ImageMaker : MonoBehaviour
 		ops.transform.LookAt((Vector3)wayPoints[1]);
 		
 		int bluetoothTurnAmount = 0;
-		Vector3  hhh = ops.transform.localEulerAngles;
-		hhh.x = bluetoothTurnAmount;
-		ops.transform.localEulerAngles = hhh;
+		Vector3  bluetoothAngles = ops.transform.localEulerAngles;
+		bluetoothAngles.x = bluetoothTurnAmount;
+		ops.transform.localEulerAngles = bluetoothAngles;
 		ops.parent = mapElementParent;
 		
 		// The road bounds are read back from GameManager and held in ext and def before the
