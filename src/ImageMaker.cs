@@ -102,7 +102,7 @@ public class ImageMaker : MonoBehaviour
 		//place scenery objects
 		if(mp.Length > 0)
 		{
-			float g = style1_objects.Length;
+			float objectCount = style1_objects.Length;
 			
 			for(int i = 0; i < mp.Length; i++)
 			{
@@ -114,7 +114,7 @@ public class ImageMaker : MonoBehaviour
 				//not a blank line
 				if(objParms.Length == 4)
 				{
-					Vector3 cc = Vector3.zero;
+					Vector3 objPosition = Vector3.zero;
 					
 					// Lines are split on '\n' only, so a '\r' (13) may remain on the last field
 					// and would stop the name from matching any prefab.
@@ -124,13 +124,13 @@ public class ImageMaker : MonoBehaviour
 					//is the last char a new line char
 					if(charAsInt == 13)objParms[3] = objParms[3].Substring(0, objParms[3].Length - 1);
 					
-					for(int t = 0; t < g; t++)
+					for(int t = 0; t < objectCount; t++)
 					{
 						if(objParms[3] == style1_objects[t].name)
 						{
-							cc = new Vector3(UnityBuiltins.parseFloat(objParms[0]),0,UnityBuiltins.parseFloat(objParms[1]));
+							objPosition = new Vector3(UnityBuiltins.parseFloat(objParms[0]),0,UnityBuiltins.parseFloat(objParms[1]));
 							
-							Transform objRef = GameObject.Instantiate(style1_objects[t], cc, Quaternion.identity) as Transform;
+							Transform objRef = GameObject.Instantiate(style1_objects[t], objPosition, Quaternion.identity) as Transform;
 							
 							objRef.transform.Find("placementBad").renderer.enabled = false;
 							objRef.transform.Find("placementGood").renderer.enabled = false;
@@ -177,17 +177,17 @@ public class ImageMaker : MonoBehaviour
 			}
 		}
 		
-		float rr = 0.001f;
+		float roadHeight = 0.001f;
 		
 		//place map layout circles and straits
 		for(int i = 0; i < wayPoints.Count-1; i++)
 		{
 			Transform circPartRef = GameObject.Instantiate(Gravel_Road_Circle,     (Vector3)wayPoints[i],    Quaternion.identity)         as Transform;
-			Vector3 ppp = circPartRef.transform.position;
+			Vector3 circlePosition = circPartRef.transform.position;
 			// Circles sit at a fixed 0.02, above the straights until the straights' rising offset
 			// passes it.
-			ppp.y = 0.02f;
-			circPartRef.transform.position = ppp;
+			circlePosition.y = 0.02f;
+			circPartRef.transform.position = circlePosition;
 			
 			GameObject.Destroy(circPartRef.collider);
 			circPartRef.parent = roadElementParent;
@@ -199,11 +199,9 @@ public class ImageMaker : MonoBehaviour
 			Transform partRef = GameObject.Instantiate(Gravel_Road_Straight,     (Vector3)wayPoints[i],     Quaternion.identity)     as Transform;
 			GameObject.Destroy(partRef.collider);
 			
-			float yy = rr;
-			
-			Vector3 pppa = partRef.transform.position;
-			pppa.y = yy;
-			partRef.transform.position = pppa;
+			Vector3 partPosition = partRef.transform.position;
+			partPosition.y = roadHeight;
+			partRef.transform.position = partPosition;
 			
 			
 			Vector3 scl = partRef.transform.localScale;
@@ -217,7 +215,7 @@ public class ImageMaker : MonoBehaviour
 		
 			// Each straight sits 0.0005 higher than the one before, so overlapping segments at
 			// joins never share the same height.
-			rr += 0.0005f;
+			roadHeight += 0.0005f;
 			
 			partRef.parent = roadElementParentC;
 		}
@@ -228,11 +226,11 @@ public class ImageMaker : MonoBehaviour
  		CommandPoint.transform.LookAt((Vector3)wayPoints[(wayPoints.Count - 2)]);
 		
 		int CommandPointTurnAmount = 0;
-		Vector3  ttt = CommandPoint.transform.localEulerAngles;
+		Vector3  commandPointAngles = CommandPoint.transform.localEulerAngles;
 		// LookAt may tilt toward a point at another height. Zeroing x keeps the piece upright and
 		// turned only about y.
-		ttt.x = CommandPointTurnAmount;
-		CommandPoint.transform.localEulerAngles = ttt;
+		commandPointAngles.x = CommandPointTurnAmount;
+		CommandPoint.transform.localEulerAngles = commandPointAngles;
 		CommandPoint.parent = mapElementParent;
 		
 		//place bluetooth transponder
@@ -240,9 +238,9 @@ public class ImageMaker : MonoBehaviour
 		ops.transform.LookAt((Vector3)wayPoints[1]);
 		
 		int bluetoothTurnAmount = 0;
-		Vector3  hhh = ops.transform.localEulerAngles;
-		hhh.x = bluetoothTurnAmount;
-		ops.transform.localEulerAngles = hhh;
+		Vector3  bluetoothAngles = ops.transform.localEulerAngles;
+		bluetoothAngles.x = bluetoothTurnAmount;
+		ops.transform.localEulerAngles = bluetoothAngles;
 		ops.parent = mapElementParent;
 		
 		// The road bounds are read back from GameManager and held in ext and def before the
@@ -297,14 +295,14 @@ public class ImageMaker : MonoBehaviour
 		mapElementParent.position = newPos;
 		
 
-		((Camera)myCamera).orthographicSize = (float)GameManager.camBounds;
+		myCamera.orthographicSize = GameManager.camBounds;
 
 		// snap to center
-		newPos =((Camera)myCamera).transform.position;
+		newPos =myCamera.transform.position;
 		// Only the camera's x is moved, to the origin where the level now sits. Its y and z stay as
 		// set in the scene.
 		newPos.x = 0;
-		((Camera)myCamera).transform.position = newPos;
+		myCamera.transform.position = newPos;
 	
 		return true;
 	}
@@ -328,7 +326,7 @@ public class ImageMaker : MonoBehaviour
 			yield return null;
 		}
 
-		if ((String)www.error != null || !www.isDone)
+		if (www.error != null || !www.isDone)
 		{
 			print("Could not load gallery level");
 		}
@@ -494,18 +492,17 @@ public class ImageMaker : MonoBehaviour
 			
 		Int32 levelcount = 0;
 			
-		if ((String)www.error != null || !www.isDone)
+		if (www.error != null || !www.isDone)
 		{
 			levelcount = 0;
 			MonoBehaviour.print("Error getting to S3 server to get level count!");
 		
 		}else if(www.isDone)
 		{
-			if((String)www.data != null)
+			if(www.data != null)
 			{
 					levelcount = UnityBuiltins.parseInt(www.data);
-					Int32 temp = levelcount;
-					MonoBehaviour.print(temp + " levels found");
+					MonoBehaviour.print(levelcount + " levels found");
 			}
 			else
 			{
@@ -530,10 +527,10 @@ public class ImageMaker : MonoBehaviour
 				yield return null;
 			}
 
-			if ((String)www2.error != null || !www2.isDone)
+			if (www2.error != null || !www2.isDone)
 			{
 				MonoBehaviour.print("error accessing S3 server to grab level data");
-			}else if((String)www2.data != null)
+			}else if(www2.data != null)
 			{
 				String[] sr = www2.data.Split("\n"[0]);
 				// The last entry is skipped because the list ends with a newline, which leaves an
@@ -563,7 +560,7 @@ public class ImageMaker : MonoBehaviour
 		
 		// Source-to-target scale per axis. Shrinking a 200x100 texture to 100x50 gives (2.0, 2.0),
 		// so target pixel (3,1) samples from source (6,2).
-		Vector2 vtiv = new Vector2((texture.width + 0f) / (newWidth + 0f), (texture.height + 0f) / (newHeight + 0f));
+		Vector2 textureScaleFactor = new Vector2((texture.width + 0f) / (newWidth + 0f), (texture.height + 0f) / (newHeight + 0f));
 		
 		Vector2 NewXY	= new Vector2(0f,0f);
 		Vector2 t_passXY = new Vector2(0,0);
@@ -594,22 +591,22 @@ public class ImageMaker : MonoBehaviour
 		{
 			for (int y = 0; y < newHeight; y++) 
 			{
-				t = (Int32)Mathf.Floor((x * vtiv.x));
-				v = (Int32)Mathf.Floor((y * vtiv.y));
+				t = (Int32)Mathf.Floor((x * textureScaleFactor.x));
+				v = (Int32)Mathf.Floor((y * textureScaleFactor.y));
 				// The right and lower neighbours clamp to the last column or row, so edge pixels
 				// blend with themselves and never index past the source.
 				r = t+1; if(r >= texture.width) r = t;
 				s = v+1; if(s >= texture.height) s = v;
 				// Fractional position between the sampled pixels, each in [0,1). The four colours
 				// are weighted by it bilinearly: x 6.5 gives 0.5 of t and 0.5 of r.
-				NewXY			= new Vector2((float)((x * vtiv.x) - t), (float)((y * vtiv.y) - v));
+				NewXY			= new Vector2((x * textureScaleFactor.x) - t, (y * textureScaleFactor.y) - v);
 				t_passXY		= v_passXY - NewXY;
 				
 				// GetPixels is row-major from the bottom row, so index = row * width + column.
-				PXA				= textureColors[(int)(v * texture.width + t)];
-				PXB				= textureColors[(int)(v * texture.width + r)];
-				PXC				= textureColors[(int)(s * texture.width + t)];
-				PXD				= textureColors[(int)(s * texture.width + r)];
+				PXA				= textureColors[v * texture.width + t];
+				PXB				= textureColors[v * texture.width + r];
+				PXC				= textureColors[s * texture.width + t];
+				PXD				= textureColors[s * texture.width + r];
 				
 				B1 = (t_passXY.x * PXA.b) + (NewXY.x  * PXB.b);
 				B2 = (t_passXY.x * PXC.b) + (NewXY.x  * PXD.b);
@@ -627,7 +624,7 @@ public class ImageMaker : MonoBehaviour
 				B2 = (t_passXY.x * PXC.a) + (NewXY.x  * PXD.a);
 				alpha = (t_passXY.y * (B1 + 0)) + (NewXY.y  * (B2 + 0));
 				
-				resultArray[(int)(y * result.width + x)] = new Color(red, green, blue, alpha);
+				resultArray[y * result.width + x] = new Color(red, green, blue, alpha);
 			}
 		}
 		
