@@ -251,7 +251,7 @@ public class GameLogic : MonoBehaviour {
 			nextWaveCounter = nextWaveTime;
 			nextEnemyCounter = nextEnemyTime;
 			
-			float ii = 0.001f;
+			float roadHeight = 0.001f;
 			Transform roadElement = null;
 			Transform roadElement2 = null;
 			float distance;
@@ -269,7 +269,7 @@ public class GameLogic : MonoBehaviour {
 				distance = (Vector3.Distance((Vector3)wayPoints[w],(Vector3)wayPoints[w+1])) / 10;
 				roadElement2 = (Transform)Instantiate(Gravel_Road_Straight,(Vector3)wayPoints[w],Quaternion.identity);
 				Vector3 straightPos = roadElement2.transform.position;
-				straightPos.y = ii;
+				straightPos.y = roadHeight;
 				roadElement2.transform.position = straightPos;
 				Vector3 straightScale = roadElement2.transform.localScale;
 				straightScale.z = distance * 0.314f;
@@ -277,7 +277,7 @@ public class GameLogic : MonoBehaviour {
 				midPoint2 = (Vector3)wayPoints[w+1];
 				midPoint2.y = 0.01f;
 				roadElement2.transform.LookAt(midPoint2);
-				ii += 0.0005f;
+				roadHeight += 0.0005f;
 				roadElement2.parent = roadElementParent;
 				roadElement2 = null;
 			}
@@ -285,9 +285,8 @@ public class GameLogic : MonoBehaviour {
 			// cpu
 			final_cpu = (Transform)Instantiate(cpu,(Vector3)wayPoints[wayPoints.Count-1],Quaternion.identity);
 			final_cpu.transform.LookAt((Vector3)wayPoints[wayPoints.Count-2]);
-			float qq = 0; // rotation x
 			Vector3 cpuAngles = final_cpu.transform.localEulerAngles;
-			cpuAngles.x = qq;
+			cpuAngles.x = 0;
 			final_cpu.transform.localEulerAngles = cpuAngles;
 			final_cpu.parent = mapElementParent;
 	
@@ -295,9 +294,8 @@ public class GameLogic : MonoBehaviour {
 			Transform blue = null;
 			blue = (Transform)Instantiate(bluetooth,(Vector3)wayPoints[0],Quaternion.identity);
 			blue.transform.LookAt((Vector3)wayPoints[1]);
-			float pp = 0; // rotation x
 			Vector3 blueAngles = blue.transform.localEulerAngles;
-			blueAngles.x = pp;
+			blueAngles.x = 0;
 			blue.transform.localEulerAngles = blueAngles;
 			blue.parent = mapElementParent;
 	
@@ -797,7 +795,7 @@ public class GameLogic : MonoBehaviour {
 
 	public bool addScore(string nm) {
 		// store total - kills to get final score
-		int s = new int();
+		int s = 0;
 		if (nm == "Enemy Scout" || nm == "Enemy Truck") {
 			s = 10;
 		} else if (nm == "Enemy APC") {

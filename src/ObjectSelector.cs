@@ -485,8 +485,8 @@ public class ObjectSelector : MonoBehaviour
 		// 999 is the starting "nearest" distance; hits farther than this are ignored.
 		float tdis = 999;
 		Transform ntarg = null;
-		float cdis = default(float);
-		Vector3 loc = default(Vector3);
+		float cdis = 0f;
+		Vector3 loc = Vector3.zero;
 		this.hitc = Physics.OverlapSphere(this.target_good.position, 1.7f);
 		if (this.hitc.Length > 0)
 		{
